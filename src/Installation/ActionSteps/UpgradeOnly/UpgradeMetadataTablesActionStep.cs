@@ -1,0 +1,17 @@
+using Common.DatabaseAccess;
+using Enterprise.Common.DatabaseAccess;
+using Enterprise.Common.Helpers;
+using Installation.CustomActions.Properties;
+using Installation.CustomActions;
+
+namespace Installation.CustomActions.ActionSteps.UpgradeOnly
+{
+    public sealed class UpgradeMetadataTablesActionStep : UpgradeDatabasesActionStepBase
+    {
+        protected override void BackupDatabaseAction(IDatabaseExecuter databaseExecuter)
+        {
+            string query = EmbeddedResourcesHelper.GetResourceString(Resources.UpgradeMetadataTable);
+            databaseExecuter.ExecuteNonQuery(query);
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using Common.DatabaseAccess;
+using Enterprise.Common;
+using Enterprise.Common.DatabaseAccess;
+using Installation.CustomActions;
+using Microsoft.Deployment.WindowsInstaller;
+
+namespace Installation.CustomActions.ActionSteps.UpgradeOnly
+{
+    public abstract class UpgradeDatabasesActionStepBase : RenviliaActionStepBase
+    {
+        public override bool ShouldExecute
+        {
+            get
+            {
+                return IsServiceInstalling && IsUpgrade;
+            }
+        }
+
+        public override ActionResult ExecuteAction()
+        {
+            UpgradeBackupDatabase();
+            return ActionResult.Success;
+        }
+
+        protected abstract void BackupDatabaseAction(IDatabaseExecuter databaseExecuter);
+
+        private void UpgradeBackupDatabase()
+        {
+            var databaseConfiguration = DatabaseHelper.GetDatabaseConfiguration(ActionStepEnvironment);
+
+            ExecuteWithDatabase(databaseConfiguration, BackupDatabaseAction);
+        }
+
+        private void ExecuteWithDatabase(DatabaseHelper.DatabaseConfiguration dlpDatabaseConfiguration, Action<IDatabaseExecuter> action)
+        {
+            DatabaseHelper.ExecuteActionWithDatabase(new ConnectionParameters(dlpDatabaseConfiguration.SqlServerName, dlpDatabaseConfiguration.DatabaseName, dlpDatabaseConfiguration.AdditionalParameters), Credentials.CreateEmptyCredentials(),
+                                                     ResourceProvider, InstallerEnvironment.Logger, action, dlpDatabaseConfiguration.FailoverPartner);
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using Enterprise.Common.Localizing;
+using Enterprise.Installation.CustomActions;
+using Enterprise.Installation.CustomActions.ActionSteps;
+using Installation.CustomActions.ActionSteps;
+
+namespace Installation.CustomActions.Actions
+{
+    public sealed class InstallFinalizeActionsBeforeServiceStartX64 : RenviliaAggregatedAction
+    {
+        public InstallFinalizeActionsBeforeServiceStartX64(IRenviliaInstallerEnvironment installerEnvironment)
+            : base(installerEnvironment, ActionSteps())
+        {
+        }
+
+        private static IAggregatedActionStep<IRenviliaInstallerEnvironment, RenviliaActionProperties>[] ActionSteps()
+        {
+            return new IAggregatedActionStep<IRenviliaInstallerEnvironment, RenviliaActionProperties>[]
+                {
+                    new AdminConsoleRegistrationActionStep(),
+
+                    new InstallTransportAgentActionStep(
+                        resourceProvider => resourceProvider.GetString_Installer_RoutingAntispamFilterAgentName(),
+                        RenviliaFeatures.Antispam,
+                        "Transport.AgentFactories.RoutingAntispamFilterFactory",
+                        resourceProvider => resourceProvider.GetString_Installer_ActionStatusMessageInstallAntispamAction(),
+                        false),
+
+                    new InstallTransportAgentActionStep(
+                        resourceProvider => resourceProvider.GetString_Installer_AntivirusFilterAgentName(),
+                        RenviliaFeatures.AntivirusTransport,
+                        "Transport.AgentFactories.RoutingAntivirusFilterFactory",
+                        resourceProvider => resourceProvider.GetString_Installer_ActionStatusMessageInstallTransportAction(),
+                        false),
+
+                    new InstallTransportAgentActionStep(
+                        resourceProvider => resourceProvider.GetString_Installer_AntispamFilterAgentName(),
+                        RenviliaFeatures.Antispam,
+                        "Transport.AgentFactories.SmtpAntispamFilterFactory",
+                        resourceProvider => resourceProvider.GetString_Installer_ActionStatusMessageInstallAntispamAction(),
+                        true),
+
+                    new InstallTransportAgentActionStep(
+                        resourceProvider => resourceProvider.GetString_Installer_FrontendCasAgentName(),
+                        actionStepProperties => actionStepProperties.IsFrontendCasAgentInstallationMeaningful(),
+                        "Transport.FrontendAgent.FrontendAgentFactory",
+                        resourceProvider => resourceProvider.GetString_Installer_ActionStatusMessageInstallFrontendCasAction(),
+                        TransportService.Frontend, upgradeMode: true),
+                };
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Enterprise.Common.Localizing;
+using Enterprise.Installation.CustomActions;
+using Enterprise.Installation.CustomActions.ActionSteps;
+using Installation.CustomActions.ActionSteps;
+
+namespace Installation.CustomActions.Actions
+{
+    public sealed class InstallInitializeActionsX64 : RenviliaAggregatedAction
+    {
+        public InstallInitializeActionsX64(IRenviliaInstallerEnvironment installerEnvironment)
+            : base(installerEnvironment, new IAggregatedActionStep<IRenviliaInstallerEnvironment, RenviliaActionProperties>[]
+                                     {
+                                         new AdminConsoleUnregistrationActionStep(),
+                                         new UninstallTransportAgentActionStep(resourceProvider => resourceProvider.GetString_Installer_AntispamFilterAgentName(), RenviliaFeatures.Antispam, "Transport.AgentFactories.SmtpAntispamFilterFactory", gatherStatistics: true),
+                                         new UninstallDlpAgentActionStep(resourceProvider => resourceProvider.GetString_Installer_DlpFilterAgentName()),
+                                         new UninstallTransportAgentActionStep(resourceProvider => resourceProvider.GetString_Installer_AntivirusFilterAgentName(), RenviliaFeatures.AntivirusTransport, "Transport.AgentFactories.RoutingAntivirusFilterFactory", gatherStatistics: false),
+                                         new UninstallTransportAgentActionStep(resourceProvider => resourceProvider.GetString_Installer_RoutingAntispamFilterAgentName(), RenviliaFeatures.Antispam, "Transport.AgentFactories.RoutingAntispamFilterFactory", gatherStatistics: false),
+                                         new UninstallTransportAgentActionStep(resourceProvider => resourceProvider.GetString_Installer_FrontendCasAgentName(), actionStepProperties => actionStepProperties.IsFrontendCasAgentInstallationMeaningful(), "Transport.FrontendAgent.FrontendAgentFactory", TransportService.Frontend, false),
+                                     })
+        {
+        }
+    }
+}

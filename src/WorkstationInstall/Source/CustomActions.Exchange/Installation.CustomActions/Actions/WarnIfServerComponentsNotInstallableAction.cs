@@ -1,0 +1,39 @@
+namespace Installation.CustomActions.Actions
+{
+    using Enterprise.Common.Localizing;
+    using Enterprise.Common.RegistryTools;
+    using Microsoft.Deployment.WindowsInstaller;
+    using Microsoft.Win32;
+
+    /// <summary>
+    /// Shows a warning dialog that RENVILIA for Exchange server version is not supported the server components aren't installed.
+    /// </summary>
+    public sealed class WarnIfServerComponentsNotInstallableAction : ExchangeCustomActionBase
+    {
+        public WarnIfServerComponentsNotInstallableAction(IRenviliaInstallerEnvironment installerEnvironment) : base(installerEnvironment)
+        {
+        }
+
+        protected override ActionResult ExecuteAction()
+        {
+            if (GetInstallationMode() == Enterprise.Installation.CustomActions.InstallationMode.New)
+            {
+                if (Registry.LocalMachine.KeyExists(@"SOFTWARE\Microsoft\Exchange\v8.0\"))
+                {
+                    InstallerEnvironment.UserInteractionPerformer.InformUser(
+                        ResourcesStringsResourceProviderHelper.GetString_Exchange2007NotSupportedWarning(InstallerEnvironment.ResourceProvider),
+                        Enterprise.Installation.CustomActions.InstallerMessageBoxIcon.Information);
+                }
+
+                if (Registry.LocalMachine.KeyExists(@"SOFTWARE\Microsoft\ExchangeServer\v14\"))
+                {
+                    InstallerEnvironment.UserInteractionPerformer.InformUser(
+                        ResourcesStringsResourceProviderHelper.GetString_Exchange2010NotSupportedWarning(InstallerEnvironment.ResourceProvider),
+                        Enterprise.Installation.CustomActions.InstallerMessageBoxIcon.Information);
+                }
+            }
+
+            return ActionResult.Success;
+        }
+    }
+}
