@@ -31,7 +31,7 @@ namespace Installation.CustomActions.ExchangeHelpers
 			_agentName = agentName;
 		}
 
-		public void Install(bool isFirstInAgentsQueue, TransportService? transportService)
+		public void Install(bool isFirstInAgentsQueue, TransportService? transportService = null)
 		{
 			List<string> powerShellCommands = new List<string>
 			{
@@ -47,7 +47,7 @@ namespace Installation.CustomActions.ExchangeHelpers
 			PerformScripts(transportService, powerShellCommands.ToArray());
 		}
 
-		public void Uninstall(TransportService? transportService)
+		public void Uninstall(TransportService? transportService = null)
 		{
 			string wrappedCommandlet =
 				AppendTransportServiceArgumentIfNeeded(

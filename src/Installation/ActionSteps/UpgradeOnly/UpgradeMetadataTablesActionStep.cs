@@ -1,11 +1,12 @@
 using Common.DatabaseAccess;
 using Enterprise.Common.DatabaseAccess;
 using Enterprise.Common.Helpers;
-using Installation.CustomActions.Properties;
 using Installation.CustomActions;
 
 namespace Installation.CustomActions.ActionSteps.UpgradeOnly
 {
+    using Installation.CustomActions.Properties;
+
     public sealed class UpgradeMetadataTablesActionStep : UpgradeDatabasesActionStepBase
     {
         protected override void BackupDatabaseAction(IDatabaseExecuter databaseExecuter)

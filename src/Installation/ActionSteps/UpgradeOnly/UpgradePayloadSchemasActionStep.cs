@@ -4,11 +4,12 @@ using Enterprise.Common.DatabaseAccess;
 using Enterprise.Common.Helpers;
 using Enterprise.Notifications;
 using Enterprise.Notifications.Transformation;
-using Installation.CustomActions.Properties;
 using Installation.CustomActions;
 
 namespace Installation.CustomActions.ActionSteps.UpgradeOnly
 {
+    using Installation.CustomActions.Properties;
+
     public sealed class UpgradePayloadSchemasActionStep : UpgradeDatabasesActionStepBase
     {
         private const string PayloadSchemaPlaceHolder = "PAYLOAD_SCHEMA";

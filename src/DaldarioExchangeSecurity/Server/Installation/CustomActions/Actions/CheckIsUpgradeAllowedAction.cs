@@ -6,6 +6,7 @@ using Microsoft.Deployment.WindowsInstaller;
 using System;
 using System.Linq;
 using Enterprise.Common.Localizing;
+using Configuration.SecurityForExchange;
 
 namespace Installation.CustomActions.Actions
 {

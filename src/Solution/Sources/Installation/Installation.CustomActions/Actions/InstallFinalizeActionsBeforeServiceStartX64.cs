@@ -44,7 +44,7 @@ namespace Installation.CustomActions.Actions
                         actionStepProperties => actionStepProperties.IsFrontendCasAgentInstallationMeaningful(),
                         "Transport.FrontendAgent.FrontendAgentFactory",
                         resourceProvider => resourceProvider.GetString_Installer_ActionStatusMessageInstallFrontendCasAction(),
-                        TransportService.Frontend, upgradeMode: true),
+                        TransportService.Frontend),
                 };
         }
     }

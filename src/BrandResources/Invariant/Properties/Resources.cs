@@ -1,0 +1,17 @@
+using System.Resources;
+
+namespace BrandResources.Invariant.Properties
+{
+    public class Resources
+    {
+        private static ResourceManager _resourceManager;
+
+        public static ResourceManager ResourceManager
+        {
+            get
+            {
+                return _resourceManager ?? (_resourceManager = new ResourceManager("Installation.CustomActions.BrandResources.Invariant.Properties.Resources", typeof(Resources).Assembly));
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using BusinessRules.Scanning;
+using Exchange.Scanning.Antispam.Interfaces;
+
+namespace BusinessRules.Antispam
+{
+    public sealed class AntispamPerformanceCounterSet : ProductFeaturePerformanceCounterSetWithVerdicts<AntispamVerdict>
+    {
+        public static AntispamPerformanceCounterSet Instance => throw new NotImplementedException();
+    }
+}

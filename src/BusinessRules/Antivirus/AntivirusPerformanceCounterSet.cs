@@ -1,0 +1,10 @@
+using System;
+using BusinessRules.Scanning;
+
+namespace BusinessRules.Antivirus
+{
+    public sealed class AntivirusPerformanceCounterSet : ProductFeaturePerformanceCounterSetWithVerdicts<AntivirusVerdict>
+    {
+        public static AntivirusPerformanceCounterSet Instance => throw new NotImplementedException();
+    }
+}

@@ -1,0 +1,10 @@
+namespace BusinessRules.Antivirus
+{
+    public enum AntivirusVerdict
+    {
+        Clean,
+        Infected,
+        Corrupted,
+        Protected
+    }
+}

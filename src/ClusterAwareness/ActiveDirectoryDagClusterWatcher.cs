@@ -1,0 +1,29 @@
+using System;
+using ClusterAwareness.Interfaces;
+using Enterprise.Common.ActiveDirectory;
+using Enterprise.Common.Logging;
+
+namespace ClusterAwareness
+{
+    public sealed class ActiveDirectoryDagClusterWatcher : IDagClusterWatcher
+    {
+        private readonly IDirectoryEntryFactory _directoryEntryFactory;
+        private readonly IActiveDirectoryPartitionResolver _partitionResolver;
+        private readonly IComponentLogger _logger;
+        private readonly string _machineName;
+
+        public ActiveDirectoryDagClusterWatcher(
+            IDirectoryEntryFactory directoryEntryFactory,
+            IActiveDirectoryPartitionResolver partitionResolver,
+            IComponentLogger logger,
+            string machineName)
+        {
+            _directoryEntryFactory = directoryEntryFactory;
+            _partitionResolver = partitionResolver;
+            _logger = logger;
+            _machineName = machineName;
+        }
+
+        public DagClusterInformation ClusterInformation => throw new NotImplementedException();
+    }
+}

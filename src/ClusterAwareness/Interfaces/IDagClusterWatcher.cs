@@ -1,0 +1,7 @@
+namespace ClusterAwareness.Interfaces
+{
+    public interface IDagClusterWatcher
+    {
+        DagClusterInformation ClusterInformation { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace ClusterAwareness
+{
+    public sealed class NotClusteredExchangeClusterStatusProvider
+    {
+    }
+}

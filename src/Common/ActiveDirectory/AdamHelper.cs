@@ -1,0 +1,9 @@
+using System;
+
+namespace Common.ActiveDirectory
+{
+    public static class AdamHelper
+    {
+        public static string GetDcName() => throw new NotImplementedException();
+    }
+}

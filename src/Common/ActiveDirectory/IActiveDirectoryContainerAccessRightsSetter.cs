@@ -1,0 +1,9 @@
+using Enterprise.Common.ActiveDirectory;
+
+namespace Common.ActiveDirectory
+{
+    public interface IActiveDirectoryContainerAccessRightsSetter
+    {
+        void SetContainerAccessRights(IDirectoryEntry directoryEntry);
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using Enterprise.Common.ActiveDirectory;
+using Enterprise.Common.Localizing;
+
+namespace Common.ActiveDirectoryConfigurationStorage
+{
+    public static class ActiveDirectoryConfigurationHelper
+    {
+        public static string GetGlobalContainerLdapPath(IResourceProvider resourceProvider, IActiveDirectoryPartitionResolver partitionResolver) => throw new NotImplementedException();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.ActiveDirectoryConfigurationStorage
+{
+    public interface IExchangeServerIdentityProvider
+    {
+        string ServerIdentifier { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Common.ActiveDirectoryConfigurationStorage
+{
+    public interface ISubsetNameGetter
+    {
+    }
+}

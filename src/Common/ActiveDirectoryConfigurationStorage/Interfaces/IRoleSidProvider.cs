@@ -1,0 +1,6 @@
+namespace Common.ActiveDirectoryConfigurationStorage.Interfaces
+{
+    public interface IRoleSidProvider
+    {
+    }
+}

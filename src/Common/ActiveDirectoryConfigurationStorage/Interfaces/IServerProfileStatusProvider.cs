@@ -1,0 +1,7 @@
+namespace Common.ActiveDirectoryConfigurationStorage.Interfaces
+{
+    public interface IServerProfileStatusProvider
+    {
+        ServerProfileStatus GetServerProfileStatus();
+    }
+}

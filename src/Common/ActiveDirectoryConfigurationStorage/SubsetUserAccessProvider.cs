@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using Common.ActiveDirectoryConfigurationStorage.Interfaces;
+using Enterprise.Configuration.SubsetTraits;
+
+namespace Common.ActiveDirectoryConfigurationStorage
+{
+    public sealed class SubsetUserAccessProvider
+    {
+        private readonly ProfileRoleSidProviderFactory _profileRoleSidProviderFactory;
+        private readonly IRoleSidProvider _globalRoleSidProvider;
+        private readonly SubsetRoleAccessProvider _subsetRoleAccessProvider;
+        private readonly ISubsetDescriptionProvider _subsetDescriptionProvider;
+
+        public SubsetUserAccessProvider(
+            ProfileRoleSidProviderFactory profileRoleSidProviderFactory,
+            IRoleSidProvider globalRoleSidProvider,
+            SubsetRoleAccessProvider subsetRoleAccessProvider,
+            ISubsetDescriptionProvider subsetDescriptionProvider)
+        {
+            _profileRoleSidProviderFactory = profileRoleSidProviderFactory;
+            _globalRoleSidProvider = globalRoleSidProvider;
+            _subsetRoleAccessProvider = subsetRoleAccessProvider;
+            _subsetDescriptionProvider = subsetDescriptionProvider;
+        }
+
+        public IEnumerable<SubsetPermission> GetGlobalSubsetPermissions(Type subsetType, string[] securityGroupNames) => throw new NotImplementedException();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Common.ActiveDirectoryConfigurationStorage
+{
+    public enum UserRole
+    {
+        ProductAdministrator
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+
+namespace Common.Configuration.ConfigurationVersioning
+{
+    public sealed class ConfigurationUpgrader
+    {
+        private readonly ConfigurationUpgraderParameters _parameters;
+
+        public ConfigurationUpgrader(ConfigurationUpgraderParameters parameters)
+        {
+            _parameters = parameters;
+        }
+
+        public void UpgradeConfiguration() => throw new NotImplementedException();
+    }
+}

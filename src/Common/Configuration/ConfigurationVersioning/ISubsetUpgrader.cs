@@ -1,0 +1,6 @@
+namespace Common.Configuration.ConfigurationVersioning
+{
+    public interface ISubsetUpgrader
+    {
+    }
+}

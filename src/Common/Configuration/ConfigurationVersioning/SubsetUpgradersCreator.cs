@@ -1,0 +1,11 @@
+using System;
+using Enterprise.Common.Localizing;
+using Enterprise.Configuration;
+
+namespace Common.Configuration.ConfigurationVersioning
+{
+    public static class SubsetUpgradersCreator
+    {
+        public static ISubsetUpgrader[] CreateSubsetUpgraders(SubsetUpgraderTools tools, ISubsetTypeManager subsetTypeManager, IResourceProvider resourceProvider) => throw new NotImplementedException();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Common.DatabaseAccess
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

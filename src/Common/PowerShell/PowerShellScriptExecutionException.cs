@@ -1,0 +1,12 @@
+using System;
+
+namespace Common.PowerShell
+{
+    public class PowerShellScriptExecutionException : Exception
+    {
+        public PowerShellScriptExecutionException(string message)
+            : base(message)
+        {
+        }
+    }
+}

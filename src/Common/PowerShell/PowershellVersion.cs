@@ -1,0 +1,8 @@
+namespace Common.PowerShell
+{
+    public enum PowershellVersion
+    {
+        V1,
+        V2
+    }
+}

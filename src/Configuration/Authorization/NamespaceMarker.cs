@@ -1,0 +1,6 @@
+namespace Configuration.Authorization
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

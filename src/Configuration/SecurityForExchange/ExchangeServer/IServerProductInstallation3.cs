@@ -1,0 +1,6 @@
+namespace Configuration.SecurityForExchange.ExchangeServer
+{
+    public interface IServerProductInstallation3
+    {
+    }
+}

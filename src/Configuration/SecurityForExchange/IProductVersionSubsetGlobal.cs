@@ -1,0 +1,7 @@
+namespace Configuration.SecurityForExchange
+{
+    public interface IProductVersionSubsetGlobal
+    {
+        string ProductVersion { get; }
+    }
+}

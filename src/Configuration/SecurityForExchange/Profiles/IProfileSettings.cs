@@ -1,0 +1,7 @@
+namespace Configuration.SecurityForExchange.Profiles
+{
+    public interface IProfileSettings
+    {
+        string Name { get; }
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Configuration.SecurityForExchange.Profiles
+{
+    public interface IProfilesListSubset
+    {
+        IEnumerable<IProfileSettings> Profiles { get; }
+    }
+}

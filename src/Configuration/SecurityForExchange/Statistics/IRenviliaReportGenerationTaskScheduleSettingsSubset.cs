@@ -1,0 +1,6 @@
+namespace Configuration.SecurityForExchange.Statistics
+{
+    public interface IRenviliaReportGenerationTaskScheduleSettingsSubset
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Configuration.Subsets.DeploymentInformation
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

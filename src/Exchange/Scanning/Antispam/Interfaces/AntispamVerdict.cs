@@ -1,0 +1,10 @@
+namespace Exchange.Scanning.Antispam.Interfaces
+{
+    public enum AntispamVerdict
+    {
+        Clean,
+        Spam,
+        ProbableSpam,
+        Blacklisted
+    }
+}

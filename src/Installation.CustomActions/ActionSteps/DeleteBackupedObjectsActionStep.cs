@@ -1,0 +1,13 @@
+using System;
+using Microsoft.Deployment.WindowsInstaller;
+
+namespace Installation.CustomActions.ActionSteps
+{
+    public sealed class DeleteBackupedObjectsActionStep : RenviliaActionStepBase
+    {
+        public override ActionResult ExecuteAction()
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

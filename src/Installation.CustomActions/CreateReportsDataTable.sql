@@ -1,0 +1,1 @@
+-- Placeholder: the script is written with the database work (issue 6).

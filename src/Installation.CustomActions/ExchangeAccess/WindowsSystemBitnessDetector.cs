@@ -1,0 +1,9 @@
+using System;
+
+namespace Installation.CustomActions.ExchangeAccess
+{
+    public static class WindowsSystemBitnessDetector
+    {
+        public static bool Is64Bit => Environment.Is64BitOperatingSystem;
+    }
+}

@@ -1,0 +1,6 @@
+namespace PermissionChecker
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

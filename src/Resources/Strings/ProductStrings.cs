@@ -1,0 +1,17 @@
+using System.Resources;
+
+namespace Resources.Strings
+{
+    public static class ProductStrings
+    {
+        private static ResourceManager _resourceManager;
+
+        public static ResourceManager ResourceManager
+        {
+            get
+            {
+                return _resourceManager ?? (_resourceManager = new ResourceManager("Installation.CustomActions.Resources.Strings.Strings", typeof(ProductStrings).Assembly));
+            }
+        }
+    }
+}

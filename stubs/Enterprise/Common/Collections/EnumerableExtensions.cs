@@ -1,0 +1,33 @@
+// Stand-in for the maker's platform (Enterprise.Common.Collections): sequence helpers.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Enterprise.Common.Collections
+{
+    public static class EnumerableExtensions
+    {
+        public static IEnumerable<T> Yield<T>(this T item)
+        {
+            yield return item;
+        }
+
+        public static string JoinToString<T>(this IEnumerable<T> source, string separator)
+        {
+            return string.Join(separator, source);
+        }
+
+        public static string JoinToString<T>(this IEnumerable<T> source, string separator, Func<T, string> selector)
+        {
+            return string.Join(separator, source.Select(selector));
+        }
+
+        public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            foreach (var item in source)
+            {
+                action(item);
+            }
+        }
+    }
+}

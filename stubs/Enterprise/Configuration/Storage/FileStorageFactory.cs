@@ -1,0 +1,40 @@
+// Stand-in for the maker's platform (Enterprise.Configuration.Storage): file storage of subsets.
+using System;
+using Enterprise.Common.Logging;
+using Enterprise.Configuration.Persistence;
+
+namespace Enterprise.Configuration.Storage
+{
+    public sealed class SerializableConfigurationStorageFactoryParameters
+    {
+        public SerializableConfigurationStorageFactoryParameters(IXmlSubsetSerializerProvider xmlSubsetSerializerProvider, ICryptographyCodecProvider codecProvider, IComponentLogger logger)
+        {
+            XmlSubsetSerializerProvider = xmlSubsetSerializerProvider;
+            CodecProvider = codecProvider;
+            Logger = logger;
+        }
+
+        public IXmlSubsetSerializerProvider XmlSubsetSerializerProvider { get; }
+
+        public ICryptographyCodecProvider CodecProvider { get; }
+
+        public IComponentLogger Logger { get; }
+    }
+
+    public sealed class FileStorageFactory : ISubsetTypeUnawareStorageFactory
+    {
+        private readonly string _configurationPath;
+        private readonly SerializableConfigurationStorageFactoryParameters _parameters;
+
+        public FileStorageFactory(string configurationPath, SerializableConfigurationStorageFactoryParameters parameters)
+        {
+            _configurationPath = configurationPath;
+            _parameters = parameters;
+        }
+
+        public ISubsetStorage CreateSubsetStorage(Type subsetType)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}

@@ -1,0 +1,53 @@
+// Stand-in for the maker's platform (Enterprise.Installation.CustomActions): the service account chosen in the installer.
+using System;
+using System.Net;
+using System.Security.Principal;
+using Enterprise.Common.ActiveDirectory;
+
+namespace Enterprise.Installation.CustomActions
+{
+    public enum ServiceAccountType
+    {
+        NetworkService,
+        Custom
+    }
+
+    public class ServiceAccount
+    {
+        private const string NetworkServiceSamName = @"NT AUTHORITY\NETWORK SERVICE";
+
+        public ServiceAccountType AccountType { get; set; }
+
+        public string Domain { get; set; }
+
+        public string UserName { get; set; }
+
+        public string Password { get; set; }
+
+        public string GetSamCompatibleName()
+        {
+            if (AccountType == ServiceAccountType.NetworkService)
+            {
+                return NetworkServiceSamName;
+            }
+            return string.IsNullOrEmpty(Domain) ? UserName : Domain + "\\" + UserName;
+        }
+
+        public NetworkCredential GetNetworkCredential()
+        {
+            return AccountType == ServiceAccountType.NetworkService
+                ? CredentialCache.DefaultNetworkCredentials
+                : new NetworkCredential(UserName, Password, Domain);
+        }
+
+        public IdentityReference GetSid(IDirectoryEntryFactory directoryEntryFactory)
+        {
+            throw new NotImplementedException();
+        }
+
+        public override string ToString()
+        {
+            return GetSamCompatibleName();
+        }
+    }
+}

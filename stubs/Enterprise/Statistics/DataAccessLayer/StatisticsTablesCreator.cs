@@ -1,0 +1,28 @@
+// Stand-in for the maker's platform (Enterprise.Statistics.DataAccessLayer): creates the statistics tables.
+using System;
+using System.Collections.Generic;
+using Enterprise.Common.DatabaseAccess;
+using Enterprise.Statistics.Core;
+
+namespace Enterprise.Statistics.DataAccessLayer
+{
+    public interface IStatisticsTablesCreator
+    {
+        void CreateIfMissing(IDatabaseExecuter executer);
+    }
+
+    public sealed class StatisticsTablesCreator : IStatisticsTablesCreator
+    {
+        private readonly IEnumerable<StatisticsSchema> _schemas;
+
+        public StatisticsTablesCreator(IEnumerable<StatisticsSchema> schemas)
+        {
+            _schemas = schemas;
+        }
+
+        public void CreateIfMissing(IDatabaseExecuter executer)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}
