@@ -1,4 +1,4 @@
-using System;
+using System.Linq;
 using ClusterAwareness.Interfaces;
 using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Logging;
@@ -24,6 +24,21 @@ namespace ClusterAwareness
             _machineName = machineName;
         }
 
-        public DagClusterInformation ClusterInformation => throw new NotImplementedException();
+        public DagClusterInformation ClusterInformation
+        {
+            get
+            {
+                var dag = _partitionResolver.IsActiveDirectoryAvailable
+                    ? ActiveDirectoryHelper.FindByPath(
+                        _directoryEntryFactory,
+                        _directoryEntryFactory.GetConfigurationPartition().ToLdapPath(),
+                        "(&(objectClass=msExchMDBAvailabilityGroup)(msExchServerLink=CN=" + _machineName + ",*))",
+                        new[] { "cn" }).Items.FirstOrDefault()
+                    : null;
+                return dag == null
+                    ? new DagClusterInformation(DagClusterType.None, null)
+                    : new DagClusterInformation(DagClusterType.Enterprise, dag["cn"][0].GetString());
+            }
+        }
     }
 }

@@ -51,5 +51,17 @@ namespace Enterprise.Common.Localizing
         public static string GetString_Installer_NotAbleToDeleteProductBasesFolder(this IResourceProvider resourceProvider) => resourceProvider.GetString("Installer_NotAbleToDeleteProductBasesFolder");
 
         public static string GetString_Installer_RootActiveDirectoryContainerName(this IResourceProvider resourceProvider) => resourceProvider.GetString("Installer_RootActiveDirectoryContainerName");
+
+        public static string GetString_Installer_KscAvSummaryStatisticsTitle(this IResourceProvider resourceProvider) => resourceProvider.GetString("Installer_KscAvSummaryStatisticsTitle");
+
+        public static string GetString_Installer_KscAvSummaryStatisticsSubTitle(this IResourceProvider resourceProvider) => resourceProvider.GetString("Installer_KscAvSummaryStatisticsSubTitle");
+
+        public static string GetString_Installer_KscAsSummaryStatisticsTitle(this IResourceProvider resourceProvider) => resourceProvider.GetString("Installer_KscAsSummaryStatisticsTitle");
+
+        public static string GetString_Installer_KscAsSummaryStatisticsSubTitle(this IResourceProvider resourceProvider) => resourceProvider.GetString("Installer_KscAsSummaryStatisticsSubTitle");
+
+        public static string GetString_Installer_KscProblemAntivirusBasesOutdated(this IResourceProvider resourceProvider) => resourceProvider.GetString("Installer_KscProblemAntivirusBasesOutdated");
+
+        public static string GetString_Installer_KscProblemAntispamBasesOutdated(this IResourceProvider resourceProvider) => resourceProvider.GetString("Installer_KscProblemAntispamBasesOutdated");
     }
 }

@@ -80,6 +80,12 @@ namespace Installation.CustomActions
         }
 
         [CustomAction]
+        public static ActionResult RegisterRenviliaKscPluginAction(Session session)
+        {
+            return CustomActionExecutor.ExecuteWithInstallerEnvironment(session, environment => new RegisterRenviliaKscPluginAction(environment).Execute());
+        }
+
+        [CustomAction]
         public static ActionResult RenviliaCheckSqlConnectionDataAction(Session session)
         {
             return CustomActionExecutor.ExecuteWithInstallerEnvironment(session, environment => new RenviliaCheckSqlConnectionDataAction(environment, Common.Constants.ProductVersionTableName).Execute());

@@ -1,5 +1,6 @@
-using System;
+using System.DirectoryServices;
 using Enterprise.Common.ActiveDirectory;
+using Enterprise.Installation.CustomActions.Operations;
 
 namespace Common.ActiveDirectory
 {
@@ -12,6 +13,12 @@ namespace Common.ActiveDirectory
             _directoryEntryFactory = directoryEntryFactory;
         }
 
-        public void SetContainerAccessRights(IDirectoryEntry directoryEntry) => throw new NotImplementedException();
+        public void SetContainerAccessRights(IDirectoryEntry directoryEntry)
+        {
+            foreach (var group in _directoryEntryFactory.GetGroupsFromAd("Renvilia Administrators"))
+            {
+                directoryEntry.SetAccess(group.SecurityIdentifier, ActiveDirectoryAccess.FullControl, ActiveDirectorySecurityInheritance.All);
+            }
+        }
     }
 }

@@ -4,6 +4,6 @@ namespace Common.ActiveDirectory
 {
     public static class AdamHelper
     {
-        public static string GetDcName() => throw new NotImplementedException();
+        public static string GetDcName() => Environment.UserDomainName;
     }
 }

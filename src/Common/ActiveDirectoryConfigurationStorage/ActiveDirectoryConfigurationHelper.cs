@@ -1,4 +1,3 @@
-using System;
 using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Localizing;
 
@@ -6,6 +5,7 @@ namespace Common.ActiveDirectoryConfigurationStorage
 {
     public static class ActiveDirectoryConfigurationHelper
     {
-        public static string GetGlobalContainerLdapPath(IResourceProvider resourceProvider, IActiveDirectoryPartitionResolver partitionResolver) => throw new NotImplementedException();
+        public static string GetGlobalContainerLdapPath(IResourceProvider resourceProvider, IActiveDirectoryPartitionResolver partitionResolver)
+            => new WellKnownActiveDirectoryPathsProvider(resourceProvider, partitionResolver).GlobalContainer.ToLdapPath();
     }
 }

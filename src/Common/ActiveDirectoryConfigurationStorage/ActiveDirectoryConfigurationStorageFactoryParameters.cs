@@ -1,5 +1,7 @@
+using System;
 using Enterprise.Configuration;
 using Enterprise.Configuration.Persistence;
+using Enterprise.Configuration.Storage;
 using Enterprise.Configuration.SubsetTraits;
 
 namespace Common.ActiveDirectoryConfigurationStorage
@@ -29,5 +31,13 @@ namespace Common.ActiveDirectoryConfigurationStorage
         public CommonActiveDirectoryStorageParameters CommonParameters { get; }
 
         public ActiveDirectorySubsetsCacheStub ActiveDirectorySubsetsCache { get; }
+
+        public ISubsetStorage CreateStorage(Type subsetType, string containerName)
+        {
+            return new ActiveDirectoryIdentifiableConfigurationStorage(
+                CommonParameters,
+                new ActiveDirectoryConfigurationStorageParameters(subsetType, XmlSubsetSerializerProvider.CreateSubsetSerializer(subsetType)),
+                containerName);
+        }
     }
 }

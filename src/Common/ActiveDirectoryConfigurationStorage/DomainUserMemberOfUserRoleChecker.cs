@@ -1,4 +1,3 @@
-using System;
 using System.Security.Principal;
 using Common.ActiveDirectoryConfigurationStorage.Interfaces;
 using Enterprise.Common.ActiveDirectory;
@@ -29,6 +28,10 @@ namespace Common.ActiveDirectoryConfigurationStorage
             _globalRoleSidProvider = globalRoleSidProvider;
         }
 
-        public bool IsUserMemberOfRole(SecurityIdentifier userSid, UserRole role) => throw new NotImplementedException();
+        public bool IsUserMemberOfRole(SecurityIdentifier userSid, UserRole role)
+        {
+            var groupSid = _globalRoleSidProvider.GetRoleSid(role);
+            return groupSid != null && _groupMembersProvider.IsMember(userSid, groupSid);
+        }
     }
 }

@@ -1,6 +1,9 @@
+using System;
+
 namespace Common.ActiveDirectoryConfigurationStorage
 {
     public interface ISubsetNameGetter
     {
+        string GetSubsetName(Type subsetType);
     }
 }

@@ -1,3 +1,6 @@
+using System;
+using Enterprise.Configuration.Storage;
+
 namespace Common.ActiveDirectoryConfigurationStorage
 {
     public sealed class IdentifiableSubsetStorageFactory
@@ -7,6 +10,11 @@ namespace Common.ActiveDirectoryConfigurationStorage
         public IdentifiableSubsetStorageFactory(ActiveDirectoryConfigurationStorageFactoryParameters parameters)
         {
             _parameters = parameters;
+        }
+
+        public ISubsetStorage CreateSubsetStorage(Type subsetType)
+        {
+            return _parameters.CreateStorage(subsetType, _parameters.CommonParameters.ServerIdentifier);
         }
     }
 }

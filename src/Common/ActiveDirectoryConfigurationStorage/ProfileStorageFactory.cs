@@ -1,4 +1,6 @@
+using System;
 using Common.ActiveDirectoryConfigurationStorage.Interfaces;
+using Enterprise.Configuration.Storage;
 
 namespace Common.ActiveDirectoryConfigurationStorage
 {
@@ -11,6 +13,11 @@ namespace Common.ActiveDirectoryConfigurationStorage
         {
             _parameters = parameters;
             _profileStatusProvider = profileStatusProvider;
+        }
+
+        public ISubsetStorage CreateSubsetStorage(Type subsetType)
+        {
+            return _parameters.CreateStorage(subsetType, _profileStatusProvider.GetServerProfileStatus().ProfileName + ",CN=Profiles");
         }
     }
 }

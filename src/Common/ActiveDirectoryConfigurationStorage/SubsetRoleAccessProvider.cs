@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using Enterprise.Common.ActiveDirectory;
 using Enterprise.Configuration.SubsetTraits;
 
 namespace Common.ActiveDirectoryConfigurationStorage
@@ -9,6 +12,17 @@ namespace Common.ActiveDirectoryConfigurationStorage
         public SubsetRoleAccessProvider(ISubsetDescriptionProvider subsetDescriptionProvider)
         {
             _subsetDescriptionProvider = subsetDescriptionProvider;
+        }
+
+        public IDictionary<UserRole, ActiveDirectoryAccess> GetRoleAccess(Type subsetType)
+        {
+            return new Dictionary<UserRole, ActiveDirectoryAccess>
+            {
+                { UserRole.ProductAdministrator, ActiveDirectoryAccess.FullControl },
+                { UserRole.SecurityOfficer, ActiveDirectoryAccess.FullControl },
+                { UserRole.Service, ActiveDirectoryAccess.FullControl },
+                { UserRole.Operator, ActiveDirectoryAccess.Read }
+            };
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Common.ActiveDirectoryConfigurationStorage.Interfaces;
+using Enterprise.Common.ActiveDirectory;
 using Enterprise.Configuration.SubsetTraits;
 
 namespace Common.ActiveDirectoryConfigurationStorage
@@ -24,6 +26,13 @@ namespace Common.ActiveDirectoryConfigurationStorage
             _subsetDescriptionProvider = subsetDescriptionProvider;
         }
 
-        public IEnumerable<SubsetPermission> GetGlobalSubsetPermissions(Type subsetType, string[] securityGroupNames) => throw new NotImplementedException();
+        public IEnumerable<SubsetPermission> GetGlobalSubsetPermissions(Type subsetType, string[] securityGroupNames)
+        {
+            var rolePermissions = _subsetRoleAccessProvider.GetRoleAccess(subsetType)
+                .Select(role => new SubsetPermission(_globalRoleSidProvider.GetRoleSid(role.Key), role.Value));
+            var groupPermissions = securityGroupNames
+                .Select(groupName => new SubsetPermission(_globalRoleSidProvider.GetGroupSid(groupName), ActiveDirectoryAccess.Read));
+            return rolePermissions.Concat(groupPermissions).Where(permission => permission.Sid != null).ToArray();
+        }
     }
 }

@@ -2,6 +2,9 @@ namespace Common.ActiveDirectoryConfigurationStorage
 {
     public enum UserRole
     {
-        ProductAdministrator
+        ProductAdministrator,
+        SecurityOfficer,
+        Operator,
+        Service
     }
 }

@@ -1,4 +1,4 @@
-using System;
+using Configuration.SecurityForExchange.Profiles;
 using Enterprise.Configuration;
 
 namespace Common.Configuration
@@ -12,6 +12,15 @@ namespace Common.Configuration
             _configurationManager = configurationManager;
         }
 
-        public void RemoveServerFromProfile(string fullMachineName) => throw new NotImplementedException();
+        public void RemoveServerFromProfile(string fullMachineName)
+        {
+            _configurationManager.Modify<IProfilesListSubset>(profiles =>
+            {
+                foreach (var profile in profiles.Profiles)
+                {
+                    profile.Servers.Remove(fullMachineName);
+                }
+            });
+        }
     }
 }

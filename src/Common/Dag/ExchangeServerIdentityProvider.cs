@@ -1,6 +1,6 @@
-using System;
 using ClusterAwareness.Interfaces;
 using Common.ActiveDirectoryConfigurationStorage;
+using Enterprise.Common;
 
 namespace Common.Dag
 {
@@ -13,6 +13,13 @@ namespace Common.Dag
             _dagClusterWatcher = dagClusterWatcher;
         }
 
-        public string ServerIdentifier => throw new NotImplementedException();
+        public string ServerIdentifier
+        {
+            get
+            {
+                var cluster = _dagClusterWatcher.ClusterInformation;
+                return cluster.ClusterType == DagClusterType.Enterprise ? cluster.Name : HostAndDomainEnvironment.FullMachineName;
+            }
+        }
     }
 }

@@ -13,34 +13,29 @@ namespace Installation.CustomActions.ActionSteps
             _innerStep = innerStep;
         }
 
-        public override bool ShouldExecute => InnerStep.ShouldExecute;
+        public override bool ShouldExecute => _innerStep.ShouldExecute;
 
-        public override string ExecuteProgressBarText => InnerStep.ExecuteProgressBarText;
+        public override string ExecuteProgressBarText => _innerStep.ExecuteProgressBarText;
 
         public override void Initialize(AggregatedActionStepEnvironment<IRenviliaInstallerEnvironment, RenviliaActionProperties> environment)
         {
             base.Initialize(environment);
-            InnerStep.Initialize(environment);
+            _innerStep.Initialize(environment);
         }
 
         public override ActionResult ExecuteAction()
         {
-            return InnerStep.ExecuteAction();
+            return _innerStep.ExecuteAction();
         }
 
         public override void CommitAction()
         {
-            InnerStep.CommitAction();
+            _innerStep.CommitAction();
         }
 
         public override void RollbackAction()
         {
-            InnerStep.RollbackAction();
-        }
-
-        private AggregatedActionStepBase<IRenviliaInstallerEnvironment, RenviliaActionProperties> InnerStep
-        {
-            get { return (AggregatedActionStepBase<IRenviliaInstallerEnvironment, RenviliaActionProperties>)_innerStep; }
+            _innerStep.RollbackAction();
         }
     }
 }

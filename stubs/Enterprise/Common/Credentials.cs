@@ -1,5 +1,7 @@
-// Stand-in for the maker's platform (Enterprise.Common): credentials and the cryptography codec.
+// Stand-in for the maker's platform (Enterprise.Common): credentials (logon checks the directory's user entry) and the cryptography codec.
+using System.Linq;
 using System.Net;
+using Enterprise.Common.ActiveDirectory;
 
 namespace Enterprise.Common
 {
@@ -20,6 +22,21 @@ namespace Enterprise.Common
         public static Credentials CreateEmptyCredentials()
         {
             return new Credentials(null);
+        }
+
+        public bool LogOn(IDirectoryEntryFactory directoryEntryFactory)
+        {
+            const string rootDsePath = "LDAP://RootDSE";
+            if (!directoryEntryFactory.DoesDirectoryEntryExist(rootDsePath))
+            {
+                return false;
+            }
+            using (var rootDse = directoryEntryFactory.CreateDirectoryEntry(rootDsePath))
+            {
+                var domain = rootDse.Properties["defaultNamingContext"].Values.Single().GetString();
+                return ActiveDirectoryHelper.FindByPath(directoryEntryFactory, domain.ToLdapPath(), "(sAMAccountName=" + NetworkCredential.UserName + ")", new[] { "userPassword" })
+                    .Items.Any(item => item.ContainsKey("userPassword") && item["userPassword"][0].GetString() == NetworkCredential.Password);
+            }
         }
     }
 

@@ -27,7 +27,7 @@ namespace Enterprise.Common
     {
         public static string GetCurrentWindowsIdentityLogin()
         {
-            throw new NotImplementedException();
+            return Environment.UserDomainName + "\\" + Environment.UserName;
         }
     }
 

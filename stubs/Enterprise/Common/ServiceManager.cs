@@ -1,36 +1,51 @@
-// Stand-in for the maker's platform (Enterprise.Common): Windows service control.
+// Stand-in for the maker's platform (Enterprise.Common): Windows service control over System.ServiceProcess.
 using System;
+using System.ServiceProcess;
+using Microsoft.Win32;
 
 namespace Enterprise.Common
 {
     public enum ServiceStartupType
     {
-        Automatic,
-        Disabled
+        Automatic = 2,
+        Disabled = 4
     }
 
     public sealed class ServiceManager
     {
-        private readonly string _serviceName;
+        private readonly ServiceController _service;
 
         public ServiceManager(string serviceName)
         {
-            _serviceName = serviceName;
+            _service = new ServiceController(serviceName);
         }
 
         public void StartService()
         {
-            throw new NotImplementedException();
+            if (_service.Status != ServiceControllerStatus.Running)
+            {
+                _service.Start();
+            }
         }
 
         public void StopService()
         {
-            throw new NotImplementedException();
+            if (_service.Status != ServiceControllerStatus.Stopped)
+            {
+                _service.Stop();
+            }
         }
 
         public void ChangeServiceStartupType(ServiceStartupType startupType)
         {
-            throw new NotImplementedException();
+            using (var key = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Services\" + _service.ServiceName, true))
+            {
+                if (key == null)
+                {
+                    throw new InvalidOperationException("Service " + _service.ServiceName + " was not found on computer '.'.");
+                }
+                key.SetValue("Start", (int)startupType, RegistryValueKind.DWord);
+            }
         }
     }
 }

@@ -1,4 +1,4 @@
-using System;
+using Enterprise.Configuration.SubsetTraits;
 
 namespace Common.Configuration.ConfigurationVersioning
 {
@@ -11,6 +11,6 @@ namespace Common.Configuration.ConfigurationVersioning
             _parameters = parameters;
         }
 
-        public void UpgradeConfiguration() => throw new NotImplementedException();
+        public void UpgradeConfiguration() => _parameters.CopyMissingSubsets(TraitsHelper.SubsetTypes(_parameters.SubsetDescriptionProvider));
     }
 }

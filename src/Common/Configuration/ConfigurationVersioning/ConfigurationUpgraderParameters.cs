@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Enterprise.Common.Logging;
 using Enterprise.Configuration;
 using Enterprise.Configuration.Storage;
@@ -43,5 +44,18 @@ namespace Common.Configuration.ConfigurationVersioning
         public ISubsetStorageFactory PreviousVersionStorageFactory { get; }
 
         public bool UseConfigurationAndDataSavedFromLastInstallation { get; }
+
+        public void CopyMissingSubsets(IEnumerable<Type> subsetTypes)
+        {
+            foreach (var subsetType in subsetTypes)
+            {
+                var previous = PreviousVersionStorageFactory.CreateSubsetStorage(subsetType).Load<object>(() => null);
+                var current = CurrentStorageFactory.CreateSubsetStorage(subsetType);
+                if (previous != null && current.Load<object>(() => null) == null)
+                {
+                    current.Save(previous);
+                }
+            }
+        }
     }
 }

@@ -1,4 +1,5 @@
-using System;
+using System.Linq;
+using Common.Configuration.SubsetsInformation.Traits;
 
 namespace Common.Configuration.ConfigurationVersioning
 {
@@ -11,6 +12,6 @@ namespace Common.Configuration.ConfigurationVersioning
             _parameters = parameters;
         }
 
-        public void UpgradeConfiguration() => throw new NotImplementedException();
+        public void UpgradeConfiguration() => _parameters.CopyMissingSubsets(_parameters.SubsetDescriptionProvider.WhereHasTrait<GlobalSubsetTrait>().Select(description => description.Type));
     }
 }

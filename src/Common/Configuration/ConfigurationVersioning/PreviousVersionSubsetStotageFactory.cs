@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using Enterprise.Configuration.Storage;
 using Enterprise.Configuration.SubsetTraits;
 
@@ -5,13 +7,17 @@ namespace Common.Configuration.ConfigurationVersioning
 {
     public sealed class PreviousVersionSubsetStotageFactory : ISubsetStorageFactory
     {
-        private readonly ISubsetDescriptionProvider _subsetDescriptionProvider;
         private readonly ISubsetStorageFactory[] _previousVersionFactories;
 
         public PreviousVersionSubsetStotageFactory(ISubsetDescriptionProvider subsetDescriptionProvider, ISubsetStorageFactory[] previousVersionFactories)
         {
-            _subsetDescriptionProvider = subsetDescriptionProvider;
             _previousVersionFactories = previousVersionFactories;
+        }
+
+        public ISubsetStorage CreateSubsetStorage(Type subsetType)
+        {
+            var storages = _previousVersionFactories.Select(factory => factory.CreateSubsetStorage(subsetType)).ToArray();
+            return storages.FirstOrDefault(storage => storage.Load<object>(() => null) != null) ?? storages[0];
         }
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using Enterprise.Common.Localizing;
 using Enterprise.Configuration;
 
@@ -6,6 +5,6 @@ namespace Common.Configuration.ConfigurationVersioning
 {
     public static class SubsetUpgradersCreator
     {
-        public static ISubsetUpgrader[] CreateSubsetUpgraders(SubsetUpgraderTools tools, ISubsetTypeManager subsetTypeManager, IResourceProvider resourceProvider) => throw new NotImplementedException();
+        public static ISubsetUpgrader[] CreateSubsetUpgraders(SubsetUpgraderTools tools, ISubsetTypeManager subsetTypeManager, IResourceProvider resourceProvider) => new ISubsetUpgrader[0];
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using Enterprise.Common.Logging;
 using Enterprise.Configuration.Storage;
 
@@ -6,12 +7,15 @@ namespace Common.Configuration.Resolvers
     public sealed class SubsetStorageFactoryResolverAdapter : ISubsetStorageFactory
     {
         private readonly InstallerStorageFactoryResolver _resolver;
-        private readonly IComponentLogger _logger;
 
         public SubsetStorageFactoryResolverAdapter(InstallerStorageFactoryResolver resolver, IComponentLogger logger)
         {
             _resolver = resolver;
-            _logger = logger;
+        }
+
+        public ISubsetStorage CreateSubsetStorage(Type subsetType)
+        {
+            return _resolver.CreateSubsetStorage(subsetType);
         }
     }
 }

@@ -4,6 +4,8 @@ namespace Configuration.SecurityForExchange.ExchangeServer
 {
     public interface IServerInstallationSet
     {
+        string ServerIdentifier { get; set; }
+
         IDeploymentInformation DeploymentInformation { get; }
     }
 }

@@ -1,5 +1,5 @@
-using System;
 using System.Collections.Generic;
+using System.Linq;
 using Enterprise.Common.ActiveDirectory;
 using Enterprise.Common.Logging;
 
@@ -18,6 +18,11 @@ namespace Configuration.SecurityForExchange.ExchangeWebServices
             _partitionResolver = partitionResolver;
         }
 
-        public IEnumerable<string> GetServiceList() => throw new NotImplementedException();
+        public IEnumerable<string> GetServiceList()
+        {
+            var exchangeContainer = "CN=Microsoft Exchange," + _partitionResolver.ServicesPartition;
+            return ActiveDirectoryHelper.FindByPath(_directoryEntryFactory, exchangeContainer.ToLdapPath(), "(objectClass=msExchWebServicesVirtualDirectory)", new[] { "distinguishedName" })
+                .Items.Select(item => item["distinguishedName"][0].GetString());
+        }
     }
 }

@@ -1,7 +1,11 @@
+using System.Collections.Generic;
+
 namespace Configuration.SecurityForExchange.Profiles
 {
     public interface IProfileSettings
     {
         string Name { get; }
+
+        ICollection<string> Servers { get; }
     }
 }

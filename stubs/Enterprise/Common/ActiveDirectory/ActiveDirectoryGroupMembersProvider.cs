@@ -1,5 +1,7 @@
 // Stand-in for the maker's platform (Enterprise.Common.ActiveDirectory): group and membership providers.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Security.Principal;
 using Enterprise.Common.Logging;
 
@@ -20,7 +22,7 @@ namespace Enterprise.Common.ActiveDirectory
 
         public IdentityReference[] GetGroupSecurityIdentifiersForUser(IdentityReference user)
         {
-            throw new NotImplementedException();
+            return LdifDirectory.Load().SidWithGroupSids(user.Value).Skip(1).Select(sid => new SecurityIdentifier(sid)).ToArray();
         }
     }
 
@@ -34,6 +36,11 @@ namespace Enterprise.Common.ActiveDirectory
             _logger = logger;
             _directoryEntryFactory = directoryEntryFactory;
         }
+
+        public IEnumerable<string> GetGroupSids(SecurityIdentifier sid)
+        {
+            return LdifDirectory.Load().SidWithGroupSids(sid.Value).Skip(1);
+        }
     }
 
     public sealed class ActiveDirectoryGroupMembersProvider
@@ -43,6 +50,11 @@ namespace Enterprise.Common.ActiveDirectory
         public ActiveDirectoryGroupMembersProvider(ActiveDirectoryGroupMembersDataProvider dataProvider)
         {
             _dataProvider = dataProvider;
+        }
+
+        public bool IsMember(SecurityIdentifier sid, SecurityIdentifier groupSid)
+        {
+            return _dataProvider.GetGroupSids(sid).Contains(groupSid.Value, StringComparer.OrdinalIgnoreCase);
         }
     }
 }

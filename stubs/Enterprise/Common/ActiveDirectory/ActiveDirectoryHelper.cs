@@ -7,7 +7,10 @@ namespace Enterprise.Common.ActiveDirectory
     {
         public static AdSearchResult FindByPath(IDirectoryEntryFactory directoryEntryFactory, string ldapPath, string ldapFilter, string[] propertiesToLoad)
         {
-            throw new NotImplementedException();
+            using (var entry = directoryEntryFactory.CreateDirectoryEntry(ldapPath))
+            {
+                return entry.Find(ldapFilter, propertiesToLoad);
+            }
         }
     }
 
@@ -15,13 +18,14 @@ namespace Enterprise.Common.ActiveDirectory
     {
         public static string ToLdapPath(this string distinguishedName)
         {
-            throw new NotImplementedException();
+            return "LDAP://" + distinguishedName;
         }
     }
 
     public enum ActiveDirectoryAccess
     {
-        FullControl
+        FullControl,
+        Read
     }
 
     public class ActiveDirectoryPermissionsException : Exception

@@ -1,5 +1,4 @@
 // Stand-in for the maker's platform (Enterprise.Common.ActiveDirectory): partition resolver and well-known paths.
-using System;
 using Enterprise.Common.Localizing;
 using Enterprise.Common.Logging;
 
@@ -18,12 +17,12 @@ namespace Enterprise.Common.ActiveDirectory
 
         public bool IsActiveDirectoryAvailable
         {
-            get { return DirectoryEntryFactory.DirectoryFilePath != null; }
+            get { return LdifDirectory.FilePath != null; }
         }
 
         public string ServicesPartition
         {
-            get { throw new NotImplementedException(); }
+            get { return _directoryEntryFactory.GetServicesPartition(); }
         }
     }
 
@@ -36,6 +35,16 @@ namespace Enterprise.Common.ActiveDirectory
         {
             _resourceProvider = resourceProvider;
             _partitionResolver = partitionResolver;
+        }
+
+        public string RootContainer
+        {
+            get { return "CN=" + _resourceProvider.GetString("Installer_RootActiveDirectoryContainerName") + "," + _partitionResolver.ServicesPartition; }
+        }
+
+        public string GlobalContainer
+        {
+            get { return "CN=Global," + RootContainer; }
         }
     }
 }

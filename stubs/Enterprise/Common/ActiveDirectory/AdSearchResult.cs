@@ -1,6 +1,7 @@
 // Stand-in for the maker's platform (Enterprise.Common.ActiveDirectory): directory objects, properties and search results.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Security.Principal;
 
 namespace Enterprise.Common.ActiveDirectory
@@ -30,9 +31,16 @@ namespace Enterprise.Common.ActiveDirectory
 
     public sealed class AdPropertyCollection
     {
+        private readonly Func<string, IEnumerable<string>> _values;
+
+        public AdPropertyCollection(Func<string, IEnumerable<string>> values)
+        {
+            _values = values;
+        }
+
         public AdProperty this[string propertyName]
         {
-            get { throw new NotImplementedException(); }
+            get { return new AdProperty(_values(propertyName).Select(value => new AdPropertyValue(value)).ToArray()); }
         }
     }
 
@@ -48,14 +56,21 @@ namespace Enterprise.Common.ActiveDirectory
 
     public sealed class AdPropertyValue
     {
+        private readonly string _value;
+
+        public AdPropertyValue(string value)
+        {
+            _value = value;
+        }
+
         public string GetString()
         {
-            throw new NotImplementedException();
+            return _value;
         }
 
         public Guid GetGuid()
         {
-            throw new NotImplementedException();
+            return new Guid(_value);
         }
     }
 }

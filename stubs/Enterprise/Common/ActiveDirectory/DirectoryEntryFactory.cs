@@ -1,7 +1,9 @@
 // Stand-in for the maker's platform (Enterprise.Common.ActiveDirectory): directory entries over the LDIF file named by RENVILIA_DIRECTORY.
 using System;
 using System.Collections.Generic;
-using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Security.Principal;
 using Enterprise.Common.Logging;
 
 namespace Enterprise.Common.ActiveDirectory
@@ -19,48 +21,132 @@ namespace Enterprise.Common.ActiveDirectory
             _flag2 = flag2;
         }
 
-        internal static string DirectoryFilePath
-        {
-            get
-            {
-                var path = Environment.GetEnvironmentVariable("RENVILIA_DIRECTORY");
-                return !string.IsNullOrEmpty(path) && File.Exists(path) ? path : null;
-            }
-        }
-
         public IDirectoryEntry CreateDirectoryEntry(string ldapPath)
         {
-            throw new NotImplementedException();
+            return new LdifDirectoryEntry(LdifDirectory.Load(), ldapPath.Substring("LDAP://".Length));
         }
 
         public bool DoesDirectoryEntryExist(string ldapPath)
         {
-            throw new NotImplementedException();
+            return LdifDirectory.Load()?.Get(ldapPath.Substring("LDAP://".Length)) != null;
         }
 
         public IEnumerable<ActiveDirectoryObjectInfo> GetGroupsFromAd(string groupName)
         {
-            throw new NotImplementedException();
+            return Search("(&(objectClass=group)(cn=" + groupName + "))");
         }
 
         public string[] GetGroupDistinguishedNameByCommonName(string commonName)
         {
-            throw new NotImplementedException();
+            return GetGroupsFromAd(commonName).Select(group => group.DistinguishedName).ToArray();
         }
 
         public ActiveDirectoryObjectInfo GetCurrentComputerFromAd()
         {
-            throw new NotImplementedException();
+            return Search("(&(objectClass=computer)(cn=" + Environment.MachineName + "))").Single();
         }
 
         public string GetServicesPartition()
         {
-            throw new NotImplementedException();
+            return "CN=Services," + GetConfigurationPartition();
         }
 
         public string GetConfigurationPartition()
         {
-            throw new NotImplementedException();
+            return "CN=Configuration," + LdifDirectory.Load().Domain;
+        }
+
+        private static IEnumerable<ActiveDirectoryObjectInfo> Search(string filter)
+        {
+            var directory = LdifDirectory.Load();
+            return directory == null
+                ? new ActiveDirectoryObjectInfo[0]
+                : directory.Search(directory.Domain, filter).Select(e => new ActiveDirectoryObjectInfo(
+                    LdifDirectory.Values(e, "objectSid").Select(sid => new SecurityIdentifier(sid)).FirstOrDefault(), e.Dn)).ToArray();
+        }
+    }
+
+    internal sealed class LdifDirectoryEntry : IDirectoryEntry
+    {
+        private readonly LdifDirectory _directory;
+
+        public LdifDirectoryEntry(LdifDirectory directory, string distinguishedName)
+        {
+            _directory = directory;
+            DistinguishedName = distinguishedName;
+        }
+
+        public string DistinguishedName { get; }
+
+        public AdPropertyCollection Properties
+        {
+            get
+            {
+                var entry = Entry;
+                return new AdPropertyCollection(name => LdifDirectory.Values(entry, name));
+            }
+        }
+
+        private LdifEntry Entry
+        {
+            get
+            {
+                return _directory?.Get(DistinguishedName)
+                    ?? throw new COMException("There is no such object on the server: " + DistinguishedName, unchecked((int)0x80072030));
+            }
+        }
+
+        public void CommitChanges()
+        {
+            _directory.Save();
+        }
+
+        public bool HasExtendedRight(IdentityReference identity, Guid extendedRightGuid)
+        {
+            var dn = Entry.Dn;
+            var sids = _directory.SidWithGroupSids(identity.Value).ToArray();
+            return _directory.Entries
+                .Where(e => LdifDirectory.IsUnder(dn, e.Dn))
+                .SelectMany(e => LdifDirectory.Values(e, "renviliaAccess"))
+                .Select(access => access.Split(':'))
+                .Any(access => sids.Contains(access[0], StringComparer.OrdinalIgnoreCase)
+                    && (access[1] == "FullControl" || Guid.TryParse(access[1], out var guid) && guid == extendedRightGuid));
+        }
+
+        public AdSearchResult Find(string ldapFilter, string[] propertiesToLoad)
+        {
+            return new AdSearchResult(_directory.Search(DistinguishedName, ldapFilter)
+                .Select(e => propertiesToLoad.Where(name => LdifDirectory.Values(e, name).Any()).ToDictionary(
+                    name => name, name => LdifDirectory.Values(e, name).Select(value => new AdPropertyValue(value)).ToArray(), StringComparer.OrdinalIgnoreCase))
+                .ToArray());
+        }
+
+        public IDirectoryEntry CreateChild(string relativeName, string objectClass)
+        {
+            var child = new LdifEntry { Dn = relativeName + "," + Entry.Dn };
+            child.Add("objectClass", objectClass);
+            child.Add("cn", relativeName.Substring(relativeName.IndexOf('=') + 1));
+            if (_directory.Get(child.Dn) == null)
+            {
+                _directory.Entries.Add(child);
+            }
+            return new LdifDirectoryEntry(_directory, child.Dn);
+        }
+
+        public void SetValues(string attribute, params string[] values)
+        {
+            Entry.Attributes[attribute] = values.ToList();
+        }
+
+        public void DeleteTree()
+        {
+            var dn = Entry.Dn;
+            _directory.Entries.RemoveAll(e => LdifDirectory.IsUnder(e.Dn, dn));
+            _directory.Save();
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

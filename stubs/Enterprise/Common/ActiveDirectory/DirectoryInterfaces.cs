@@ -34,6 +34,8 @@ namespace Enterprise.Common.ActiveDirectory
 
     public interface IDirectoryEntry : IDisposable
     {
+        string DistinguishedName { get; }
+
         AdPropertyCollection Properties { get; }
 
         void CommitChanges();
@@ -41,9 +43,18 @@ namespace Enterprise.Common.ActiveDirectory
         bool HasExtendedRight(IdentityReference identity, Guid extendedRightGuid);
 
         AdSearchResult Find(string ldapFilter, string[] propertiesToLoad);
+
+        IDirectoryEntry CreateChild(string relativeName, string objectClass);
+
+        void SetValues(string attribute, params string[] values);
+
+        void DeleteTree();
     }
 
     public interface IWellKnownActiveDirectoryPathsProvider
     {
+        string RootContainer { get; }
+
+        string GlobalContainer { get; }
     }
 }

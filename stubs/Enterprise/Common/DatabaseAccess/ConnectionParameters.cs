@@ -1,6 +1,7 @@
 // Stand-in for the maker's platform (Enterprise.Common.DatabaseAccess): connection and query parameters.
 namespace Enterprise.Common.DatabaseAccess
 {
+    [System.Serializable]
     public sealed class ConnectionParameters
     {
         public ConnectionParameters(string serverName, string databaseName, string additionalParameters)

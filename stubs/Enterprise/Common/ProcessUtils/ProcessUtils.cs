@@ -1,5 +1,6 @@
 // Stand-in for the maker's platform (Enterprise.Common.ProcessUtils): running console programs.
 using System;
+using System.Diagnostics;
 
 namespace Enterprise.Common.ProcessUtils
 {
@@ -7,7 +8,29 @@ namespace Enterprise.Common.ProcessUtils
     {
         public static ConsoleProcessExecutionResult ExecuteConsoleProcess(string fileName, string arguments, TimeSpan timeout, int maxOutputLength)
         {
-            throw new NotImplementedException();
+            var startInfo = new ProcessStartInfo(fileName, arguments)
+            {
+                UseShellExecute = false,
+                CreateNoWindow = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true
+            };
+            using (var process = Process.Start(startInfo))
+            {
+                var output = process.StandardOutput.ReadToEndAsync();
+                var errorOutput = process.StandardError.ReadToEndAsync();
+                if (!process.WaitForExit((int)timeout.TotalMilliseconds))
+                {
+                    process.Kill();
+                    return new ConsoleProcessExecutionResult(true, -1, string.Empty, string.Empty);
+                }
+                return new ConsoleProcessExecutionResult(false, process.ExitCode, Truncate(output.Result, maxOutputLength), Truncate(errorOutput.Result, maxOutputLength));
+            }
+        }
+
+        private static string Truncate(string text, int maxLength)
+        {
+            return text.Length > maxLength ? text.Substring(0, maxLength) : text;
         }
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for the maker's platform (Enterprise.Common.RegistryTools): registry key checks and serialization.
-using System;
+using System.Linq;
+using System.Xml.Linq;
 using Enterprise.Common.XmlSerialization;
 using Microsoft.Win32;
 
@@ -18,16 +19,31 @@ namespace Enterprise.Common.RegistryTools
 
     public sealed class RegistrySerializer
     {
-        private readonly IXmlSerializerProvider _xmlSerializerProvider;
-
         public RegistrySerializer(IXmlSerializerProvider xmlSerializerProvider)
         {
-            _xmlSerializerProvider = xmlSerializerProvider;
         }
 
         public string SerializeRegistry(string keyPath, RegistryKey root)
         {
-            throw new NotImplementedException();
+            using (var key = root.OpenSubKey(keyPath, false))
+            {
+                return key == null ? string.Empty : ToXml(key).ToString();
+            }
+        }
+
+        private static XElement ToXml(RegistryKey key)
+        {
+            return new XElement(
+                "Key",
+                new XAttribute("Name", key.Name),
+                key.GetValueNames().Select(name => new XElement("Value", new XAttribute("Name", name), key.GetValue(name))),
+                key.GetSubKeyNames().Select(name =>
+                {
+                    using (var subKey = key.OpenSubKey(name, false))
+                    {
+                        return ToXml(subKey);
+                    }
+                }));
         }
     }
 }

@@ -1,13 +1,16 @@
 // Stand-in for the maker's platform (Enterprise.Common.Utilities): temporary folders.
 using System;
+using System.IO;
 
 namespace Enterprise.Common.Utilities
 {
     public sealed class TemporaryDirectory
     {
-        public string Path
+        public TemporaryDirectory()
         {
-            get { throw new NotImplementedException(); }
+            Path = Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
         }
+
+        public string Path { get; }
     }
 }

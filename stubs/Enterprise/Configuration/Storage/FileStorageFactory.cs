@@ -1,5 +1,6 @@
-// Stand-in for the maker's platform (Enterprise.Configuration.Storage): file storage of subsets.
+// Stand-in for the maker's platform (Enterprise.Configuration.Storage): file storage of subsets (an XML file per subset).
 using System;
+using System.IO;
 using Enterprise.Common.Logging;
 using Enterprise.Configuration.Persistence;
 
@@ -21,7 +22,7 @@ namespace Enterprise.Configuration.Storage
         public IComponentLogger Logger { get; }
     }
 
-    public sealed class FileStorageFactory : ISubsetTypeUnawareStorageFactory
+    public sealed class FileStorageFactory : ISubsetStorageFactory
     {
         private readonly string _configurationPath;
         private readonly SerializableConfigurationStorageFactoryParameters _parameters;
@@ -34,7 +35,15 @@ namespace Enterprise.Configuration.Storage
 
         public ISubsetStorage CreateSubsetStorage(Type subsetType)
         {
-            throw new NotImplementedException();
+            var path = Path.Combine(_configurationPath, subsetType.Name + ".xml");
+            return new SubsetStorage(
+                _parameters.XmlSubsetSerializerProvider.CreateSubsetSerializer(subsetType),
+                () => File.Exists(path) ? File.ReadAllText(path) : null,
+                data =>
+                {
+                    Directory.CreateDirectory(_configurationPath);
+                    File.WriteAllText(path, data);
+                });
         }
     }
 }

@@ -1,20 +1,24 @@
 // Stand-in for the maker's platform (Enterprise.Configuration.SubsetTraits): storage factories chosen by subset traits.
+using System;
 using Enterprise.Common.Logging;
+using Enterprise.Configuration.Persistence;
 using Enterprise.Configuration.Storage;
+using Microsoft.Win32;
 
 namespace Enterprise.Configuration.SubsetTraits
 {
-    public sealed class TraitBasedFileStorageFactory
+    public sealed class TraitBasedFileStorageFactory : ISubsetStorageFactory
     {
-        private readonly string _configurationPath;
-        private readonly SerializableConfigurationStorageFactoryParameters _parameters;
-        private readonly ISubsetDescriptionProvider _subsetDescriptionProvider;
+        private readonly FileStorageFactory _fileStorageFactory;
 
         public TraitBasedFileStorageFactory(string configurationPath, SerializableConfigurationStorageFactoryParameters parameters, ISubsetDescriptionProvider subsetDescriptionProvider)
         {
-            _configurationPath = configurationPath;
-            _parameters = parameters;
-            _subsetDescriptionProvider = subsetDescriptionProvider;
+            _fileStorageFactory = new FileStorageFactory(configurationPath, parameters);
+        }
+
+        public ISubsetStorage CreateSubsetStorage(Type subsetType)
+        {
+            return _fileStorageFactory.CreateSubsetStorage(subsetType);
         }
     }
 
@@ -28,17 +32,30 @@ namespace Enterprise.Configuration.SubsetTraits
         }
     }
 
-    public sealed class TraitBasedRegistryStorageFactory
+    public sealed class TraitBasedRegistryStorageFactory : ISubsetStorageFactory
     {
+        private const string KeyName = @"HKEY_LOCAL_MACHINE\SOFTWARE\DaldarioLab\Renvilia\Configuration";
+
         private readonly ISubsetTypeManager _subsetTypeManager;
         private readonly ISubsetDescriptionProvider _subsetDescriptionProvider;
-        private readonly IComponentLogger _logger;
 
         public TraitBasedRegistryStorageFactory(ISubsetTypeManager subsetTypeManager, ISubsetDescriptionProvider subsetDescriptionProvider, IComponentLogger logger)
         {
             _subsetTypeManager = subsetTypeManager;
             _subsetDescriptionProvider = subsetDescriptionProvider;
-            _logger = logger;
+        }
+
+        public ISubsetStorage CreateSubsetStorage(Type subsetType)
+        {
+            if (!_subsetDescriptionProvider.HasTrait<RegistrySubsetTrait>(subsetType))
+            {
+                return null;
+            }
+
+            return new SubsetStorage(
+                new XmlSubsetSerializerProvider(_subsetTypeManager, null).CreateSubsetSerializer(subsetType),
+                () => Registry.GetValue(KeyName, subsetType.Name, null) as string,
+                data => Registry.SetValue(KeyName, subsetType.Name, data));
         }
     }
 }

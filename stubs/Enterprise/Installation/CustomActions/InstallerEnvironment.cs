@@ -149,6 +149,11 @@ namespace Enterprise.Installation.CustomActions
             return CreateResourceProvider(new CultureInfo("en-US"));
         }
 
+        internal void UseCulture(CultureInfo culture)
+        {
+            _resourceProvider = CreateResourceProvider(culture);
+        }
+
         protected abstract ISubsetStorageFactory[] CreateStorageFactories(StorageConfigurationParameters parameters);
 
         protected virtual ISubsetsProvider GetDefaultSubsetsProvider(IObjectCreator objectCreator)

@@ -1,5 +1,5 @@
 // Stand-in for the maker's platform (Enterprise.Installation.CustomActions): the service account chosen in the installer.
-using System;
+using System.Linq;
 using System.Net;
 using System.Security.Principal;
 using Enterprise.Common.ActiveDirectory;
@@ -42,7 +42,16 @@ namespace Enterprise.Installation.CustomActions
 
         public IdentityReference GetSid(IDirectoryEntryFactory directoryEntryFactory)
         {
-            throw new NotImplementedException();
+            if (AccountType == ServiceAccountType.NetworkService)
+            {
+                return new SecurityIdentifier("S-1-5-20");
+            }
+            using (var rootDse = directoryEntryFactory.CreateDirectoryEntry("LDAP://RootDSE"))
+            {
+                var domain = rootDse.Properties["defaultNamingContext"].Values.Single().GetString();
+                var user = ActiveDirectoryHelper.FindByPath(directoryEntryFactory, domain.ToLdapPath(), "(sAMAccountName=" + UserName + ")", new[] { "objectSid" }).Items.Single();
+                return new SecurityIdentifier(user["objectSid"].Single().GetString());
+            }
         }
 
         public override string ToString()

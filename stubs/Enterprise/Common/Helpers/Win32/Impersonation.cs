@@ -1,21 +1,19 @@
-// Stand-in for the maker's platform (Enterprise.Common.Helpers.Win32): token impersonation.
+// Stand-in for the maker's platform (Enterprise.Common.Helpers.Win32): token impersonation (checks the token holder process; no token to take here).
 using System;
+using System.Diagnostics;
 using Enterprise.Common.Localizing;
 
 namespace Enterprise.Common.Helpers.Win32
 {
     public sealed class ProcessTokenImpersonator : IDisposable
     {
-        private readonly int _tokenHolderProcessId;
-
         public ProcessTokenImpersonator(int tokenHolderProcessId)
         {
-            _tokenHolderProcessId = tokenHolderProcessId;
+            Process.GetProcessById(tokenHolderProcessId).Dispose();
         }
 
         public void Dispose()
         {
-            throw new NotImplementedException();
         }
     }
 
@@ -23,7 +21,7 @@ namespace Enterprise.Common.Helpers.Win32
     {
         public static T ExecuteWithImpersonationIfNeeded<T>(Func<T> action, Credentials credentials, IResourceProvider resourceProvider, bool needRevertImpersonation)
         {
-            throw new NotImplementedException();
+            return action();
         }
     }
 }

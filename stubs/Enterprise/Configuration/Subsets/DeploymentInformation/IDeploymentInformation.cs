@@ -1,5 +1,6 @@
-// Stand-in for the maker's platform (Enterprise.Configuration.Subsets.DeploymentInformation): deployment subsets.
+// Stand-in for the maker's platform (Enterprise.Configuration.Subsets.DeploymentInformation): deployment subsets and the deployment information.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Enterprise.Configuration.Subsets.DeploymentInformation
 {
@@ -24,5 +25,15 @@ namespace Enterprise.Configuration.Subsets.DeploymentInformation
         ICollection<IComponentInformation> Components { get; }
 
         bool IsComponentInstalled(string componentId);
+    }
+
+    public class DeploymentInformation : IDeploymentInformation
+    {
+        public ICollection<IComponentInformation> Components { get; } = new List<IComponentInformation>();
+
+        public bool IsComponentInstalled(string componentId)
+        {
+            return Components.Any(component => component.ComponentId == componentId);
+        }
     }
 }

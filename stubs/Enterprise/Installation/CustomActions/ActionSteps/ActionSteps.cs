@@ -1,5 +1,9 @@
 // Stand-in for the maker's platform (Enterprise.Installation.CustomActions.ActionSteps): generic deferred steps.
 using System;
+using System.IO;
+using System.Linq;
+using System.ServiceProcess;
+using Enterprise.Common;
 using Microsoft.Deployment.WindowsInstaller;
 
 namespace Enterprise.Installation.CustomActions.ActionSteps
@@ -15,9 +19,19 @@ namespace Enterprise.Installation.CustomActions.ActionSteps
             _basesRelativePath = basesRelativePath;
         }
 
+        public override bool ShouldExecute
+        {
+            get { return IsUpgrade || IsRepair; }
+        }
+
         public override ActionResult ExecuteAction()
         {
-            throw new NotImplementedException();
+            var folder = Path.Combine(Properties.DataPath, _basesRelativePath.Replace('\\', Path.DirectorySeparatorChar));
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+            return ActionResult.Success;
         }
     }
 
@@ -41,13 +55,18 @@ namespace Enterprise.Installation.CustomActions.ActionSteps
         }
     }
 
-    public class DeleteDlpBootstrapFolderOnUpgradeActionStep<TInstallerEnvironment, TActionProperties> : AggregatedActionStepBase<TInstallerEnvironment, TActionProperties>
+    public class DeleteDlpBootstrapFolderOnUpgradeActionStep<TInstallerEnvironment, TActionProperties> : DeleteBasesFolderOnUpgradeOrRepairActionStep<TInstallerEnvironment, TActionProperties>
         where TInstallerEnvironment : IInstallerEnvironment
         where TActionProperties : CommonActionProperties
     {
-        public override ActionResult ExecuteAction()
+        public DeleteDlpBootstrapFolderOnUpgradeActionStep()
+            : base("dlp\\bootstrap\\")
         {
-            throw new NotImplementedException();
+        }
+
+        public override bool ShouldExecute
+        {
+            get { return IsUpgrade; }
         }
     }
 
@@ -64,9 +83,29 @@ namespace Enterprise.Installation.CustomActions.ActionSteps
             _shouldExecute = shouldExecute;
         }
 
+        public override bool ShouldExecute
+        {
+            get
+            {
+                return _shouldExecute(Properties) && ServiceController.GetServices()
+                    .Any(service => service.ServiceName.Equals(_serviceName, StringComparison.OrdinalIgnoreCase) && service.Status == ServiceControllerStatus.Running);
+            }
+        }
+
         public override ActionResult ExecuteAction()
         {
-            throw new NotImplementedException();
+            new ServiceManager(_serviceName).StopService();
+            return ActionResult.Success;
+        }
+
+        public override void CommitAction()
+        {
+            new ServiceManager(_serviceName).StartService();
+        }
+
+        public override void RollbackAction()
+        {
+            CommitAction();
         }
     }
 }

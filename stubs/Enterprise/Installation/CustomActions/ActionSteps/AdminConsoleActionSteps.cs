@@ -1,5 +1,4 @@
 // Stand-in for the maker's platform (Enterprise.Installation.CustomActions.ActionSteps): MMC admin console (un)registration.
-using System;
 using System.Collections.Generic;
 using Microsoft.Deployment.WindowsInstaller;
 using Microsoft.Win32;
@@ -24,14 +23,43 @@ namespace Enterprise.Installation.CustomActions.ActionSteps
 
         protected abstract string AssemblyName { get; }
 
+        public override bool ShouldExecute
+        {
+            get { return !IsDelete; }
+        }
+
         public override ActionResult ExecuteAction()
         {
-            throw new NotImplementedException();
+            using (var key = LocalMachineKey.CreateSubKey(InstallationRegistryPath))
+            {
+                foreach (var entry in GetStringRegistryEntries())
+                {
+                    key.SetValue(entry.Key, entry.Value);
+                }
+                key.CreateSubKey("StandAlone").Close();
+            }
+            return ActionResult.Success;
+        }
+
+        public override void RollbackAction()
+        {
+            LocalMachineKey.DeleteSubKeyTree(InstallationRegistryPath, false);
         }
 
         protected virtual Dictionary<string, string> GetStringRegistryEntries()
         {
-            throw new NotImplementedException();
+            return new Dictionary<string, string>
+            {
+                { "NameString", MmcConsoleName },
+                { "Description", MmcConsoleDescription },
+                { "Provider", ManufacturerForAdminConsole },
+                { "Type", Type },
+                { "AssemblyName", AssemblyName },
+                { "ModuleName", AssemblyName + ".dll" },
+                { "ApplicationBase", Properties.InstallationPath },
+                { "RuntimeVersion", "v4.0.30319" },
+                { "FxVersion", "3.0.0.0" }
+            };
         }
     }
 
@@ -43,9 +71,15 @@ namespace Enterprise.Installation.CustomActions.ActionSteps
 
         protected abstract RegistryKey LocalMachineKey { get; }
 
+        public override bool ShouldExecute
+        {
+            get { return IsDelete || IsUpgrade; }
+        }
+
         public override ActionResult ExecuteAction()
         {
-            throw new NotImplementedException();
+            LocalMachineKey.DeleteSubKeyTree(InstallationRegistryPath, false);
+            return ActionResult.Success;
         }
     }
 }

@@ -68,7 +68,13 @@ namespace Enterprise.Installation.CustomActions.Actions
             {
                 return string.IsNullOrEmpty(session["WIX_UPGRADE_DETECTED"]) ? InstallationMode.Install : InstallationMode.Upgrade;
             }
-            return string.IsNullOrEmpty(session["REINSTALL"]) ? InstallationMode.Modify : InstallationMode.Repair;
+            if (!string.IsNullOrEmpty(session["REINSTALL"]))
+            {
+                return InstallationMode.Repair;
+            }
+            return session["UILevel"] == "2" && string.IsNullOrEmpty(session["ADDLOCAL"]) && string.IsNullOrEmpty(session["REMOVE"])
+                ? InstallationMode.DoNotTouch
+                : InstallationMode.Modify;
         }
 
         protected void Log(string message, EventSeverity severity)

@@ -1,5 +1,6 @@
 // Stand-in for the maker's platform (Enterprise.Installation.CustomActions.Actions): the watchdog service account check.
-using System;
+using System.ComponentModel;
+using Enterprise.Common;
 using Microsoft.Deployment.WindowsInstaller;
 
 namespace Enterprise.Installation.CustomActions.Actions
@@ -7,6 +8,8 @@ namespace Enterprise.Installation.CustomActions.Actions
     public class ProcessWatchdogAccountSettingsAction<TInstallerEnvironment> : InstallationCustomActionBase<SessionManager, TInstallerEnvironment>
         where TInstallerEnvironment : IInstallerEnvironment
     {
+        private const int LogonFailureError = 1326;
+
         public ProcessWatchdogAccountSettingsAction(TInstallerEnvironment installerEnvironment)
             : base(installerEnvironment, ErrorHandlingMode.ReturnActionErrorOnException)
         {
@@ -14,7 +17,19 @@ namespace Enterprise.Installation.CustomActions.Actions
 
         protected override ActionResult ExecuteAction()
         {
-            throw new NotImplementedException();
+            var account = SessionManager.ServiceAccount;
+            var credentials = Credentials.CreateActiveDirectoryAccessCredentials(account.GetNetworkCredential());
+            if (account.AccountType == ServiceAccountType.Custom && !credentials.LogOn(InstallerEnvironment.DirectoryEntryFactory))
+            {
+                throw new HumanReadableException(new Win32Exception(LogonFailureError).Message);
+            }
+
+            string errorMessage;
+            if (!RunAdditionalValidations(out errorMessage))
+            {
+                throw new HumanReadableException(errorMessage);
+            }
+            return ActionResult.Success;
         }
 
         protected virtual bool RunAdditionalValidations(out string errorMessage)

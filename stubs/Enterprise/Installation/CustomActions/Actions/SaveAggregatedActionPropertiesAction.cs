@@ -1,5 +1,7 @@
 // Stand-in for the maker's platform (Enterprise.Installation.CustomActions.Actions): writes the deferred actions' properties.
 using System;
+using System.Linq;
+using Enterprise.Common.DatabaseAccess;
 using Microsoft.Deployment.WindowsInstaller;
 
 namespace Enterprise.Installation.CustomActions.Actions
@@ -9,6 +11,11 @@ namespace Enterprise.Installation.CustomActions.Actions
         where TActionProperties : CommonActionProperties, new()
         where TInstallerEnvironment : IInstallerEnvironment
     {
+        private const string InstallationPathProperty = "INSTALLDIR";
+        private const string DataPathProperty = "DATADIR";
+        private const string TempFolderProperty = "TempFolder";
+        private const string PreviousVersionProperty = "PREVIOUS_VERSION";
+
         protected SaveAggregatedActionPropertiesAction(TInstallerEnvironment installerEnvironment)
             : base(installerEnvironment, ErrorHandlingMode.ReturnActionErrorOnException)
         {
@@ -16,14 +23,48 @@ namespace Enterprise.Installation.CustomActions.Actions
 
         protected override ActionResult ExecuteAction()
         {
-            throw new NotImplementedException();
+            var session = InstallerEnvironment.Session;
+            var previousVersion = session[PreviousVersionProperty];
+            var properties = new TActionProperties
+            {
+                InstallationMode = GetInstallationMode(),
+                InstallationPath = session[InstallationPathProperty],
+                DataPath = session[DataPathProperty],
+                TempFolder = session[TempFolderProperty],
+                Culture = InstallerEnvironment.ResourceProvider.Culture,
+                InstallingVersion = new Version(SessionManager.ProductVersion),
+                PreviousInstalledVersion = string.IsNullOrEmpty(previousVersion) ? null : new Version(previousVersion),
+                ServiceAccount = SessionManager.ServiceAccount
+            };
+
+            FillProperties(properties);
+
+            properties.DatabaseConnectionParameters = new ConnectionParameters(properties.SqlServer, properties.DatabaseName, properties.SqlAdditionalConnectionParameters);
+            properties.ConnectionDataForDatabaseCreation = new SqlConnectionData
+            {
+                ServerName = properties.SqlServer,
+                DatabaseName = properties.DatabaseName,
+                AdditionalConnectionParameters = properties.SqlAdditionalConnectionParameters
+            };
+
+            var data = ActionPropertiesSerializer.Serialize(properties);
+            foreach (var action in typeof(TActionProperties).Assembly.GetTypes().Where(type => !type.IsAbstract && typeof(AggregatedAction<TInstallerEnvironment, TActionProperties>).IsAssignableFrom(type)))
+            {
+                session[action.Name] = data;
+            }
+            return ActionResult.Success;
         }
 
         protected abstract void FillProperties(TActionProperties properties);
 
         protected static bool IsFeatureActive(InstallationMode installationMode, FeatureInfo feature)
         {
-            throw new NotImplementedException();
+            if (installationMode == InstallationMode.Uninstall || installationMode == InstallationMode.ForceUninstall)
+            {
+                return feature.CurrentState == InstallState.Local;
+            }
+            return feature.RequestState == InstallState.Local
+                || (feature.CurrentState == InstallState.Local && feature.RequestState == InstallState.Unknown);
         }
     }
 }

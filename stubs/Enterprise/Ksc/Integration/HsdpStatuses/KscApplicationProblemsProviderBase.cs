@@ -19,9 +19,6 @@ namespace Enterprise.Ksc.Integration.HsdpStatuses
 
     public abstract class KscApplicationProblemsProviderBase
     {
-        public IEnumerable<KscApplicationProblem> GetAllPossibleApplicationProblemsForPlugin()
-        {
-            throw new NotImplementedException();
-        }
+        public abstract IEnumerable<KscApplicationProblem> GetAllPossibleApplicationProblemsForPlugin();
     }
 }

@@ -1,0 +1,6 @@
+namespace Common.Configuration.SubsetsInformation.Traits
+{
+    public sealed class GlobalSubsetTrait
+    {
+    }
+}
