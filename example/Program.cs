@@ -15,6 +15,8 @@ namespace Installation.Host
             "  An action is immediate; deferred:<action>, rollback:<action> and commit:<action> run it with the run mode\n" +
             "  Scheduled, Rollback or Commit and CustomActionData = the value of the property named after the action.";
 
+        private static readonly string[] Modes = { "", "deferred", "rollback", "commit" };
+
         private static int Main(string[] args)
         {
             if (args.Length < 2)
@@ -23,28 +25,30 @@ namespace Installation.Host
                 return 2;
             }
             var actions = Assembly.Load("Installation.CustomActions").GetType("Installation.CustomActions.CustomActions", true);
-            var steps = args.Skip(1).Select(argument => Parse(actions, argument)).ToArray();
-            var unknown = Array.FindIndex(steps, step => step.Item1 == null);
+            var steps = args.Skip(1).Select(argument => argument.Split(new[] { ':' }, 2))
+                .Select(parts => Tuple.Create(actions.GetMethod(parts.Last(), BindingFlags.Public | BindingFlags.Static), Array.IndexOf(Modes, parts.Length == 1 ? "" : parts[0])))
+                .ToArray();
+            var unknown = Array.FindIndex(steps, step => step.Item1?.IsDefined(typeof(CustomActionAttribute), false) != true || step.Item2 < 0);
             if (unknown >= 0)
             {
                 Console.Error.WriteLine("no custom action '{0}'\n{1}", args[unknown + 1], Usage);
                 return 2;
             }
-            Session package;
+            Session session;
             try
             {
-                package = Installer.OpenPackage(args[0], true);
+                session = Installer.OpenPackage(args[0], true);
             }
             catch (InstallerException e)
             {
                 Console.Error.WriteLine("{0}: {1}", args[0], e.Message);
                 return 2;
             }
-            using (var session = package)
+            using (session)
             {
                 foreach (var step in steps)
                 {
-                    var result = Run(session, step.Item1, step.Item2);
+                    var result = Run(session, step.Item1, step.Item2 == 0 ? (InstallRunMode?)null : InstallRunMode.Scheduled + step.Item2 - 1);
                     Console.WriteLine("{0}: {1}", step.Item1.Name, result);
                     if (result == ActionResult.Failure || result == ActionResult.UserExit)
                     {
@@ -57,19 +61,6 @@ namespace Installation.Host
                 }
             }
             return 0;
-        }
-
-        private static Tuple<MethodInfo, InstallRunMode?> Parse(Type actions, string argument)
-        {
-            var colon = argument.IndexOf(':');
-            var method = actions.GetMethod(argument.Substring(colon + 1), BindingFlags.Public | BindingFlags.Static);
-            var modes = new[] { "", "deferred", "rollback", "commit" };
-            var kind = Array.IndexOf(modes, colon < 0 ? "" : argument.Substring(0, colon));
-            if (method == null || kind < 0 || !method.IsDefined(typeof(CustomActionAttribute), false))
-            {
-                return Tuple.Create<MethodInfo, InstallRunMode?>(null, null);
-            }
-            return Tuple.Create(method, kind == 0 ? (InstallRunMode?)null : InstallRunMode.Scheduled + kind - 1);
         }
 
         // Each action gets a session object of its own, as Windows Installer gives it; a deferred one sees only its

@@ -9,18 +9,14 @@ namespace ClusterAwareness
     {
         private readonly IDirectoryEntryFactory _directoryEntryFactory;
         private readonly IActiveDirectoryPartitionResolver _partitionResolver;
-        private readonly IComponentLogger _logger;
         private readonly string _machineName;
 
         public ActiveDirectoryDagClusterWatcher(
-            IDirectoryEntryFactory directoryEntryFactory,
-            IActiveDirectoryPartitionResolver partitionResolver,
-            IComponentLogger logger,
+            IDirectoryEntryFactory directoryEntryFactory, IActiveDirectoryPartitionResolver partitionResolver, IComponentLogger logger,
             string machineName)
         {
             _directoryEntryFactory = directoryEntryFactory;
             _partitionResolver = partitionResolver;
-            _logger = logger;
             _machineName = machineName;
         }
 

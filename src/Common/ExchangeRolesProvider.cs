@@ -4,8 +4,6 @@ namespace Common
 {
     public sealed class ExchangeRolesProvider : IExchangeRolesProvider
     {
-        private const string RolesRegistryPath = @"SOFTWARE\Microsoft\ExchangeServer\v15\";
-
         public bool IsEdgeTransportRoleExist => IsRoleConfigured("EdgeTransportRole");
 
         public bool IsHubTransportRoleExist => IsRoleConfigured("HubTransportRole");
@@ -14,7 +12,7 @@ namespace Common
 
         private static bool IsRoleConfigured(string role)
         {
-            using (var key = Registry.LocalMachine.OpenSubKey(RolesRegistryPath + role))
+            using (var key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\ExchangeServer\v15\" + role))
             {
                 return key != null && !string.IsNullOrEmpty(key.GetValue("ConfiguredVersion") as string);
             }

@@ -1,1 +1,1 @@
--- Placeholder: the script is written with the database work (issue 6).
+CREATE TABLE ReportsData (Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, ReportType INT NOT NULL, CreationTime DATETIME NOT NULL, Data VARBINARY(8000) NULL);

@@ -4,9 +4,6 @@ namespace Installation.UserContextHolder
 {
     internal static class Program
     {
-        private static void Main()
-        {
-            Thread.Sleep(Timeout.Infinite);
-        }
+        private static void Main() => Thread.Sleep(Timeout.Infinite);
     }
 }

@@ -14,22 +14,15 @@ namespace System.ServiceProcess
     {
         private const string ServicesPath = @"SYSTEM\CurrentControlSet\Services";
 
-        public ServiceController(string name)
-        {
-            ServiceName = name;
-        }
+        public ServiceController(string name) => ServiceName = name;
 
-        public string ServiceName { get; private set; }
+        public string ServiceName { get; }
 
         public ServiceControllerStatus Status
-        {
-            get { return (ServiceControllerStatus)Enum.Parse(typeof(ServiceControllerStatus), (string)Open(false).GetValue("RenviliaStatus", "Stopped")); }
-        }
+            => (ServiceControllerStatus)Enum.Parse(typeof(ServiceControllerStatus), (string)Open(false).GetValue("RenviliaStatus", "Stopped"));
 
         public static ServiceController[] GetServices()
-        {
-            return Registry.LocalMachine.CreateSubKey(ServicesPath).GetSubKeyNames().Select(name => new ServiceController(name)).ToArray();
-        }
+            => Registry.LocalMachine.CreateSubKey(ServicesPath).GetSubKeyNames().Select(name => new ServiceController(name)).ToArray();
 
         public void Start()
         {
@@ -40,10 +33,7 @@ namespace System.ServiceProcess
             Write(ServiceControllerStatus.Running);
         }
 
-        public void Stop()
-        {
-            Write(ServiceControllerStatus.Stopped);
-        }
+        public void Stop() => Write(ServiceControllerStatus.Stopped);
 
         private void Write(ServiceControllerStatus status)
         {
@@ -53,14 +43,7 @@ namespace System.ServiceProcess
             }
         }
 
-        private RegistryKey Open(bool writable)
-        {
-            var key = Registry.LocalMachine.OpenSubKey(ServicesPath + "\\" + ServiceName, writable);
-            if (key == null)
-            {
-                throw new InvalidOperationException("Service " + ServiceName + " was not found on computer '.'.");
-            }
-            return key;
-        }
+        private RegistryKey Open(bool writable) => Registry.LocalMachine.OpenSubKey(ServicesPath + "\\" + ServiceName, writable)
+            ?? throw new InvalidOperationException("Service " + ServiceName + " was not found on computer '.'.");
     }
 }

@@ -6,14 +6,14 @@
      feature <Name> <installed> <requested>     a feature and its states, as DTF's InstallState names:
                                                 Unknown, Broken, Advertised, Absent, Local, Source, Default
    Run modes: LogEnabled and RollbackEnabled are on, Maintenance when the package sets Installed; MsiSetMode sets and
-   clears any mode (a host marks deferred actions Scheduled, Rollback or Commit). The session's database answers the
-   one query DTF enumerates features with: SELECT `Feature` FROM `Feature`.
+   clears any (a host marks deferred actions Scheduled, Rollback or Commit). The database answers the one query DTF
+   enumerates features with: SELECT `Feature` FROM `Feature`.
 
-   The log goes to standard output as in an MSI verbose log: property changes, feature states set, action starts,
-   log text (Info, ActionData) and message boxes (FatalExit, Error, Warning, User), unless an external UI (MsiSetExternalUI) takes
-   them. A message box gets the answer of a silent UI: its default button (IDOK for an OK box). Formatting knows [n] (field n), [\c] and [PROPERTY].
-   Also kernel32's FormatMessageW, which Microsoft.Deployment.WindowsInstaller.dll.config maps here: DTF words its
-   exceptions with it. */
+   The log goes to standard output as in an MSI verbose log: property changes, feature states set, action starts, log
+   text (Info, ActionData) and message boxes (FatalExit, Error, Warning, User), unless an external UI (MsiSetExternalUI)
+   takes them. A message box gets a silent UI's answer: its default button. Formatting knows [n], [\c] and [PROPERTY].
+   Also kernel32's FormatMessageW (mapped here by Microsoft.Deployment.WindowsInstaller.dll.config), which DTF words
+   its exceptions with. */
 #include <pthread.h>
 #include <stdarg.h>
 #include <stdint.h>

@@ -9,6 +9,7 @@ using Enterprise.Installation.CustomActions;
 using Installation.CustomActions.Actions;
 using Microsoft.Deployment.WindowsInstaller;
 using Xunit;
+using static Installation.CustomActions.Tests.TestEnvironment;
 
 namespace Installation.CustomActions.Tests
 {
@@ -16,10 +17,7 @@ namespace Installation.CustomActions.Tests
     {
         private readonly string _folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
 
-        public void Dispose()
-        {
-            Directory.Delete(_folder, true);
-        }
+        public void Dispose() => Directory.Delete(_folder, true);
 
         [Fact]
         public void SaveGivesEveryAggregatedActionTheInstallationFromTheSession()
@@ -39,22 +37,18 @@ namespace Installation.CustomActions.Tests
         public void SaveGivesAnUninstallTheInstalledFeaturesAndTheStoredDatabase()
         {
             var identifier = Guid.Empty;
-            using (var package = new TestPackage())
+            Run(environment =>
             {
-                CustomActionExecutor.ExecuteWithInstallerEnvironment(package.Session, environment =>
-                {
-                    var configuration = environment.CreateConfigurationManager(_folder);
-                    dynamic database = environment.SubsetTypeManager.CreateObject<IBackendDatabaseConfiguration2>();
-                    database.SqlServerName = "sql2";
-                    database.DatabaseName = "Db2";
-                    database.FailoverPartner = "sql3";
-                    configuration.Save((IBackendDatabaseConfiguration2)database);
-                    var identity = configuration.Load<IInstallationIdentitySubset>();
-                    configuration.Save(identity);
-                    identifier = identity.InstallationIdentifier;
-                    return ActionResult.Success;
-                });
-            }
+                var configuration = environment.CreateConfigurationManager(_folder);
+                dynamic database = environment.SubsetTypeManager.CreateObject<IBackendDatabaseConfiguration2>();
+                database.SqlServerName = "sql2";
+                database.DatabaseName = "Db2";
+                database.FailoverPartner = "sql3";
+                configuration.Save((IBackendDatabaseConfiguration2)database);
+                var identity = configuration.Load<IInstallationIdentitySubset>();
+                configuration.Save(identity);
+                identifier = identity.InstallationIdentifier;
+            });
 
             var properties = Save(
                 "feature Antispam Local Absent", "feature Antivirus Local Absent", "feature AvVsapi Absent Absent", "Installed=1",

@@ -2,12 +2,12 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using Enterprise.Installation.CustomActions;
 using Installation.CustomActions.Actions;
 using Microsoft.Deployment.WindowsInstaller;
 using Microsoft.Win32;
 using Xunit;
+using static Installation.CustomActions.Tests.TestEnvironment;
 
 namespace Installation.CustomActions.Tests
 {
@@ -24,7 +24,7 @@ namespace Installation.CustomActions.Tests
 
         public AggregatedActionsTests()
         {
-            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Source() + "/../../../stubs/bin") + Path.PathSeparator + _path);
+            Environment.SetEnvironmentVariable("PATH", StubsBin + Path.PathSeparator + _path);
             Environment.SetEnvironmentVariable("RENVILIA_EXCHANGE_ROOT", _folder);
             Array.ForEach(Services, service => SetService(service, "Running"));
             Registry.LocalMachine.CreateSubKey(Ksc).SetValue("ConnInstalled", 1);
@@ -49,10 +49,10 @@ namespace Installation.CustomActions.Tests
         {
             using (var package = Package(Upgrade))
             {
-                Assert.Equal(ActionResult.Success, Run(package, CustomActions.InstallInitializeActions, InstallRunMode.Scheduled));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallInitializeActions, InstallRunMode.Scheduled));
                 Assert.Equal("Stopped Stopped Stopped Stopped 4 ksc: bases:0", State());
 
-                Assert.Equal(ActionResult.Success, Run(package, CustomActions.InstallInitializeActions, InstallRunMode.Commit));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallInitializeActions, InstallRunMode.Commit));
                 Assert.Equal("Running Running Running Stopped 4 ksc: bases:0", State());
             }
         }
@@ -62,7 +62,7 @@ namespace Installation.CustomActions.Tests
         {
             using (var package = Package("SERVICE_ACCOUNT_TYPE=Custom", @"SERVICE_ACCOUNT_NAME=TEST\svc"))
             {
-                Assert.Equal(ActionResult.Success, Run(package, CustomActions.InstallInitializeActions, InstallRunMode.Scheduled));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallInitializeActions, InstallRunMode.Scheduled));
                 Assert.Equal("Running Stopped Stopped Running 2 ksc:1 bases:4", State());
                 Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(_folder, "Install")));
                 Assert.Equal(1, Registry.LocalMachine.OpenSubKey(@"SECURITY\Policy\SeServiceLogonRight").GetValue(@"TEST\svc"));
@@ -76,11 +76,11 @@ namespace Installation.CustomActions.Tests
             using (var package = Package(Upgrade))
             using (File.Open(Path.Combine(_folder, "Install/bin/old.dll"), FileMode.Open, FileAccess.Read, FileShare.None))
             {
-                Assert.Equal(ActionResult.Failure, Run(package, CustomActions.InstallInitializeActions, InstallRunMode.Scheduled));
+                Assert.Equal(ActionResult.Failure, RunDeferred(package, CustomActions.InstallInitializeActions, InstallRunMode.Scheduled));
                 Assert.Contains("old.dll", package.Messages.Single());
                 Assert.Equal("Stopped Stopped Stopped Stopped 4 ksc: bases:4", State());
 
-                Assert.Equal(ActionResult.Success, Run(package, CustomActions.InstallInitializeActions, InstallRunMode.Rollback));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallInitializeActions, InstallRunMode.Rollback));
                 Assert.Equal("Stopped Running Running Running 2 ksc:1 bases:4", State());
             }
         }
@@ -93,11 +93,11 @@ namespace Installation.CustomActions.Tests
             Registry.LocalMachine.CreateSubKey(SnapIn).SetValue("NameString", "Renvilia");
             using (var package = Package("Installed=1", "REMOVE=ALL"))
             {
-                Assert.Equal(ActionResult.Success, Run(package, CustomActions.InstallInitializeActionsX64, InstallRunMode.Scheduled));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallInitializeActionsX64, InstallRunMode.Scheduled));
                 Assert.Null(Registry.LocalMachine.OpenSubKey(SnapIn));
                 Assert.Equal("Other", Agents("Hub") + Agents("Frontend"));
 
-                Assert.Equal(ActionResult.Success, Run(package, CustomActions.InstallInitializeActionsX64, InstallRunMode.Rollback));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallInitializeActionsX64, InstallRunMode.Rollback));
                 Assert.Equal("Renvilia Antispam Filter Agent,Other,Renvilia Routing Antispam Filter Agent,Renvilia Antivirus Filter Agent", Agents("Hub"));
                 Assert.Equal("Renvilia Frontend Agent", Agents("Frontend"));
             }
@@ -116,24 +116,6 @@ namespace Installation.CustomActions.Tests
             return package;
         }
 
-        // As Windows Installer runs a deferred action: a session object of its own, the run mode and CustomActionData.
-        private static ActionResult Run(TestPackage package, Func<Session, ActionResult> action, InstallRunMode mode)
-        {
-            package.Session["CustomActionData"] = package[action.Method.Name];
-            package.Session.SetMode(mode, true);
-            try
-            {
-                using (var session = Session.FromHandle(package.Session.Handle, false))
-                {
-                    return action(session);
-                }
-            }
-            finally
-            {
-                package.Session.SetMode(mode, false);
-            }
-        }
-
         private static string Service(string name) => @"SYSTEM\CurrentControlSet\Services\" + name;
 
         private static void SetService(string name, string status)
@@ -146,17 +128,11 @@ namespace Installation.CustomActions.Tests
         }
 
         private string State()
-        {
-            return string.Join(" ", Services.Select(service => Registry.LocalMachine.OpenSubKey(Service(service)).GetValue("RenviliaStatus")))
-                + " " + Registry.LocalMachine.OpenSubKey(Service("RenviliaWatchdog")).GetValue("Start") + " ksc:" + Registry.LocalMachine.OpenSubKey(Ksc).GetValue("ConnInstalled")
-                + " bases:" + Bases.Count(folder => Directory.Exists(Path.Combine(_folder, folder)));
-        }
+            => string.Join(" ", Services.Select(service => Registry.LocalMachine.OpenSubKey(Service(service)).GetValue("RenviliaStatus")))
+            + " " + Registry.LocalMachine.OpenSubKey(Service("RenviliaWatchdog")).GetValue("Start") + " ksc:" + Registry.LocalMachine.OpenSubKey(Ksc).GetValue("ConnInstalled")
+            + " bases:" + Bases.Count(folder => Directory.Exists(Path.Combine(_folder, folder)));
 
         private string Agents(string service)
-        {
-            return string.Join(",", File.ReadAllLines(Path.Combine(_folder, "TransportAgents-" + service + ".txt")).Select(line => line.Split('\t')[0]));
-        }
-
-        private static string Source([CallerFilePath] string path = "") => path;
+            => string.Join(",", File.ReadAllLines(Path.Combine(_folder, "TransportAgents-" + service + ".txt")).Select(line => line.Split('\t')[0]));
     }
 }

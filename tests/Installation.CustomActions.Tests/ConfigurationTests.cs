@@ -8,9 +8,9 @@ using Configuration.SecurityForExchange.Profiles;
 using Enterprise.Configuration.Subsets.DeploymentInformation;
 using Enterprise.Configuration.Subsets.Miscellaneous;
 using Enterprise.Configuration.Subsets.Updates;
-using Microsoft.Deployment.WindowsInstaller;
 using Microsoft.Win32;
 using Xunit;
+using static Installation.CustomActions.Tests.TestEnvironment;
 
 namespace Installation.CustomActions.Tests
 {
@@ -81,18 +81,6 @@ namespace Installation.CustomActions.Tests
             Assert.Equal(force, File.Exists(ConfigurationFile("IRenviliaDeploymentInformation")));
             Assert.True(File.Exists(ConfigurationFile("IBackendDatabaseConfiguration2")));
             Assert.Equal(!force, File.ReadAllText(directory).Contains("dn: CN=IProfilesListSubset_9.0.0.0,CN=Global,CN=Renvilia,CN=Services"));
-        }
-
-        private static void Run(Action<IRenviliaInstallerEnvironment> action, params string[] properties)
-        {
-            using (var package = new TestPackage(properties))
-            {
-                CustomActionExecutor.ExecuteWithInstallerEnvironment(package.Session, environment =>
-                {
-                    action(environment);
-                    return ActionResult.Success;
-                });
-            }
         }
 
         private string ConfigurationFile(string subset) => Path.Combine(_folder, "Configuration", subset + ".xml");

@@ -60,9 +60,7 @@ namespace Installation.CustomActions.Tests
         }
 
         private static string Group(string container, string name)
-        {
-            return "dn: CN=Renvilia " + name + "," + container + ",DC=test\nobjectClass: group\ncn: Renvilia " + name + "\n\n";
-        }
+            => "dn: CN=Renvilia " + name + "," + container + ",DC=test\nobjectClass: group\ncn: Renvilia " + name + "\n\n";
 
         private string Detect()
         {

@@ -7,6 +7,7 @@ using Enterprise.Common.Helpers;
 using Microsoft.Deployment.WindowsInstaller;
 using Microsoft.Win32;
 using Xunit;
+using static Installation.CustomActions.Tests.TestEnvironment;
 
 namespace Installation.CustomActions.Tests
 {
@@ -20,12 +21,7 @@ namespace Installation.CustomActions.Tests
         {
             File.WriteAllText(_directory, "dn: DC=test\nobjectClass: domainDNS\n\ndn: CN=svc,DC=test\nsAMAccountName: svc\nuserPassword: secret\n\ndn: CN=other,DC=test\nsAMAccountName: other\n");
             Environment.SetEnvironmentVariable("RENVILIA_DIRECTORY", _directory);
-            var root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "stubs", "bin")))
-            {
-                root = Path.GetDirectoryName(root);
-            }
-            Environment.SetEnvironmentVariable("PATH", Path.Combine(root, "stubs", "bin") + Path.PathSeparator + _previousPath);
+            Environment.SetEnvironmentVariable("PATH", StubsBin + Path.PathSeparator + _previousPath);
         }
 
         public void Dispose()

@@ -1,4 +1,3 @@
-using System;
 using BusinessRules.Scanning;
 using Exchange.Scanning.Antispam.Interfaces;
 
@@ -6,6 +5,6 @@ namespace BusinessRules.Antispam
 {
     public sealed class AntispamPerformanceCounterSet : ProductFeaturePerformanceCounterSetWithVerdicts<AntispamVerdict>
     {
-        public static AntispamPerformanceCounterSet Instance => throw new NotImplementedException();
+        public static AntispamPerformanceCounterSet Instance { get; } = new AntispamPerformanceCounterSet();
     }
 }

@@ -1,10 +1,9 @@
-using System;
 using BusinessRules.Scanning;
 
 namespace BusinessRules.Antivirus
 {
     public sealed class AntivirusPerformanceCounterSet : ProductFeaturePerformanceCounterSetWithVerdicts<AntivirusVerdict>
     {
-        public static AntivirusPerformanceCounterSet Instance => throw new NotImplementedException();
+        public static AntivirusPerformanceCounterSet Instance { get; } = new AntivirusPerformanceCounterSet();
     }
 }

@@ -1,18 +1,17 @@
-using System;
 using Enterprise.Common.PerformanceCounters;
 
 namespace BusinessRules.Scanning
 {
     public class ProductFeaturePerformanceCounterSet
     {
-        public PerformanceCounterDescriptor TotalScanned => throw new NotImplementedException();
+        public PerformanceCounterDescriptor TotalScanned { get; } = new PerformanceCounterDescriptor("Objects scanned");
 
-        public PerformanceCounterDescriptor ScansPerSecond => throw new NotImplementedException();
+        public PerformanceCounterDescriptor ScansPerSecond { get; } = new PerformanceCounterDescriptor("Objects scanned per second");
 
-        public PerformanceCounterDescriptor TimedOutScans => throw new NotImplementedException();
+        public PerformanceCounterDescriptor TimedOutScans { get; } = new PerformanceCounterDescriptor("Scans timed out");
 
-        public PerformanceCounterDescriptor AverageScanningTime => throw new NotImplementedException();
+        public PerformanceCounterDescriptor AverageScanningTime { get; } = new PerformanceCounterDescriptor("Average scan time");
 
-        public PerformanceCounterDescriptor ActiveScanningThreads => throw new NotImplementedException();
+        public PerformanceCounterDescriptor ActiveScanningThreads { get; } = new PerformanceCounterDescriptor("Active scanning threads");
     }
 }

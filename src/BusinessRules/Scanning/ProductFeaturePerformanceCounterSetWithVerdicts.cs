@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Enterprise.Common.PerformanceCounters;
 
 namespace BusinessRules.Scanning
@@ -7,6 +8,7 @@ namespace BusinessRules.Scanning
     public class ProductFeaturePerformanceCounterSetWithVerdicts<TVerdict> : ProductFeaturePerformanceCounterSet
         where TVerdict : struct
     {
-        public IDictionary<TVerdict, PerformanceCounterDescriptor> VerdictCounters => throw new NotImplementedException();
+        public IDictionary<TVerdict, PerformanceCounterDescriptor> VerdictCounters { get; } = Enum.GetValues(typeof(TVerdict)).Cast<TVerdict>()
+            .ToDictionary(verdict => verdict, verdict => new PerformanceCounterDescriptor("Objects " + verdict));
     }
 }

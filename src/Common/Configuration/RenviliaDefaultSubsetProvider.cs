@@ -12,19 +12,12 @@ namespace Common.Configuration
         private readonly ISubsetTypeManager _subsetTypeManager;
 
         public RenviliaDefaultSubsetProvider(ISubsetTypeManager subsetTypeManager, IResourceProvider englishResourceProvider)
-        {
-            _subsetTypeManager = subsetTypeManager;
-        }
+            => _subsetTypeManager = subsetTypeManager;
 
         public object GetSubset(Type subsetType)
-        {
-            if (subsetType == typeof(IInstallationIdentitySubset))
-            {
-                return Create(subsetType, nameof(IInstallationIdentitySubset.InstallationIdentifier), Guid.NewGuid());
-            }
-
-            return subsetType == typeof(IProductVersionSubsetGlobal) ? Create(subsetType, nameof(IProductVersionSubsetGlobal.ProductVersion), "0.0") : null;
-        }
+            => subsetType == typeof(IInstallationIdentitySubset) ? Create(subsetType, nameof(IInstallationIdentitySubset.InstallationIdentifier), Guid.NewGuid())
+            : subsetType == typeof(IProductVersionSubsetGlobal) ? Create(subsetType, nameof(IProductVersionSubsetGlobal.ProductVersion), "0.0")
+            : null;
 
         private object Create(Type subsetType, string property, object value)
         {

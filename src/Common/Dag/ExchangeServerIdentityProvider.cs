@@ -8,10 +8,7 @@ namespace Common.Dag
     {
         private readonly IDagClusterWatcher _dagClusterWatcher;
 
-        public ExchangeServerIdentityProvider(IDagClusterWatcher dagClusterWatcher)
-        {
-            _dagClusterWatcher = dagClusterWatcher;
-        }
+        public ExchangeServerIdentityProvider(IDagClusterWatcher dagClusterWatcher) => _dagClusterWatcher = dagClusterWatcher;
 
         public string ServerIdentifier
         {

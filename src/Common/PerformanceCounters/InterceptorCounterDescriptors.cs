@@ -1,14 +1,13 @@
-using System;
 using Enterprise.Common.PerformanceCounters;
 
 namespace Common.PerformanceCounters
 {
     public static class InterceptorCounterDescriptors
     {
-        public static PerformanceCounterDescriptor MailboxAntivirus => throw new NotImplementedException();
+        public static PerformanceCounterDescriptor MailboxAntivirus { get; } = new PerformanceCounterDescriptor("Average VSAPI interception time");
 
-        public static PerformanceCounterDescriptor TransportAntivirus => throw new NotImplementedException();
+        public static PerformanceCounterDescriptor TransportAntivirus { get; } = new PerformanceCounterDescriptor("Average transport interception time");
 
-        public static PerformanceCounterDescriptor TransportAntispam => throw new NotImplementedException();
+        public static PerformanceCounterDescriptor TransportAntispam { get; } = TransportAntivirus;
     }
 }

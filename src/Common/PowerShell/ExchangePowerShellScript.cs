@@ -1,5 +1,6 @@
-using System.Diagnostics;
+using System.Threading;
 using Enterprise.Common.Logging;
+using Enterprise.Common.ProcessUtils;
 
 namespace Common.PowerShell
 {
@@ -17,27 +18,13 @@ namespace Common.PowerShell
         public string Run(string script)
         {
             _logger.WriteInformation("PowerShell: " + script);
-            var startInfo = new ProcessStartInfo("powershell.exe", "-NoProfile -NonInteractive -Command -")
+            var result = ProcessUtils.ExecuteConsoleProcess("powershell.exe", "-NoProfile -NonInteractive -Command -", Timeout.InfiniteTimeSpan, int.MaxValue,
+                "Add-PSSnapin Microsoft.Exchange.Management.PowerShell." + (_powershellVersion == PowershellVersion.V2 ? "E2010; " : "Admin; ") + script + "\n");
+            if (result.ExitCode != 0)
             {
-                UseShellExecute = false,
-                CreateNoWindow = true,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true
-            };
-            using (var process = Process.Start(startInfo))
-            {
-                process.StandardInput.WriteLine("Add-PSSnapin Microsoft.Exchange.Management.PowerShell." + (_powershellVersion == PowershellVersion.V2 ? "E2010; " : "Admin; ") + script);
-                process.StandardInput.Close();
-                var error = process.StandardError.ReadToEndAsync();
-                var output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                if (process.ExitCode != 0)
-                {
-                    throw new PowerShellScriptExecutionException(error.Result);
-                }
-                return output;
+                throw new PowerShellScriptExecutionException(result.ErrorOutput);
             }
+            return result.Output;
         }
     }
 }

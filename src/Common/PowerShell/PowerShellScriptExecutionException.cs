@@ -6,7 +6,6 @@ namespace Common.PowerShell
     {
         public PowerShellScriptExecutionException(string message)
             : base(message)
-        {
-        }
+        { }
     }
 }

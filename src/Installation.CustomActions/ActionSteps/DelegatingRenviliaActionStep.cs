@@ -9,9 +9,7 @@ namespace Installation.CustomActions.ActionSteps
         private readonly IAggregatedActionStep<IRenviliaInstallerEnvironment, RenviliaActionProperties> _innerStep;
 
         public DelegatingRenviliaActionStep(IAggregatedActionStep<IRenviliaInstallerEnvironment, RenviliaActionProperties> innerStep)
-        {
-            _innerStep = innerStep;
-        }
+            => _innerStep = innerStep;
 
         public override bool ShouldExecute => _innerStep.ShouldExecute;
 
@@ -23,19 +21,10 @@ namespace Installation.CustomActions.ActionSteps
             _innerStep.Initialize(environment);
         }
 
-        public override ActionResult ExecuteAction()
-        {
-            return _innerStep.ExecuteAction();
-        }
+        public override ActionResult ExecuteAction() => _innerStep.ExecuteAction();
 
-        public override void CommitAction()
-        {
-            _innerStep.CommitAction();
-        }
+        public override void CommitAction() => _innerStep.CommitAction();
 
-        public override void RollbackAction()
-        {
-            _innerStep.RollbackAction();
-        }
+        public override void RollbackAction() => _innerStep.RollbackAction();
     }
 }

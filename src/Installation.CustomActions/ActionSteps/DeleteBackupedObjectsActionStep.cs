@@ -1,13 +1,15 @@
-using System;
-using Microsoft.Deployment.WindowsInstaller;
+using System.IO;
+using Enterprise.Installation.CustomActions.FileTools;
 
 namespace Installation.CustomActions.ActionSteps
 {
     public sealed class DeleteBackupedObjectsActionStep : RenviliaActionStepBase
     {
-        public override ActionResult ExecuteAction()
+        public override bool Impersonate => false;
+
+        public override void CommitAction()
         {
-            throw new NotImplementedException();
+            new BackedUpFilesHolder(Path.Combine(Properties.TempFolder, "ProductFolders"), InstallerEnvironment.Logger, GetType().Name).Dispose();
         }
     }
 }

@@ -1,13 +1,17 @@
-using System;
-using Microsoft.Deployment.WindowsInstaller;
+using System.Diagnostics;
 
 namespace Installation.CustomActions.ActionSteps
 {
     public sealed class KillUserImpersonationContextHolderProcess : RenviliaActionStepBase
     {
-        public override ActionResult ExecuteAction()
+        public override bool Impersonate => false;
+
+        public override void CommitAction()
         {
-            throw new NotImplementedException();
+            using (var process = Process.GetProcessById(Properties.InstallingUserTokenHolderPid))
+            {
+                process.Kill();
+            }
         }
     }
 }

@@ -1,13 +1,43 @@
 using System;
+using System.Linq;
+using Common.ActiveDirectory;
+using Enterprise.Common.ActiveDirectory;
+using Enterprise.Installation.CustomActions;
 using Microsoft.Deployment.WindowsInstaller;
 
 namespace Installation.CustomActions.ActionSteps
 {
     public sealed class RegisterRenviliaSecurityGroupsActionStep : RenviliaActionStepBase
     {
+        private static readonly string[] GroupNames = { "Renvilia Administrators", "Renvilia AV Operators", "Renvilia AV Security Officers", "Renvilia Watchdog Service" };
+
+        public override bool ShouldExecute
+            => IsInstallOrUpgradeOrRepair && InstallerEnvironment.ActiveDirectoryPartitionResolver.IsActiveDirectoryAvailable && !Properties.DoForceInstallServer;
+
         public override ActionResult ExecuteAction()
         {
-            throw new NotImplementedException();
+            var factory = InstallerEnvironment.DirectoryEntryFactory;
+            var domain = factory.GetConfigurationPartition().Split(new[] { ',' }, 2)[1];
+            using (var users = factory.CreateDirectoryEntry(("CN=Users," + domain).ToLdapPath()))
+            {
+                foreach (var name in GroupNames.Where(name => !factory.GetGroupsFromAd(name).Any()))
+                {
+                    users.CreateChild("CN=" + name, "group").CommitChanges();
+                }
+            }
+            if (IsInstall && IsServiceInstalling)
+            {
+                var account = Properties.ServiceAccount.AccountType == ServiceAccountType.Custom
+                    ? ActiveDirectoryHelper.FindByPath(factory, domain.ToLdapPath(), "(sAMAccountName=" + Properties.ServiceAccount.UserName + ")", new[] { "distinguishedName" })
+                        .Items.Single()["distinguishedName"].Single().GetString()
+                    : factory.GetCurrentComputerFromAd().DistinguishedName;
+                using (var group = factory.CreateDirectoryEntry(factory.GetWatchdogGroupDistinguishedName().ToLdapPath()))
+                {
+                    group.SetValues("member", group.Properties["member"].Values.Select(value => value.GetString()).Union(new[] { account }, StringComparer.OrdinalIgnoreCase).ToArray());
+                    group.CommitChanges();
+                }
+            }
+            return ActionResult.Success;
         }
     }
 }

@@ -21,12 +21,9 @@ namespace Installation.CustomActions.Actions
 
         protected override string AvSummaryStatisticsSubTitle => InstallerEnvironment.ResourceProvider.GetString_Installer_KscAvSummaryStatisticsSubTitle();
 
-        protected override void RegisterProductSpecificItems()
-        {
-            RegisterDashboardSummaryStatistics(
-                "AsSummaryStatistics",
-                InstallerEnvironment.ResourceProvider.GetString_Installer_KscAsSummaryStatisticsTitle(),
-                InstallerEnvironment.ResourceProvider.GetString_Installer_KscAsSummaryStatisticsSubTitle());
-        }
+        protected override void RegisterProductSpecificItems() => RegisterDashboardSummaryStatistics(
+            "AsSummaryStatistics",
+            InstallerEnvironment.ResourceProvider.GetString_Installer_KscAsSummaryStatisticsTitle(),
+            InstallerEnvironment.ResourceProvider.GetString_Installer_KscAsSummaryStatisticsSubTitle());
     }
 }

@@ -1,1 +1,2 @@
--- Placeholder: the script is written with the database work (issue 6).
+CREATE TABLE CONFIGURATION_TABLE_NAME (SchemaVersion INT NOT NULL);
+INSERT INTO CONFIGURATION_TABLE_NAME (SchemaVersion) VALUES (1);

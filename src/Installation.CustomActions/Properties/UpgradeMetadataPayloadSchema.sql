@@ -1,1 +1,2 @@
--- Placeholder: the script is written with the database work (issue 6).
+DELETE FROM PayloadSchemas WHERE Name = 'Backup';
+INSERT INTO PayloadSchemas (Name, SchemaText) VALUES ('Backup', 'PAYLOAD_SCHEMA');

@@ -1,1 +1,1 @@
--- Placeholder: the script is written with the database work (issue 6).
+IF NOT EXISTS (SELECT * FROM sys.tables WHERE name = 'PayloadSchemas') CREATE TABLE PayloadSchemas (Name NVARCHAR(128) NOT NULL PRIMARY KEY, SchemaText NTEXT NOT NULL);

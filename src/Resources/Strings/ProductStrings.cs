@@ -7,11 +7,6 @@ namespace Resources.Strings
         private static ResourceManager _resourceManager;
 
         public static ResourceManager ResourceManager
-        {
-            get
-            {
-                return _resourceManager ?? (_resourceManager = new ResourceManager("Installation.CustomActions.Resources.Strings.Strings", typeof(ProductStrings).Assembly));
-            }
-        }
+            => _resourceManager ?? (_resourceManager = new ResourceManager("Installation.CustomActions.Resources.Strings.Strings", typeof(ProductStrings).Assembly));
     }
 }

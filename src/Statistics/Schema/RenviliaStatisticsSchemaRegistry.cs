@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Enterprise.Statistics.Core;
 using Enterprise.Statistics.Schema;
@@ -14,6 +13,10 @@ namespace Statistics.Schema
             _converter = converter;
         }
 
-        public IEnumerable<StatisticsSchema> Schemas => throw new NotImplementedException();
+        public IEnumerable<StatisticsSchema> Schemas => new[]
+        {
+            _converter.Convert("Antivirus", "ScannedMessages", "InfectedMessages", "DeletedMessages"),
+            _converter.Convert("Antispam", "ScannedMessages", "SpamMessages", "BlockedMessages")
+        };
     }
 }

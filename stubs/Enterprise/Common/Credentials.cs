@@ -7,22 +7,13 @@ namespace Enterprise.Common
 {
     public sealed class Credentials
     {
-        private Credentials(NetworkCredential networkCredential)
-        {
-            NetworkCredential = networkCredential;
-        }
+        private Credentials(NetworkCredential networkCredential) => NetworkCredential = networkCredential;
 
         public NetworkCredential NetworkCredential { get; }
 
-        public static Credentials CreateActiveDirectoryAccessCredentials(NetworkCredential credential)
-        {
-            return new Credentials(credential);
-        }
+        public static Credentials CreateActiveDirectoryAccessCredentials(NetworkCredential credential) => new Credentials(credential);
 
-        public static Credentials CreateEmptyCredentials()
-        {
-            return new Credentials(null);
-        }
+        public static Credentials CreateEmptyCredentials() => new Credentials(null);
 
         public bool LogOn(IDirectoryEntryFactory directoryEntryFactory)
         {
@@ -49,14 +40,8 @@ namespace Enterprise.Common
 
     public sealed class TransparentCryptographyCodec : ICryptographyCodec
     {
-        public string Encode(string data)
-        {
-            return data;
-        }
+        public string Encode(string data) => data;
 
-        public string Decode(string data)
-        {
-            return data;
-        }
+        public string Decode(string data) => data;
     }
 }

@@ -51,7 +51,7 @@ namespace Enterprise.Common
             {
                 action();
             }
-            catch (IOException e) when (!(e is FileNotFoundException || e is DirectoryNotFoundException))
+            catch (IOException e) when ((e.HResult & 0xFFFF) == 32 || (e.HResult & 0xFFFF) == 33)
             {
                 onFileBlocked(e);
             }

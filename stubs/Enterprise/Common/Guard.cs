@@ -13,13 +13,7 @@ namespace Enterprise.Common
             }
         }
 
-        public static void CheckTrue(bool condition, string message)
-        {
-            if (!condition)
-            {
-                throw new InvalidOperationException(message);
-            }
-        }
+        public static void CheckTrue(bool condition, string message) => CheckTrue(condition, () => new InvalidOperationException(message));
 
         public static void CheckTrue(bool condition, Func<Exception> exceptionFactory)
         {

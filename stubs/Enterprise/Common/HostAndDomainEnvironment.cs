@@ -25,10 +25,7 @@ namespace Enterprise.Common
 
     public static class UserLoginExtractor
     {
-        public static string GetCurrentWindowsIdentityLogin()
-        {
-            return Environment.UserDomainName + "\\" + Environment.UserName;
-        }
+        public static string GetCurrentWindowsIdentityLogin() => Environment.UserDomainName + "\\" + Environment.UserName;
     }
 
     public class DirectoryEntryFactory
@@ -37,9 +34,6 @@ namespace Enterprise.Common
 
     public static class StringExtensions
     {
-        public static bool IsNotBlank(this string value)
-        {
-            return !string.IsNullOrWhiteSpace(value);
-        }
+        public static bool IsNotBlank(this string value) => !string.IsNullOrWhiteSpace(value);
     }
 }

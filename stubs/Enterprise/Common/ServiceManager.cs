@@ -15,10 +15,7 @@ namespace Enterprise.Common
     {
         private readonly ServiceController _service;
 
-        public ServiceManager(string serviceName)
-        {
-            _service = new ServiceController(serviceName);
-        }
+        public ServiceManager(string serviceName) => _service = new ServiceController(serviceName);
 
         public void StartService()
         {
@@ -38,12 +35,9 @@ namespace Enterprise.Common
 
         public void ChangeServiceStartupType(ServiceStartupType startupType)
         {
-            using (var key = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Services\" + _service.ServiceName, true))
+            using (var key = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Services\" + _service.ServiceName, true)
+                ?? throw new InvalidOperationException("Service " + _service.ServiceName + " was not found on computer '.'."))
             {
-                if (key == null)
-                {
-                    throw new InvalidOperationException("Service " + _service.ServiceName + " was not found on computer '.'.");
-                }
                 key.SetValue("Start", (int)startupType, RegistryValueKind.DWord);
             }
         }

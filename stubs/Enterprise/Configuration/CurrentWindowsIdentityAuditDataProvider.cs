@@ -5,9 +5,6 @@ namespace Enterprise.Configuration
     {
         private readonly ISubsetTypeManager _subsetTypeManager;
 
-        public CurrentWindowsIdentityAuditDataProvider(ISubsetTypeManager subsetTypeManager)
-        {
-            _subsetTypeManager = subsetTypeManager;
-        }
+        public CurrentWindowsIdentityAuditDataProvider(ISubsetTypeManager subsetTypeManager) => _subsetTypeManager = subsetTypeManager;
     }
 }

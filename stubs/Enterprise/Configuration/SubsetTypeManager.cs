@@ -25,17 +25,13 @@ namespace Enterprise.Configuration
 
         private static readonly Dictionary<Type, Type> Types = new Dictionary<Type, Type>();
 
-        public T CreateObject<T>()
-        {
-            return (T)CreateObject(typeof(T));
-        }
+        public T CreateObject<T>() => (T)CreateObject(typeof(T));
 
         public object CreateObject(Type subsetType)
         {
             lock (Types)
             {
-                Type type;
-                if (!Types.TryGetValue(subsetType, out type))
+                if (!Types.TryGetValue(subsetType, out var type))
                 {
                     type = Types[subsetType] = subsetType.Assembly.GetType(subsetType.Namespace + "." + subsetType.Name.Substring(1)) ?? Emit(subsetType);
                 }
@@ -43,20 +39,12 @@ namespace Enterprise.Configuration
             }
         }
 
-        public static IEnumerable<PropertyInfo> GetProperties(Type subsetType)
-        {
-            return GetInterfaces(subsetType).SelectMany(i => i.GetProperties());
-        }
+        public static IEnumerable<PropertyInfo> GetProperties(Type subsetType) => GetInterfaces(subsetType).SelectMany(i => i.GetProperties());
 
         public static Type GetItemType(Type type)
-        {
-            return type.IsGenericType && typeof(IEnumerable).IsAssignableFrom(type) ? type.GetGenericArguments()[0] : null;
-        }
+            => type.IsGenericType && typeof(IEnumerable).IsAssignableFrom(type) ? type.GetGenericArguments()[0] : null;
 
-        private static Type[] GetInterfaces(Type subsetType)
-        {
-            return subsetType.GetInterfaces().Concat(new[] { subsetType }).ToArray();
-        }
+        private static Type[] GetInterfaces(Type subsetType) => subsetType.GetInterfaces().Concat(new[] { subsetType }).ToArray();
 
         private static Type Emit(Type subsetType)
         {

@@ -7,11 +7,6 @@ namespace BrandResources.Invariant.Properties
         private static ResourceManager _resourceManager;
 
         public static ResourceManager ResourceManager
-        {
-            get
-            {
-                return _resourceManager ?? (_resourceManager = new ResourceManager("Installation.CustomActions.BrandResources.Invariant.Properties.Resources", typeof(Resources).Assembly));
-            }
-        }
+            => _resourceManager ?? (_resourceManager = new ResourceManager("Installation.CustomActions.BrandResources.Invariant.Properties.Resources", typeof(Resources).Assembly));
     }
 }

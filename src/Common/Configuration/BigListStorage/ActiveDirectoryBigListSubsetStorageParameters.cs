@@ -6,8 +6,7 @@ namespace Common.Configuration.BigListStorage
     public sealed class ActiveDirectoryBigListSubsetStorageParameters
     {
         public ActiveDirectoryBigListSubsetStorageParameters(
-            IDirectoryEntryFactory directoryEntryFactory,
-            ISubsetTypeManager subsetTypeManager,
+            IDirectoryEntryFactory directoryEntryFactory, ISubsetTypeManager subsetTypeManager,
             ServiceSideBigListSubsetModifierFactory modifierFactory)
         {
             DirectoryEntryFactory = directoryEntryFactory;

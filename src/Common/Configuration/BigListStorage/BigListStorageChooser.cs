@@ -18,14 +18,10 @@ namespace Common.Configuration.BigListStorage
         private readonly bool _isEdgeTransportRoleExist;
 
         public BigListStorageChooser(
-            IActiveDirectoryPartitionResolver partitionResolver,
-            IServerProfileStatusProvider profileStatusProvider,
-            NotClusteredExchangeClusterStatusProvider clusterStatusProvider,
-            IExchangeServerIdentityProvider exchangeServerIdentityProvider,
-            IWellKnownActiveDirectoryPathsProvider wellKnownActiveDirectoryPathsProvider,
-            ISubsetDescriptionProvider subsetDescriptionProvider,
-            bool forceInstallServer,
-            bool isEdgeTransportRoleExist)
+            IActiveDirectoryPartitionResolver partitionResolver, IServerProfileStatusProvider profileStatusProvider,
+            NotClusteredExchangeClusterStatusProvider clusterStatusProvider, IExchangeServerIdentityProvider exchangeServerIdentityProvider,
+            IWellKnownActiveDirectoryPathsProvider wellKnownActiveDirectoryPathsProvider, ISubsetDescriptionProvider subsetDescriptionProvider,
+            bool forceInstallServer, bool isEdgeTransportRoleExist)
         {
             _partitionResolver = partitionResolver;
             _profileStatusProvider = profileStatusProvider;

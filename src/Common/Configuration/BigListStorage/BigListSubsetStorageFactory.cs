@@ -14,12 +14,9 @@ namespace Common.Configuration.BigListStorage
         private readonly ActiveDirectorySubsetsCacheStub _activeDirectorySubsetsCache;
 
         public BigListSubsetStorageFactory(
-            ISubsetDescriptionProvider subsetDescriptionProvider,
-            ActiveDirectoryBigListSubsetStorageParameters parameters,
-            BigListStorageChooser bigListStorageChooser,
-            TraitBasedFileStorageFactory fileStorageFactory,
-            IXmlSubsetSerializerProvider xmlSubsetSerializerProvider,
-            ActiveDirectorySubsetsCacheStub activeDirectorySubsetsCache)
+            ISubsetDescriptionProvider subsetDescriptionProvider, ActiveDirectoryBigListSubsetStorageParameters parameters,
+            BigListStorageChooser bigListStorageChooser, TraitBasedFileStorageFactory fileStorageFactory,
+            IXmlSubsetSerializerProvider xmlSubsetSerializerProvider, ActiveDirectorySubsetsCacheStub activeDirectorySubsetsCache)
         {
             _subsetDescriptionProvider = subsetDescriptionProvider;
             _parameters = parameters;

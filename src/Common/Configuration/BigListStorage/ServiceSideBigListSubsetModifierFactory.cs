@@ -23,15 +23,10 @@ namespace Common.Configuration.BigListStorage
         private readonly ActiveDirectorySubsetsCacheStub _activeDirectorySubsetsCache;
 
         public ServiceSideBigListSubsetModifierFactory(
-            IDirectoryEntryFactory directoryEntryFactory,
-            IXmlSubsetSerializerProvider xmlSubsetSerializerProvider,
-            TraitBasedFileStorageFactory fileStorageFactory,
-            SubsetUserAccessProvider subsetUserAccessProvider,
-            BigListStorageChooser bigListStorageChooser,
-            ISubsetContainerManager subsetContainerManager,
-            ISubsetsProvider defaultSubsetsProvider,
-            SubsetUpdatingNotifier subsetUpdatingNotifier,
-            CurrentWindowsIdentityAuditDataProvider auditDataProvider,
+            IDirectoryEntryFactory directoryEntryFactory, IXmlSubsetSerializerProvider xmlSubsetSerializerProvider,
+            TraitBasedFileStorageFactory fileStorageFactory, SubsetUserAccessProvider subsetUserAccessProvider,
+            BigListStorageChooser bigListStorageChooser, ISubsetContainerManager subsetContainerManager, ISubsetsProvider defaultSubsetsProvider,
+            SubsetUpdatingNotifier subsetUpdatingNotifier, CurrentWindowsIdentityAuditDataProvider auditDataProvider,
             ActiveDirectorySubsetsCacheStub activeDirectorySubsetsCache)
         {
             _directoryEntryFactory = directoryEntryFactory;

@@ -6,10 +6,7 @@ namespace Common.Configuration.ConfigurationVersioning
     {
         private readonly ConfigurationUpgraderParameters _parameters;
 
-        public ConfigurationUpgrader(ConfigurationUpgraderParameters parameters)
-        {
-            _parameters = parameters;
-        }
+        public ConfigurationUpgrader(ConfigurationUpgraderParameters parameters) => _parameters = parameters;
 
         public void UpgradeConfiguration() => _parameters.CopyMissingSubsets(TraitsHelper.SubsetTypes(_parameters.SubsetDescriptionProvider));
     }

@@ -10,14 +10,9 @@ namespace Common.Configuration.ConfigurationVersioning
     public sealed class ConfigurationUpgraderParameters
     {
         public ConfigurationUpgraderParameters(
-            Version installingVersion,
-            IConfigurationManager configurationManager,
-            IComponentLogger logger,
-            ISubsetUpgrader[] subsetUpgraders,
-            ISubsetDescriptionProvider subsetDescriptionProvider,
-            ISubsetStorageFactory currentStorageFactory,
-            ISubsetStorageFactory previousVersionStorageFactory,
-            bool useConfigurationAndDataSavedFromLastInstallation)
+            Version installingVersion, IConfigurationManager configurationManager, IComponentLogger logger, ISubsetUpgrader[] subsetUpgraders,
+            ISubsetDescriptionProvider subsetDescriptionProvider, ISubsetStorageFactory currentStorageFactory,
+            ISubsetStorageFactory previousVersionStorageFactory, bool useConfigurationAndDataSavedFromLastInstallation)
         {
             InstallingVersion = installingVersion;
             ConfigurationManager = configurationManager;

@@ -7,10 +7,7 @@ namespace Common.Configuration.ConfigurationVersioning
     {
         private readonly ConfigurationUpgraderParameters _parameters;
 
-        public GlobalVersionedConfigurationUpgrader(ConfigurationUpgraderParameters parameters)
-        {
-            _parameters = parameters;
-        }
+        public GlobalVersionedConfigurationUpgrader(ConfigurationUpgraderParameters parameters) => _parameters = parameters;
 
         public void UpgradeConfiguration() => _parameters.CopyMissingSubsets(_parameters.SubsetDescriptionProvider.WhereHasTrait<GlobalSubsetTrait>().Select(description => description.Type));
     }

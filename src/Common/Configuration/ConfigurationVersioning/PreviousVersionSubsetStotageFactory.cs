@@ -10,9 +10,7 @@ namespace Common.Configuration.ConfigurationVersioning
         private readonly ISubsetStorageFactory[] _previousVersionFactories;
 
         public PreviousVersionSubsetStotageFactory(ISubsetDescriptionProvider subsetDescriptionProvider, ISubsetStorageFactory[] previousVersionFactories)
-        {
-            _previousVersionFactories = previousVersionFactories;
-        }
+            => _previousVersionFactories = previousVersionFactories;
 
         public ISubsetStorage CreateSubsetStorage(Type subsetType)
         {

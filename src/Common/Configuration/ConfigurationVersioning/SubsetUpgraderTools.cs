@@ -4,10 +4,7 @@ namespace Common.Configuration.ConfigurationVersioning
 {
     public sealed class SubsetUpgraderTools
     {
-        public SubsetUpgraderTools(IComponentLogger logger)
-        {
-            Logger = logger;
-        }
+        public SubsetUpgraderTools(IComponentLogger logger) => Logger = logger;
 
         public IComponentLogger Logger { get; }
     }

@@ -15,12 +15,9 @@ namespace Common.Configuration.Resolvers
         private readonly TraitBasedRegistryStorageFactory _registryStorageFactory;
 
         public InstallerStorageFactoryResolver(
-            ISubsetDescriptionProvider subsetDescriptionProvider,
-            IComponentLogger logger,
-            SubsetStorageFactoryGlobalResolverArguments globalResolverArguments,
-            ExchangeClusterStatusProvider clusterStatusProvider,
-            ClusteredSubsetsActiveDirectoryStorageFactory clusteredStorageFactory,
-            TraitBasedRegistryStorageFactory registryStorageFactory)
+            ISubsetDescriptionProvider subsetDescriptionProvider, IComponentLogger logger,
+            SubsetStorageFactoryGlobalResolverArguments globalResolverArguments, ExchangeClusterStatusProvider clusterStatusProvider,
+            ClusteredSubsetsActiveDirectoryStorageFactory clusteredStorageFactory, TraitBasedRegistryStorageFactory registryStorageFactory)
         {
             _subsetDescriptionProvider = subsetDescriptionProvider;
             _arguments = globalResolverArguments;

@@ -10,8 +10,7 @@ namespace Common.Configuration.Resolvers
         private readonly ISubsetDescriptionProvider _subsetDescriptionProvider;
 
         public OverriddenFileStorageFactory(
-            string configurationPath,
-            SerializableConfigurationStorageFactoryParameters parameters,
+            string configurationPath, SerializableConfigurationStorageFactoryParameters parameters,
             ISubsetDescriptionProvider subsetDescriptionProvider)
         {
             _configurationPath = configurationPath;

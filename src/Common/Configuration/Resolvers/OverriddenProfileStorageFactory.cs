@@ -13,10 +13,8 @@ namespace Common.Configuration.Resolvers
         private readonly bool _forceInstallServer;
 
         public OverriddenProfileStorageFactory(
-            string configurationPath,
-            IServerProfileStatusProvider profileStatusProvider,
-            SerializableConfigurationStorageFactoryParameters parameters,
-            ISubsetDescriptionProvider subsetDescriptionProvider,
+            string configurationPath, IServerProfileStatusProvider profileStatusProvider,
+            SerializableConfigurationStorageFactoryParameters parameters, ISubsetDescriptionProvider subsetDescriptionProvider,
             bool forceInstallServer)
         {
             _configurationPath = configurationPath;

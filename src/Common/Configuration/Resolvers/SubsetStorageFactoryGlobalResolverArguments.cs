@@ -10,21 +10,13 @@ namespace Common.Configuration.Resolvers
     public sealed class SubsetStorageFactoryGlobalResolverArguments
     {
         public SubsetStorageFactoryGlobalResolverArguments(
-            IServerProfileStatusProvider profileStatusProvider,
-            bool forceInstallServer,
-            IActiveDirectoryPartitionResolver partitionResolver,
-            Func<Type, bool> isSubsetExcluded,
-            TraitBasedFileStorageFactory fileStorageFactory,
-            OverriddenProfileStorageFactory overriddenProfileStorageFactory,
-            TraitBasedExplicitStorageFactoryProvider explicitStorageFactoryProvider,
-            GlobalSubsetsActiveDirectoryStorageFactory globalActiveDirectoryStorageFactory,
-            GlobalListFileStorageFactory globalListFileStorageFactory,
-            GlobalSubsetsActiveDirectoryStorageFactory globalActiveDirectoryStorageFactory2,
-            ProfileStorageFactory profileStorageFactory,
-            GlobalListStorageFactory globalListStorageFactory,
-            OverriddenFileStorageFactory overriddenFileStorageFactory,
-            IdentifiableSubsetStorageFactory identifiableSubsetStorageFactory,
-            BigListSubsetStorageFactory bigListSubsetStorageFactory)
+            IServerProfileStatusProvider profileStatusProvider, bool forceInstallServer, IActiveDirectoryPartitionResolver partitionResolver,
+            Func<Type, bool> isSubsetExcluded, TraitBasedFileStorageFactory fileStorageFactory,
+            OverriddenProfileStorageFactory overriddenProfileStorageFactory, TraitBasedExplicitStorageFactoryProvider explicitStorageFactoryProvider,
+            GlobalSubsetsActiveDirectoryStorageFactory globalActiveDirectoryStorageFactory, GlobalListFileStorageFactory globalListFileStorageFactory,
+            GlobalSubsetsActiveDirectoryStorageFactory globalActiveDirectoryStorageFactory2, ProfileStorageFactory profileStorageFactory,
+            GlobalListStorageFactory globalListStorageFactory, OverriddenFileStorageFactory overriddenFileStorageFactory,
+            IdentifiableSubsetStorageFactory identifiableSubsetStorageFactory, BigListSubsetStorageFactory bigListSubsetStorageFactory)
         {
             ProfileStatusProvider = profileStatusProvider;
             ForceInstallServer = forceInstallServer;

@@ -8,14 +8,8 @@ namespace Common.Configuration.Resolvers
     {
         private readonly InstallerStorageFactoryResolver _resolver;
 
-        public SubsetStorageFactoryResolverAdapter(InstallerStorageFactoryResolver resolver, IComponentLogger logger)
-        {
-            _resolver = resolver;
-        }
+        public SubsetStorageFactoryResolverAdapter(InstallerStorageFactoryResolver resolver, IComponentLogger logger) => _resolver = resolver;
 
-        public ISubsetStorage CreateSubsetStorage(Type subsetType)
-        {
-            return _resolver.CreateSubsetStorage(subsetType);
-        }
+        public ISubsetStorage CreateSubsetStorage(Type subsetType) => _resolver.CreateSubsetStorage(subsetType);
     }
 }

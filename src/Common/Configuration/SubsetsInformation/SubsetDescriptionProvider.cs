@@ -26,8 +26,6 @@ namespace Common.Configuration.SubsetsInformation
             .ToArray();
 
         public IEnumerable<SubsetDescription> WhereHasTrait<TTrait>()
-        {
-            return Descriptions.Where(description => description.Traits.Any(typeof(TTrait).IsAssignableFrom));
-        }
+            => Descriptions.Where(description => description.Traits.Any(typeof(TTrait).IsAssignableFrom));
     }
 }

@@ -8,8 +8,6 @@ namespace Configuration.SecurityForExchange.ExchangeServer
         public ICollection<IServerInstallationSet> Servers { get; } = new List<IServerInstallationSet>();
 
         public IServerInstallationSet GetServerByIdentifier(string serverIdentifier)
-        {
-            return Servers.FirstOrDefault(server => server.ServerIdentifier == serverIdentifier);
-        }
+            => Servers.FirstOrDefault(server => server.ServerIdentifier == serverIdentifier);
     }
 }

@@ -7,13 +7,11 @@ namespace Configuration.SecurityForExchange.ExchangeWebServices
 {
     public sealed class ExchangeWebServiceListProvider
     {
-        private readonly IComponentLogger _logger;
         private readonly IDirectoryEntryFactory _directoryEntryFactory;
         private readonly IActiveDirectoryPartitionResolver _partitionResolver;
 
         public ExchangeWebServiceListProvider(IComponentLogger logger, IDirectoryEntryFactory directoryEntryFactory, IActiveDirectoryPartitionResolver partitionResolver)
         {
-            _logger = logger;
             _directoryEntryFactory = directoryEntryFactory;
             _partitionResolver = partitionResolver;
         }

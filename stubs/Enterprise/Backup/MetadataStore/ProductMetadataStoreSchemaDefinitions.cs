@@ -1,5 +1,4 @@
 // Stand-in for the maker's platform (Enterprise.Backup.MetadataStore): the metadata store's schema script.
-using System;
 using Enterprise.Common.XmlSerialization;
 
 namespace Enterprise.Backup.MetadataStore
@@ -13,9 +12,7 @@ namespace Enterprise.Backup.MetadataStore
             _xmlSerializerProvider = xmlSerializerProvider;
         }
 
-        public string DatabaseCreationScript
-        {
-            get { throw new NotImplementedException(); }
-        }
+        public string DatabaseCreationScript => @"CREATE TABLE MetadataObjects (Id UNIQUEIDENTIFIER NOT NULL PRIMARY KEY, ObjectType NVARCHAR(256) NOT NULL, Metadata NTEXT NULL);
+CREATE TABLE PayloadSchemas (Name NVARCHAR(128) NOT NULL PRIMARY KEY, SchemaText NTEXT NOT NULL);";
     }
 }

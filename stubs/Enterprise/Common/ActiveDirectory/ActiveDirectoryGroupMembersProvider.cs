@@ -13,48 +13,28 @@ namespace Enterprise.Common.ActiveDirectory
 
     public sealed class ActiveDirectoryUserGroupsProvider
     {
-        private readonly IDirectoryEntryFactory _directoryEntryFactory;
-
         public ActiveDirectoryUserGroupsProvider(IDirectoryEntryFactory directoryEntryFactory)
-        {
-            _directoryEntryFactory = directoryEntryFactory;
-        }
+        { }
 
         public IdentityReference[] GetGroupSecurityIdentifiersForUser(IdentityReference user)
-        {
-            return LdifDirectory.Load().SidWithGroupSids(user.Value).Skip(1).Select(sid => new SecurityIdentifier(sid)).ToArray();
-        }
+            => LdifDirectory.Load().SidWithGroupSids(user.Value).Skip(1).Select(sid => new SecurityIdentifier(sid)).ToArray();
     }
 
     public sealed class ActiveDirectoryGroupMembersDataProvider
     {
-        private readonly ComponentLoggerUntypedWrapper<ActiveDirectoryLoggerEventType> _logger;
-        private readonly IDirectoryEntryFactory _directoryEntryFactory;
-
         public ActiveDirectoryGroupMembersDataProvider(ComponentLoggerUntypedWrapper<ActiveDirectoryLoggerEventType> logger, IDirectoryEntryFactory directoryEntryFactory)
-        {
-            _logger = logger;
-            _directoryEntryFactory = directoryEntryFactory;
-        }
+        { }
 
-        public IEnumerable<string> GetGroupSids(SecurityIdentifier sid)
-        {
-            return LdifDirectory.Load().SidWithGroupSids(sid.Value).Skip(1);
-        }
+        public IEnumerable<string> GetGroupSids(SecurityIdentifier sid) => LdifDirectory.Load().SidWithGroupSids(sid.Value).Skip(1);
     }
 
     public sealed class ActiveDirectoryGroupMembersProvider
     {
         private readonly ActiveDirectoryGroupMembersDataProvider _dataProvider;
 
-        public ActiveDirectoryGroupMembersProvider(ActiveDirectoryGroupMembersDataProvider dataProvider)
-        {
-            _dataProvider = dataProvider;
-        }
+        public ActiveDirectoryGroupMembersProvider(ActiveDirectoryGroupMembersDataProvider dataProvider) => _dataProvider = dataProvider;
 
         public bool IsMember(SecurityIdentifier sid, SecurityIdentifier groupSid)
-        {
-            return _dataProvider.GetGroupSids(sid).Contains(groupSid.Value, StringComparer.OrdinalIgnoreCase);
-        }
+            => _dataProvider.GetGroupSids(sid).Contains(groupSid.Value, StringComparer.OrdinalIgnoreCase);
     }
 }

@@ -16,10 +16,7 @@ namespace Enterprise.Common.ActiveDirectory
 
     public static class ADsPathUtilities
     {
-        public static string ToLdapPath(this string distinguishedName)
-        {
-            return "LDAP://" + distinguishedName;
-        }
+        public static string ToLdapPath(this string distinguishedName) => "LDAP://" + distinguishedName;
     }
 
     public enum ActiveDirectoryAccess
@@ -32,7 +29,6 @@ namespace Enterprise.Common.ActiveDirectory
     {
         public ActiveDirectoryPermissionsException(string message)
             : base(message)
-        {
-        }
+        { }
     }
 }

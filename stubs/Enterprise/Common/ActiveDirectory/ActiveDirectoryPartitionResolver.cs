@@ -7,23 +7,13 @@ namespace Enterprise.Common.ActiveDirectory
     public sealed class ActiveDirectoryPartitionResolver : IActiveDirectoryPartitionResolver
     {
         private readonly DirectoryEntryFactory _directoryEntryFactory;
-        private readonly IComponentLogger _logger;
 
         public ActiveDirectoryPartitionResolver(DirectoryEntryFactory directoryEntryFactory, IComponentLogger logger)
-        {
-            _directoryEntryFactory = directoryEntryFactory;
-            _logger = logger;
-        }
+            => _directoryEntryFactory = directoryEntryFactory;
 
-        public bool IsActiveDirectoryAvailable
-        {
-            get { return LdifDirectory.FilePath != null; }
-        }
+        public bool IsActiveDirectoryAvailable => LdifDirectory.FilePath != null;
 
-        public string ServicesPartition
-        {
-            get { return _directoryEntryFactory.GetServicesPartition(); }
-        }
+        public string ServicesPartition => _directoryEntryFactory.GetServicesPartition();
     }
 
     public sealed class WellKnownActiveDirectoryPathsProvider : IWellKnownActiveDirectoryPathsProvider
@@ -38,13 +28,8 @@ namespace Enterprise.Common.ActiveDirectory
         }
 
         public string RootContainer
-        {
-            get { return "CN=" + _resourceProvider.GetString("Installer_RootActiveDirectoryContainerName") + "," + _partitionResolver.ServicesPartition; }
-        }
+            => "CN=" + _resourceProvider.GetString("Installer_RootActiveDirectoryContainerName") + "," + _partitionResolver.ServicesPartition;
 
-        public string GlobalContainer
-        {
-            get { return "CN=Global," + RootContainer; }
-        }
+        public string GlobalContainer => "CN=Global," + RootContainer;
     }
 }

@@ -21,10 +21,7 @@ namespace Enterprise.Common.ActiveDirectory
 
     public sealed class AdSearchResult
     {
-        public AdSearchResult(Dictionary<string, AdPropertyValue[]>[] items)
-        {
-            Items = items;
-        }
+        public AdSearchResult(Dictionary<string, AdPropertyValue[]>[] items) => Items = items;
 
         public Dictionary<string, AdPropertyValue[]>[] Items { get; }
     }
@@ -33,23 +30,14 @@ namespace Enterprise.Common.ActiveDirectory
     {
         private readonly Func<string, IEnumerable<string>> _values;
 
-        public AdPropertyCollection(Func<string, IEnumerable<string>> values)
-        {
-            _values = values;
-        }
+        public AdPropertyCollection(Func<string, IEnumerable<string>> values) => _values = values;
 
-        public AdProperty this[string propertyName]
-        {
-            get { return new AdProperty(_values(propertyName).Select(value => new AdPropertyValue(value)).ToArray()); }
-        }
+        public AdProperty this[string propertyName] => new AdProperty(_values(propertyName).Select(value => new AdPropertyValue(value)).ToArray());
     }
 
     public sealed class AdProperty
     {
-        public AdProperty(IEnumerable<AdPropertyValue> values)
-        {
-            Values = values;
-        }
+        public AdProperty(IEnumerable<AdPropertyValue> values) => Values = values;
 
         public IEnumerable<AdPropertyValue> Values { get; }
     }
@@ -58,19 +46,10 @@ namespace Enterprise.Common.ActiveDirectory
     {
         private readonly string _value;
 
-        public AdPropertyValue(string value)
-        {
-            _value = value;
-        }
+        public AdPropertyValue(string value) => _value = value;
 
-        public string GetString()
-        {
-            return _value;
-        }
+        public string GetString() => _value;
 
-        public Guid GetGuid()
-        {
-            return new Guid(_value);
-        }
+        public Guid GetGuid() => new Guid(_value);
     }
 }

@@ -10,51 +10,25 @@ namespace Enterprise.Common.ActiveDirectory
 {
     public sealed class DirectoryEntryFactory : IDirectoryEntryFactory
     {
-        private readonly IComponentLogger _logger;
-        private readonly bool _flag1;
-        private readonly bool _flag2;
-
         public DirectoryEntryFactory(IComponentLogger logger, bool flag1, bool flag2)
-        {
-            _logger = logger;
-            _flag1 = flag1;
-            _flag2 = flag2;
-        }
+        { }
 
         public IDirectoryEntry CreateDirectoryEntry(string ldapPath)
-        {
-            return new LdifDirectoryEntry(LdifDirectory.Load(), ldapPath.Substring("LDAP://".Length));
-        }
+            => new LdifDirectoryEntry(LdifDirectory.Load(), ldapPath.Substring("LDAP://".Length));
 
-        public bool DoesDirectoryEntryExist(string ldapPath)
-        {
-            return LdifDirectory.Load()?.Get(ldapPath.Substring("LDAP://".Length)) != null;
-        }
+        public bool DoesDirectoryEntryExist(string ldapPath) => LdifDirectory.Load()?.Get(ldapPath.Substring("LDAP://".Length)) != null;
 
-        public IEnumerable<ActiveDirectoryObjectInfo> GetGroupsFromAd(string groupName)
-        {
-            return Search("(&(objectClass=group)(cn=" + groupName + "))");
-        }
+        public IEnumerable<ActiveDirectoryObjectInfo> GetGroupsFromAd(string groupName) => Search("(&(objectClass=group)(cn=" + groupName + "))");
 
         public string[] GetGroupDistinguishedNameByCommonName(string commonName)
-        {
-            return GetGroupsFromAd(commonName).Select(group => group.DistinguishedName).ToArray();
-        }
+            => GetGroupsFromAd(commonName).Select(group => group.DistinguishedName).ToArray();
 
         public ActiveDirectoryObjectInfo GetCurrentComputerFromAd()
-        {
-            return Search("(&(objectClass=computer)(cn=" + Environment.MachineName + "))").Single();
-        }
+            => Search("(&(objectClass=computer)(cn=" + Environment.MachineName + "))").Single();
 
-        public string GetServicesPartition()
-        {
-            return "CN=Services," + GetConfigurationPartition();
-        }
+        public string GetServicesPartition() => "CN=Services," + GetConfigurationPartition();
 
-        public string GetConfigurationPartition()
-        {
-            return "CN=Configuration," + LdifDirectory.Load().Domain;
-        }
+        public string GetConfigurationPartition() => "CN=Configuration," + (LdifDirectory.Load() ?? throw new COMException("The specified domain either does not exist or could not be contacted.", unchecked((int)0x8007054B))).Domain;
 
         private static IEnumerable<ActiveDirectoryObjectInfo> Search(string filter)
         {
@@ -62,7 +36,7 @@ namespace Enterprise.Common.ActiveDirectory
             return directory == null
                 ? new ActiveDirectoryObjectInfo[0]
                 : directory.Search(directory.Domain, filter).Select(e => new ActiveDirectoryObjectInfo(
-                    LdifDirectory.Values(e, "objectSid").Select(sid => new SecurityIdentifier(sid)).FirstOrDefault(), e.Dn)).ToArray();
+                    e.Values("objectSid").Select(sid => new SecurityIdentifier(sid)).FirstOrDefault(), e.Dn)).ToArray();
         }
     }
 
@@ -78,28 +52,12 @@ namespace Enterprise.Common.ActiveDirectory
 
         public string DistinguishedName { get; }
 
-        public AdPropertyCollection Properties
-        {
-            get
-            {
-                var entry = Entry;
-                return new AdPropertyCollection(name => LdifDirectory.Values(entry, name));
-            }
-        }
+        public AdPropertyCollection Properties => new AdPropertyCollection(Entry.Values);
 
-        private LdifEntry Entry
-        {
-            get
-            {
-                return _directory?.Get(DistinguishedName)
-                    ?? throw new COMException("There is no such object on the server: " + DistinguishedName, unchecked((int)0x80072030));
-            }
-        }
+        private LdifEntry Entry => _directory?.Get(DistinguishedName)
+            ?? throw new COMException("There is no such object on the server: " + DistinguishedName, unchecked((int)0x80072030));
 
-        public void CommitChanges()
-        {
-            _directory.Save();
-        }
+        public void CommitChanges() => _directory.Save();
 
         public bool HasExtendedRight(IdentityReference identity, Guid extendedRightGuid)
         {
@@ -107,25 +65,27 @@ namespace Enterprise.Common.ActiveDirectory
             var sids = _directory.SidWithGroupSids(identity.Value).ToArray();
             return _directory.Entries
                 .Where(e => LdifDirectory.IsUnder(dn, e.Dn))
-                .SelectMany(e => LdifDirectory.Values(e, "renviliaAccess"))
+                .SelectMany(e => e.Values("renviliaAccess"))
                 .Select(access => access.Split(':'))
                 .Any(access => sids.Contains(access[0], StringComparer.OrdinalIgnoreCase)
                     && (access[1] == "FullControl" || Guid.TryParse(access[1], out var guid) && guid == extendedRightGuid));
         }
 
         public AdSearchResult Find(string ldapFilter, string[] propertiesToLoad)
-        {
-            return new AdSearchResult(_directory.Search(DistinguishedName, ldapFilter)
-                .Select(e => propertiesToLoad.Where(name => LdifDirectory.Values(e, name).Any()).ToDictionary(
-                    name => name, name => LdifDirectory.Values(e, name).Select(value => new AdPropertyValue(value)).ToArray(), StringComparer.OrdinalIgnoreCase))
+            => new AdSearchResult(_directory.Search(DistinguishedName, ldapFilter)
+                .Select(e => propertiesToLoad.Where(name => e.Values(name).Any()).ToDictionary(
+                    name => name, name => e.Values(name).Select(value => new AdPropertyValue(value)).ToArray(), StringComparer.OrdinalIgnoreCase))
                 .ToArray());
-        }
 
         public IDirectoryEntry CreateChild(string relativeName, string objectClass)
         {
             var child = new LdifEntry { Dn = relativeName + "," + Entry.Dn };
             child.Add("objectClass", objectClass);
             child.Add("cn", relativeName.Substring(relativeName.IndexOf('=') + 1));
+            if (objectClass == "group")
+            {
+                child.Add("objectSid", "S-1-5-21-1-1-1-" + (10000 + _directory.Entries.Count));
+            }
             if (_directory.Get(child.Dn) == null)
             {
                 _directory.Entries.Add(child);
@@ -133,10 +93,7 @@ namespace Enterprise.Common.ActiveDirectory
             return new LdifDirectoryEntry(_directory, child.Dn);
         }
 
-        public void SetValues(string attribute, params string[] values)
-        {
-            Entry.Attributes[attribute] = values.ToList();
-        }
+        public void SetValues(string attribute, params string[] values) => Entry.Attributes[attribute] = values.ToList();
 
         public void DeleteTree()
         {
@@ -146,7 +103,6 @@ namespace Enterprise.Common.ActiveDirectory
         }
 
         public void Dispose()
-        {
-        }
+        { }
     }
 }

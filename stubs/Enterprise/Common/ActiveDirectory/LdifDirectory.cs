@@ -15,18 +15,24 @@ namespace Enterprise.Common.ActiveDirectory
 
         public void Add(string name, string value)
         {
-            List<string> values;
-            if (!Attributes.TryGetValue(name, out values))
+            if (!Attributes.TryGetValue(name, out var values))
             {
                 Attributes[name] = values = new List<string>();
             }
             values.Add(value);
         }
+
+        public IEnumerable<string> Values(string name)
+            => Attributes.TryGetValue(name, out var values) ? values
+            : LdifDirectory.Ignore.Equals(name, "distinguishedName") ? new[] { Dn }
+            : LdifDirectory.Ignore.Equals(name, "name") ? Values("cn")
+            : LdifDirectory.Ignore.Equals(name, "objectCategory") ? Values("objectClass")
+            : new string[0];
     }
 
     internal sealed class LdifDirectory
     {
-        private static readonly StringComparer Ignore = StringComparer.OrdinalIgnoreCase;
+        internal static readonly StringComparer Ignore = StringComparer.OrdinalIgnoreCase;
         private static string _text;
         private static LdifDirectory _current;
 
@@ -41,10 +47,7 @@ namespace Enterprise.Common.ActiveDirectory
             }
         }
 
-        public string Domain
-        {
-            get { return Entries.First(e => Values(e, "objectClass").Contains("domainDNS", Ignore)).Dn; }
-        }
+        public string Domain => Entries.First(e => e.Values("objectClass").Contains("domainDNS", Ignore)).Dn;
 
         public static LdifDirectory Load()
         {
@@ -74,11 +77,8 @@ namespace Enterprise.Common.ActiveDirectory
             return text == null ? null : _current;
         }
 
-        public void Save()
-        {
-            File.WriteAllText(FilePath, _text = string.Concat(Entries.Select(e =>
-                "dn: " + e.Dn + "\n" + string.Concat(e.Attributes.SelectMany(a => a.Value.Select(v => a.Key + ": " + v + "\n"))) + "\n")));
-        }
+        public void Save() => File.WriteAllText(FilePath, _text = string.Concat(Entries.Select(e =>
+            "dn: " + e.Dn + "\n" + string.Concat(e.Attributes.SelectMany(a => a.Value.Select(v => a.Key + ": " + v + "\n"))) + "\n")));
 
         public LdifEntry Get(string dn)
         {
@@ -93,33 +93,19 @@ namespace Enterprise.Common.ActiveDirectory
         }
 
         public IEnumerable<LdifEntry> Search(string baseDn, string filter)
-        {
-            return Entries.Where(e => IsUnder(e.Dn, baseDn) && Matches(e, filter, 0, out _)).ToArray();
-        }
+            => Entries.Where(e => IsUnder(e.Dn, baseDn) && Matches(e, filter, 0, out _)).ToArray();
 
         public static bool IsUnder(string dn, string ancestorDn)
-        {
-            return Ignore.Equals(dn, ancestorDn) || dn.EndsWith("," + ancestorDn, StringComparison.OrdinalIgnoreCase);
-        }
-
-        public static IEnumerable<string> Values(LdifEntry entry, string name)
-        {
-            List<string> values;
-            return entry.Attributes.TryGetValue(name, out values) ? values
-                : Ignore.Equals(name, "distinguishedName") ? new[] { entry.Dn }
-                : Ignore.Equals(name, "name") ? Values(entry, "cn")
-                : Ignore.Equals(name, "objectCategory") ? Values(entry, "objectClass")
-                : new string[0];
-        }
+            => Ignore.Equals(dn, ancestorDn) || dn.EndsWith("," + ancestorDn, StringComparison.OrdinalIgnoreCase);
 
         public IEnumerable<string> SidWithGroupSids(string sid)
         {
-            var dns = Entries.Where(e => Values(e, "objectSid").Contains(sid, Ignore)).Select(e => e.Dn).ToList();
+            var dns = Entries.Where(e => e.Values("objectSid").Contains(sid, Ignore)).Select(e => e.Dn).ToList();
             for (var i = 0; i < dns.Count; i++)
             {
-                dns.AddRange(Entries.Where(g => Values(g, "member").Contains(dns[i], Ignore)).Select(g => g.Dn).Except(dns, Ignore).ToArray());
+                dns.AddRange(Entries.Where(g => g.Values("member").Contains(dns[i], Ignore)).Select(g => g.Dn).Except(dns, Ignore).ToArray());
             }
-            return new[] { sid }.Concat(dns.Skip(1).SelectMany(dn => Values(Get(dn), "objectSid")));
+            return new[] { sid }.Concat(dns.Skip(1).SelectMany(dn => Get(dn).Values("objectSid")));
         }
 
         private static bool Matches(LdifEntry entry, string filter, int start, out int end)
@@ -140,7 +126,7 @@ namespace Enterprise.Common.ActiveDirectory
                 end = filter.IndexOf(')', start);
                 var item = filter.Substring(start + 1, end - start - 1).Split(new[] { '=' }, 2);
                 var pattern = "^" + Regex.Escape(item[1]).Replace(@"\*", ".*") + "$";
-                result = Values(entry, item[0]).Any(value => Regex.IsMatch(value, pattern, RegexOptions.IgnoreCase));
+                result = entry.Values(item[0]).Any(value => Regex.IsMatch(value, pattern, RegexOptions.IgnoreCase));
             }
             end++;
             return result;

@@ -12,15 +12,10 @@ namespace Enterprise.Common.Collections
             yield return item;
         }
 
-        public static string JoinToString<T>(this IEnumerable<T> source, string separator)
-        {
-            return string.Join(separator, source);
-        }
+        public static string JoinToString<T>(this IEnumerable<T> source, string separator) => string.Join(separator, source);
 
         public static string JoinToString<T>(this IEnumerable<T> source, string separator, Func<T, string> selector)
-        {
-            return string.Join(separator, source.Select(selector));
-        }
+            => string.Join(separator, source.Select(selector));
 
         public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
         {

@@ -5,9 +5,6 @@ namespace Enterprise.Common.ExtensionAlgorithms
 {
     public static class CommonAlgorithms
     {
-        public static bool EqualsIgnoreCase(this string value, string other)
-        {
-            return string.Equals(value, other, StringComparison.OrdinalIgnoreCase);
-        }
+        public static bool EqualsIgnoreCase(this string value, string other) => string.Equals(value, other, StringComparison.OrdinalIgnoreCase);
     }
 }

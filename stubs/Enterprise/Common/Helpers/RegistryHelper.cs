@@ -6,22 +6,13 @@ namespace Enterprise.Common.Helpers
 {
     public static class RegistryHelper
     {
-        public static RegistryKey LocalMachine32
-        {
-            get { return RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32); }
-        }
+        public static RegistryKey LocalMachine32 => RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
 
-        public static string GetValue(RegistryKey root, string keyPath, string valueName)
-        {
-            return GetValue(root, keyPath, valueName, null);
-        }
-
-        public static string GetValue(RegistryKey root, string keyPath, string valueName, string defaultValue)
+        public static string GetValue(RegistryKey root, string keyPath, string valueName, string defaultValue = null)
         {
             using (var key = root.OpenSubKey(keyPath.TrimEnd('\\'), false))
             {
-                var value = key == null ? null : key.GetValue(valueName);
-                return value == null ? defaultValue : value.ToString();
+                return key?.GetValue(valueName)?.ToString() ?? defaultValue;
             }
         }
     }

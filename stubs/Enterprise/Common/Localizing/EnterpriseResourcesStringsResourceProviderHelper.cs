@@ -4,53 +4,33 @@ namespace Enterprise.Common.Localizing
     public static class EnterpriseResourcesStringsResourceProviderHelper
     {
         public static string GetString_Installation_SetspnTimeout(this IResourceProvider resourceProvider, string accountName, string serverName)
-        {
-            return Format(resourceProvider, "Installation_SetspnTimeout", accountName, serverName);
-        }
+            => Format(resourceProvider, "Installation_SetspnTimeout", accountName, serverName);
 
         public static string GetString_Installation_SetspnDuplicateFound(this IResourceProvider resourceProvider)
-        {
-            return resourceProvider.GetString("Installation_SetspnDuplicateFound");
-        }
+            => resourceProvider.GetString("Installation_SetspnDuplicateFound");
 
         public static string GetString_Installation_SetspnNotEnoughPermissions(this IResourceProvider resourceProvider, string accountName, string serverName)
-        {
-            return Format(resourceProvider, "Installation_SetspnNotEnoughPermissions", accountName, serverName);
-        }
+            => Format(resourceProvider, "Installation_SetspnNotEnoughPermissions", accountName, serverName);
 
         public static string GetString_Installation_SetspnCommonError(this IResourceProvider resourceProvider, string accountName, string serverName, string errorOutput)
-        {
-            return Format(resourceProvider, "Installation_SetspnCommonError", accountName, serverName, errorOutput);
-        }
+            => Format(resourceProvider, "Installation_SetspnCommonError", accountName, serverName, errorOutput);
 
         public static string GetString_Installer_ProgressTextStartServices(this IResourceProvider resourceProvider)
-        {
-            return resourceProvider.GetString("Installer_ProgressTextStartServices");
-        }
+            => resourceProvider.GetString("Installer_ProgressTextStartServices");
 
         public static string GetString_Installation_CannotDeleteServerInformationFromActiveDirectory(this IResourceProvider resourceProvider)
-        {
-            return resourceProvider.GetString("Installation_CannotDeleteServerInformationFromActiveDirectory");
-        }
+            => resourceProvider.GetString("Installation_CannotDeleteServerInformationFromActiveDirectory");
 
         public static string GetString_Installation_MoreThanOneGroupShouldNotExist(this IResourceProvider resourceProvider, string groupName, string groupDistinguishedNames)
-        {
-            return Format(resourceProvider, "Installation_MoreThanOneGroupShouldNotExist", groupName, groupDistinguishedNames);
-        }
+            => Format(resourceProvider, "Installation_MoreThanOneGroupShouldNotExist", groupName, groupDistinguishedNames);
 
         public static string GetString_Installation_EventLogCreation_CommonError(this IResourceProvider resourceProvider)
-        {
-            return resourceProvider.GetString("Installation_EventLogCreation_CommonError");
-        }
+            => resourceProvider.GetString("Installation_EventLogCreation_CommonError");
 
         public static string GetString_Installer_NagentRestartFailed(this IResourceProvider resourceProvider)
-        {
-            return resourceProvider.GetString("Installer_NagentRestartFailed");
-        }
+            => resourceProvider.GetString("Installer_NagentRestartFailed");
 
         private static string Format(IResourceProvider resourceProvider, string name, params object[] args)
-        {
-            return string.Format(resourceProvider.Culture, resourceProvider.GetString(name), args);
-        }
+            => string.Format(resourceProvider.Culture, resourceProvider.GetString(name), args);
     }
 }

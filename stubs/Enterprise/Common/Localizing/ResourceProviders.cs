@@ -30,25 +30,16 @@ namespace Enterprise.Common.Localizing
 
         public CultureInfo Culture { get; }
 
-        public string GetString(string name)
-        {
-            return _resourceManager.GetString(name, Culture);
-        }
+        public string GetString(string name) => _resourceManager.GetString(name, Culture);
     }
 
     public sealed class ResourceManagerResourceProviderFactory : IResourceProviderFactory
     {
         private readonly ResourceManager _resourceManager;
 
-        public ResourceManagerResourceProviderFactory(ResourceManager resourceManager)
-        {
-            _resourceManager = resourceManager;
-        }
+        public ResourceManagerResourceProviderFactory(ResourceManager resourceManager) => _resourceManager = resourceManager;
 
-        public IResourceProvider CreateResourceProvider(CultureInfo culture)
-        {
-            return new ResourceManagerResourceProvider(_resourceManager, culture);
-        }
+        public IResourceProvider CreateResourceProvider(CultureInfo culture) => new ResourceManagerResourceProvider(_resourceManager, culture);
     }
 
     public sealed class CultureIndependentResourceProviderFactory : IResourceProviderFactory
@@ -56,46 +47,35 @@ namespace Enterprise.Common.Localizing
         private readonly ResourceManager _resourceManager;
 
         public CultureIndependentResourceProviderFactory(string resourceBaseName, Assembly resourceAssembly)
-        {
-            _resourceManager = new ResourceManager(resourceBaseName, resourceAssembly);
-        }
+            => _resourceManager = new ResourceManager(resourceBaseName, resourceAssembly);
 
         public IResourceProvider CreateResourceProvider(CultureInfo culture)
-        {
-            return new ResourceManagerResourceProvider(_resourceManager, CultureInfo.InvariantCulture);
-        }
+            => new ResourceManagerResourceProvider(_resourceManager, CultureInfo.InvariantCulture);
     }
 
     public sealed class ResourceProviderFactoryAggregator : IResourceProviderFactory
     {
         private readonly IResourceProviderFactory[] _factories;
 
-        public ResourceProviderFactoryAggregator(params IResourceProviderFactory[] factories)
-        {
-            _factories = factories;
-        }
+        public ResourceProviderFactoryAggregator(params IResourceProviderFactory[] factories) => _factories = factories;
 
         public IResourceProvider CreateResourceProvider(CultureInfo culture)
+            => new AggregatedResourceProvider(culture, _factories.Select(factory => factory.CreateResourceProvider(culture)).ToArray());
+    }
+
+    // The first string that one of the providers has.
+    internal sealed class AggregatedResourceProvider : IResourceProvider
+    {
+        private readonly IResourceProvider[] _providers;
+
+        public AggregatedResourceProvider(CultureInfo culture, params IResourceProvider[] providers)
         {
-            return new AggregatedResourceProvider(culture, _factories.Select(factory => factory.CreateResourceProvider(culture)).ToArray());
+            Culture = culture;
+            _providers = providers;
         }
 
-        private sealed class AggregatedResourceProvider : IResourceProvider
-        {
-            private readonly IResourceProvider[] _providers;
+        public CultureInfo Culture { get; }
 
-            public AggregatedResourceProvider(CultureInfo culture, IResourceProvider[] providers)
-            {
-                Culture = culture;
-                _providers = providers;
-            }
-
-            public CultureInfo Culture { get; }
-
-            public string GetString(string name)
-            {
-                return _providers.Select(provider => provider.GetString(name)).FirstOrDefault(value => value != null);
-            }
-        }
+        public string GetString(string name) => _providers.Select(provider => provider.GetString(name)).FirstOrDefault(value => value != null);
     }
 }

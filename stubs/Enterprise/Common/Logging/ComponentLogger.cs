@@ -24,34 +24,16 @@ namespace Enterprise.Common.Logging
 
     public class ComponentLoggerUntypedWrapper<TEventType> : IComponentLogger
     {
-        public ComponentLoggerUntypedWrapper(IComponentLogger logger, EventSeverity severity)
-        {
-            Logger = logger;
-            Severity = severity;
-        }
+        private readonly IComponentLogger _logger;
 
-        public IComponentLogger Logger { get; }
+        public ComponentLoggerUntypedWrapper(IComponentLogger logger, EventSeverity severity) => _logger = logger;
 
-        public EventSeverity Severity { get; }
+        public void WriteInformation(string message) => _logger.WriteInformation(message);
 
-        public void WriteInformation(string message)
-        {
-            Logger.WriteInformation(message);
-        }
+        public void WriteWarning(string message) => _logger.WriteWarning(message);
 
-        public void WriteWarning(string message)
-        {
-            Logger.WriteWarning(message);
-        }
+        public void WriteError(string message) => _logger.WriteError(message);
 
-        public void WriteError(string message)
-        {
-            Logger.WriteError(message);
-        }
-
-        public void WriteException(string message, Exception exception, bool isError)
-        {
-            Logger.WriteException(message, exception, isError);
-        }
+        public void WriteException(string message, Exception exception, bool isError) => _logger.WriteException(message, exception, isError);
     }
 }

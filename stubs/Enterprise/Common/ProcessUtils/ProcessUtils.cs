@@ -6,12 +6,13 @@ namespace Enterprise.Common.ProcessUtils
 {
     public static class ProcessUtils
     {
-        public static ConsoleProcessExecutionResult ExecuteConsoleProcess(string fileName, string arguments, TimeSpan timeout, int maxOutputLength)
+        public static ConsoleProcessExecutionResult ExecuteConsoleProcess(string fileName, string arguments, TimeSpan timeout, int maxOutputLength, string input = "")
         {
             var startInfo = new ProcessStartInfo(fileName, arguments)
             {
                 UseShellExecute = false,
                 CreateNoWindow = true,
+                RedirectStandardInput = true,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             };
@@ -19,6 +20,8 @@ namespace Enterprise.Common.ProcessUtils
             {
                 var output = process.StandardOutput.ReadToEndAsync();
                 var errorOutput = process.StandardError.ReadToEndAsync();
+                process.StandardInput.Write(input);
+                process.StandardInput.Close();
                 if (!process.WaitForExit((int)timeout.TotalMilliseconds))
                 {
                     process.Kill();
@@ -28,10 +31,7 @@ namespace Enterprise.Common.ProcessUtils
             }
         }
 
-        private static string Truncate(string text, int maxLength)
-        {
-            return text.Length > maxLength ? text.Substring(0, maxLength) : text;
-        }
+        private static string Truncate(string text, int maxLength) => text.Length > maxLength ? text.Substring(0, maxLength) : text;
     }
 
     public sealed class ConsoleProcessExecutionResult

@@ -20,8 +20,7 @@ namespace Enterprise.Common.RegistryTools
     public sealed class RegistrySerializer
     {
         public RegistrySerializer(IXmlSerializerProvider xmlSerializerProvider)
-        {
-        }
+        { }
 
         public string SerializeRegistry(string keyPath, RegistryKey root)
         {
@@ -31,19 +30,16 @@ namespace Enterprise.Common.RegistryTools
             }
         }
 
-        private static XElement ToXml(RegistryKey key)
-        {
-            return new XElement(
-                "Key",
-                new XAttribute("Name", key.Name),
-                key.GetValueNames().Select(name => new XElement("Value", new XAttribute("Name", name), key.GetValue(name))),
-                key.GetSubKeyNames().Select(name =>
+        private static XElement ToXml(RegistryKey key) => new XElement(
+            "Key",
+            new XAttribute("Name", key.Name),
+            key.GetValueNames().Select(name => new XElement("Value", new XAttribute("Name", name), key.GetValue(name))),
+            key.GetSubKeyNames().Select(name =>
+            {
+                using (var subKey = key.OpenSubKey(name, false))
                 {
-                    using (var subKey = key.OpenSubKey(name, false))
-                    {
-                        return ToXml(subKey);
-                    }
-                }));
-        }
+                    return ToXml(subKey);
+                }
+            }));
     }
 }

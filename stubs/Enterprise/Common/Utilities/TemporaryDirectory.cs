@@ -7,9 +7,7 @@ namespace Enterprise.Common.Utilities
     public sealed class TemporaryDirectory
     {
         public TemporaryDirectory()
-        {
-            Path = Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
-        }
+            => Path = Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
 
         public string Path { get; }
     }

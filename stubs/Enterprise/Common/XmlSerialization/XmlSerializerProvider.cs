@@ -14,9 +14,6 @@ namespace Enterprise.Common.XmlSerialization
     {
         private readonly ConcurrentDictionary<Type, XmlSerializer> _serializers = new ConcurrentDictionary<Type, XmlSerializer>();
 
-        public XmlSerializer GetSerializer(Type type)
-        {
-            return _serializers.GetOrAdd(type, t => new XmlSerializer(t));
-        }
+        public XmlSerializer GetSerializer(Type type) => _serializers.GetOrAdd(type, t => new XmlSerializer(t));
     }
 }

@@ -10,9 +10,6 @@ namespace Enterprise.Configuration.Loader
 
     public sealed class NoSubsetProvider : ISubsetsProvider
     {
-        public object GetSubset(Type subsetType)
-        {
-            return null;
-        }
+        public object GetSubset(Type subsetType) => null;
     }
 }

@@ -25,29 +25,19 @@ namespace Enterprise.Configuration.Persistence
         private readonly ISubsetTypeManager _subsetTypeManager;
 
         public XmlSubsetSerializerProvider(ISubsetTypeManager subsetTypeManager, IXmlSerializerProvider xmlSerializerProvider)
-        {
-            _subsetTypeManager = subsetTypeManager;
-        }
+            => _subsetTypeManager = subsetTypeManager;
 
         public ISubsetSerializer CreateSubsetSerializer(Type subsetType)
-        {
-            return new Serializer { SubsetType = subsetType, TypeManager = _subsetTypeManager };
-        }
+            => new Serializer { SubsetType = subsetType, TypeManager = _subsetTypeManager };
 
         private sealed class Serializer : ISubsetSerializer
         {
             public Type SubsetType;
             public ISubsetTypeManager TypeManager;
 
-            public string Serialize(object subset)
-            {
-                return Write(SubsetType.Name, SubsetType, subset).ToString(SaveOptions.DisableFormatting);
-            }
+            public string Serialize(object subset) => Write(SubsetType.Name, SubsetType, subset).ToString(SaveOptions.DisableFormatting);
 
-            public object Deserialize(string data)
-            {
-                return Read(XElement.Parse(data), SubsetType, null);
-            }
+            public object Deserialize(string data) => Read(XElement.Parse(data), SubsetType, null);
 
             private static XElement Write(string name, Type type, object value)
             {

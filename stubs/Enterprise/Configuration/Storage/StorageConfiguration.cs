@@ -12,20 +12,11 @@ namespace Enterprise.Configuration.Storage
 {
     public static class StorageConfiguration
     {
-        public static ICryptographyCodecProvider TransparentCodecProvider
-        {
-            get { return null; }
-        }
+        public static ICryptographyCodecProvider TransparentCodecProvider => null;
 
-        public static ICryptographyCodecProvider UserSpecificCodecProvider
-        {
-            get { return null; }
-        }
+        public static ICryptographyCodecProvider UserSpecificCodecProvider => null;
 
-        public static IConfigurationLoggingAspect NoLoggingAspect
-        {
-            get { return null; }
-        }
+        public static IConfigurationLoggingAspect NoLoggingAspect => null;
 
         public static IConfigurationManager Create(IComponentLogger logger, string installationDirectory, IXmlSerializerProvider xmlSerializerProvider, Func<StorageConfigurationParameters, IEnumerable<ISubsetStorageFactory>> storageFactoriesCreator, IConfigurationLoggingAspect loggingAspect, ICryptographyCodecProvider codecProvider, Func<IObjectCreator, ISubsetsProvider> defaultSubsetsProviderCreator)
         {
@@ -37,14 +28,12 @@ namespace Enterprise.Configuration.Storage
         }
 
         public static StorageConfigurationParameters CreateStorageConfigurationParameters(IComponentLogger logger, string installationDirectory, IXmlSerializerProvider xmlSerializerProvider, ICryptographyCodecProvider codecProvider)
-        {
-            return new StorageConfigurationParameters(
-                new XmlSubsetSerializerProvider(new SubsetTypeManager(), xmlSerializerProvider),
-                codecProvider,
-                logger,
-                Path.Combine(installationDirectory, "Configuration"),
-                installationDirectory);
-        }
+            => new StorageConfigurationParameters(
+            new XmlSubsetSerializerProvider(new SubsetTypeManager(), xmlSerializerProvider),
+            codecProvider,
+            logger,
+            Path.Combine(installationDirectory, "Configuration"),
+            installationDirectory);
 
         private sealed class ConfigurationManager : IConfigurationManager
         {
@@ -60,14 +49,9 @@ namespace Enterprise.Configuration.Storage
             }
 
             public T Load<T>()
-            {
-                return GetStorage(typeof(T)).Load(() => (T)(_defaultSubsetsProvider.GetSubset(typeof(T)) ?? _subsetTypeManager.CreateObject(typeof(T))));
-            }
+                => GetStorage(typeof(T)).Load(() => (T)(_defaultSubsetsProvider.GetSubset(typeof(T)) ?? _subsetTypeManager.CreateObject(typeof(T))));
 
-            public void Save<T>(T subset)
-            {
-                GetStorage(typeof(T)).Save(subset);
-            }
+            public void Save<T>(T subset) => GetStorage(typeof(T)).Save(subset);
 
             public void Modify<T>(Action<T> modification)
             {
@@ -77,9 +61,7 @@ namespace Enterprise.Configuration.Storage
             }
 
             private ISubsetStorage GetStorage(Type subsetType)
-            {
-                return _storageFactories.Select(factory => factory.CreateSubsetStorage(subsetType)).First(storage => storage != null);
-            }
+                => _storageFactories.Select(factory => factory.CreateSubsetStorage(subsetType)).First(storage => storage != null);
         }
     }
 

@@ -53,9 +53,6 @@ namespace Enterprise.Configuration.Storage
             return data == null ? createDefault() : (T)_serializer.Deserialize(data);
         }
 
-        public void Save<T>(T subset)
-        {
-            _write(_serializer.Serialize(subset));
-        }
+        public void Save<T>(T subset) => _write(_serializer.Serialize(subset));
     }
 }

@@ -8,9 +8,7 @@ namespace Enterprise.Configuration.Storage
         private readonly IDirectoryEntryFactory _directoryEntryFactory;
 
         public SubsetContainerManager(IDirectoryEntryFactory directoryEntryFactory, IActiveDirectoryPartitionResolver partitionResolver)
-        {
-            _directoryEntryFactory = directoryEntryFactory;
-        }
+            => _directoryEntryFactory = directoryEntryFactory;
 
         public IDirectoryEntry OpenOrCreate(string distinguishedName, string objectClass)
         {

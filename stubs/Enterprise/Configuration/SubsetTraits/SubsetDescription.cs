@@ -31,13 +31,9 @@ namespace Enterprise.Configuration.SubsetTraits
     {
         // Every trait is an object: the subsets that have any trait.
         public static IEnumerable<Type> SubsetTypes(ISubsetDescriptionProvider subsetDescriptionProvider)
-        {
-            return subsetDescriptionProvider.WhereHasTrait<object>().Select(description => description.Type);
-        }
+            => subsetDescriptionProvider.WhereHasTrait<object>().Select(description => description.Type);
 
         public static bool HasTrait<TTrait>(this ISubsetDescriptionProvider subsetDescriptionProvider, Type subsetType)
-        {
-            return subsetDescriptionProvider.WhereHasTrait<TTrait>().Any(description => description.Type == subsetType);
-        }
+            => subsetDescriptionProvider.WhereHasTrait<TTrait>().Any(description => description.Type == subsetType);
     }
 }

@@ -12,14 +12,9 @@ namespace Enterprise.Configuration.SubsetTraits
         private readonly FileStorageFactory _fileStorageFactory;
 
         public TraitBasedFileStorageFactory(string configurationPath, SerializableConfigurationStorageFactoryParameters parameters, ISubsetDescriptionProvider subsetDescriptionProvider)
-        {
-            _fileStorageFactory = new FileStorageFactory(configurationPath, parameters);
-        }
+            => _fileStorageFactory = new FileStorageFactory(configurationPath, parameters);
 
-        public ISubsetStorage CreateSubsetStorage(Type subsetType)
-        {
-            return _fileStorageFactory.CreateSubsetStorage(subsetType);
-        }
+        public ISubsetStorage CreateSubsetStorage(Type subsetType) => _fileStorageFactory.CreateSubsetStorage(subsetType);
     }
 
     public sealed class TraitBasedExplicitStorageFactoryProvider
@@ -27,9 +22,7 @@ namespace Enterprise.Configuration.SubsetTraits
         private readonly ISubsetDescriptionProvider _subsetDescriptionProvider;
 
         public TraitBasedExplicitStorageFactoryProvider(ISubsetDescriptionProvider subsetDescriptionProvider)
-        {
-            _subsetDescriptionProvider = subsetDescriptionProvider;
-        }
+            => _subsetDescriptionProvider = subsetDescriptionProvider;
     }
 
     public sealed class TraitBasedRegistryStorageFactory : ISubsetStorageFactory
@@ -45,17 +38,11 @@ namespace Enterprise.Configuration.SubsetTraits
             _subsetDescriptionProvider = subsetDescriptionProvider;
         }
 
-        public ISubsetStorage CreateSubsetStorage(Type subsetType)
-        {
-            if (!_subsetDescriptionProvider.HasTrait<RegistrySubsetTrait>(subsetType))
-            {
-                return null;
-            }
-
-            return new SubsetStorage(
+        public ISubsetStorage CreateSubsetStorage(Type subsetType) => _subsetDescriptionProvider.HasTrait<RegistrySubsetTrait>(subsetType)
+            ? new SubsetStorage(
                 new XmlSubsetSerializerProvider(_subsetTypeManager, null).CreateSubsetSerializer(subsetType),
                 () => Registry.GetValue(KeyName, subsetType.Name, null) as string,
-                data => Registry.SetValue(KeyName, subsetType.Name, data));
-        }
+                data => Registry.SetValue(KeyName, subsetType.Name, data))
+            : null;
     }
 }

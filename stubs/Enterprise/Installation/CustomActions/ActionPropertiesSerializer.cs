@@ -17,12 +17,6 @@ namespace Enterprise.Installation.CustomActions
             return writer.ToString();
         }
 
-        public static T Deserialize<T>(string data)
-        {
-            using (var reader = XmlReader.Create(new StringReader(data)))
-            {
-                return (T)new DataContractSerializer(typeof(T)).ReadObject(reader);
-            }
-        }
+        public static T Deserialize<T>(string data) => (T)new DataContractSerializer(typeof(T)).ReadObject(XmlReader.Create(new StringReader(data)));
     }
 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using Enterprise.Common;
 using Enterprise.Common.Logging;
 using Microsoft.Deployment.WindowsInstaller;
 
@@ -22,7 +21,7 @@ namespace Enterprise.Installation.CustomActions
             _actionSteps = actionSteps.ToArray();
         }
 
-        protected TInstallerEnvironment InstallerEnvironment { get; private set; }
+        protected TInstallerEnvironment InstallerEnvironment { get; }
 
         protected TActionProperties ActionStepProperties { get; private set; }
 
@@ -31,8 +30,8 @@ namespace Enterprise.Installation.CustomActions
             try
             {
                 InitializeActionStepProperties();
-                var installerEnvironment = (object)InstallerEnvironment as InstallerEnvironment;
-                installerEnvironment?.UseCulture(ActionStepProperties.Culture ?? CultureInfo.CurrentUICulture);
+                var installerEnvironment = (InstallerEnvironment)(object)InstallerEnvironment;
+                installerEnvironment.UseCulture(ActionStepProperties.Culture ?? CultureInfo.CurrentUICulture);
                 var environment = new AggregatedActionStepEnvironment<TInstallerEnvironment, TActionProperties>(InstallerEnvironment, ActionStepProperties, InstallerEnvironment.ResourceProvider);
                 foreach (var step in _actionSteps)
                 {
@@ -68,7 +67,7 @@ namespace Enterprise.Installation.CustomActions
                         continue;
                     }
                     File.AppendAllText(ranStepsFile, index + Environment.NewLine);
-                    if (installerEnvironment != null && !string.IsNullOrEmpty(step.ExecuteProgressBarText))
+                    if (!string.IsNullOrEmpty(step.ExecuteProgressBarText))
                     {
                         installerEnvironment.InstallationProgressConsumer.ReportProgress(step.ExecuteProgressBarText);
                     }
@@ -82,28 +81,16 @@ namespace Enterprise.Installation.CustomActions
             }
             catch (Exception exception)
             {
-                InstallerEnvironment.Logger.WriteException(GetType().Name + " failed.", exception, true);
-                if (exception is HumanReadableException)
-                {
-                    InstallerEnvironment.UserInteractionPerformer.InformUser(exception.Message, InstallerMessageBoxIcon.Error);
-                }
-                return ActionResult.Failure;
+                return InstallerEnvironment.Fail(this, exception);
             }
         }
 
-        protected void Log(string message, EventSeverity severity)
-        {
-            InstallerEnvironment.Logger.Write(message, severity);
-        }
+        protected void Log(string message, EventSeverity severity) => InstallerEnvironment.Logger.Write(message, severity);
 
         protected virtual void InitializeActionStepProperties()
-        {
-            ActionStepProperties = ActionPropertiesSerializer.Deserialize<TActionProperties>(InstallerEnvironment.Session["CustomActionData"]);
-        }
+            => ActionStepProperties = ActionPropertiesSerializer.Deserialize<TActionProperties>(InstallerEnvironment.Session["CustomActionData"]);
 
         protected virtual ActionResult InvokeStep(IAggregatedActionStep<TInstallerEnvironment, TActionProperties> step, Func<IAggregatedActionStep<TInstallerEnvironment, TActionProperties>, ActionResult> invokeStepCore)
-        {
-            return invokeStepCore(step);
-        }
+            => invokeStepCore(step);
     }
 }

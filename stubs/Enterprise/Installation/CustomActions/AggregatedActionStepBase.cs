@@ -37,120 +37,63 @@ namespace Enterprise.Installation.CustomActions
             ResourceProvider = resourceProvider;
         }
 
-        public TInstallerEnvironment InstallerEnvironment { get; private set; }
+        public TInstallerEnvironment InstallerEnvironment { get; }
 
-        public TActionProperties Properties { get; private set; }
+        public TActionProperties Properties { get; }
 
-        public IResourceProvider ResourceProvider { get; private set; }
+        public IResourceProvider ResourceProvider { get; }
 
-        public IConfigurationManager ConfigurationManager
-        {
-            get
-            {
-                return _configurationManager
-                    ?? (_configurationManager = InstallerEnvironment.CreateConfigurationManager(Properties.InstallationPath));
-            }
-        }
+        public IConfigurationManager ConfigurationManager => _configurationManager
+            ?? (_configurationManager = InstallerEnvironment.CreateConfigurationManager(Properties.InstallationPath));
 
-        public void Log(string message, EventSeverity severity)
-        {
-            InstallerEnvironment.Logger.Write(message, severity);
-        }
+        public void Log(string message, EventSeverity severity) => InstallerEnvironment.Logger.Write(message, severity);
     }
 
     public abstract class AggregatedActionStepBase<TInstallerEnvironment, TActionProperties> : IAggregatedActionStep<TInstallerEnvironment, TActionProperties>
         where TInstallerEnvironment : IInstallerEnvironment
         where TActionProperties : CommonActionProperties
     {
-        public virtual bool ShouldExecute
-        {
-            get { return true; }
-        }
+        public virtual bool ShouldExecute => true;
 
-        public virtual string ExecuteProgressBarText
-        {
-            get { return null; }
-        }
+        public virtual string ExecuteProgressBarText => null;
 
         protected AggregatedActionStepEnvironment<TInstallerEnvironment, TActionProperties> ActionStepEnvironment { get; private set; }
 
-        protected TInstallerEnvironment InstallerEnvironment
-        {
-            get { return ActionStepEnvironment.InstallerEnvironment; }
-        }
+        protected TInstallerEnvironment InstallerEnvironment => ActionStepEnvironment.InstallerEnvironment;
 
-        protected TActionProperties Properties
-        {
-            get { return ActionStepEnvironment.Properties; }
-        }
+        protected TActionProperties Properties => ActionStepEnvironment.Properties;
 
-        protected IResourceProvider ResourceProvider
-        {
-            get { return ActionStepEnvironment.ResourceProvider; }
-        }
+        protected IResourceProvider ResourceProvider => ActionStepEnvironment.ResourceProvider;
 
-        protected bool IsInstall
-        {
-            get { return Properties.InstallationMode == InstallationMode.Install; }
-        }
+        protected bool IsInstall => Properties.InstallationMode == InstallationMode.Install;
 
-        protected bool IsUpgrade
-        {
-            get { return Properties.InstallationMode == InstallationMode.Upgrade; }
-        }
+        protected bool IsUpgrade => Properties.InstallationMode == InstallationMode.Upgrade;
 
-        protected bool IsRepair
-        {
-            get { return Properties.InstallationMode == InstallationMode.Repair; }
-        }
+        protected bool IsRepair => Properties.InstallationMode == InstallationMode.Repair;
 
         protected bool IsDelete
-        {
-            get { return Properties.InstallationMode == InstallationMode.Uninstall || Properties.InstallationMode == InstallationMode.ForceUninstall; }
-        }
+            => Properties.InstallationMode == InstallationMode.Uninstall || Properties.InstallationMode == InstallationMode.ForceUninstall;
 
-        protected bool IsPatchInstall
-        {
-            get { return Properties.InstallationMode == InstallationMode.Patching; }
-        }
+        protected bool IsPatchInstall => Properties.InstallationMode == InstallationMode.Patching;
 
-        protected bool IsInstallOrUpgrade
-        {
-            get { return IsInstall || IsUpgrade; }
-        }
+        protected bool IsInstallOrUpgrade => IsInstall || IsUpgrade;
 
-        protected bool IsInstallOrUpgradeOrRepair
-        {
-            get { return IsInstallOrUpgrade || IsRepair; }
-        }
+        protected bool IsInstallOrUpgradeOrRepair => IsInstallOrUpgrade || IsRepair;
 
-        protected bool IsServiceInstalling
-        {
-            get { return Properties.IsServiceInstalled; }
-        }
+        protected bool IsServiceInstalling => Properties.IsServiceInstalled;
 
         public virtual void Initialize(AggregatedActionStepEnvironment<TInstallerEnvironment, TActionProperties> environment)
-        {
-            ActionStepEnvironment = environment;
-        }
+            => ActionStepEnvironment = environment;
 
-        public virtual ActionResult ExecuteAction()
-        {
-            return ActionResult.Success;
-        }
+        public virtual ActionResult ExecuteAction() => ActionResult.Success;
 
         public virtual void CommitAction()
-        {
-        }
+        { }
 
         public virtual void RollbackAction()
-        {
-        }
+        { }
 
-        protected void Log(string message, EventSeverity severity)
-        {
-            ActionStepEnvironment.Log(message, severity);
-        }
+        protected void Log(string message, EventSeverity severity) => ActionStepEnvironment.Log(message, severity);
 
         protected void ExecuteIgnoringErrors(Action action)
         {

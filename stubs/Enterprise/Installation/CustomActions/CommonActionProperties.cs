@@ -26,8 +26,8 @@ namespace Enterprise.Installation.CustomActions
         [DataMember(Name = "Culture")]
         private string CultureName
         {
-            get { return Culture?.Name; }
-            set { Culture = value == null ? null : new CultureInfo(value); }
+            get => Culture?.Name;
+            set => Culture = value == null ? null : new CultureInfo(value);
         }
 
         [DataMember]

@@ -5,29 +5,14 @@ namespace Enterprise.Installation.CustomActions
     {
         private readonly bool _value;
 
-        private InstallerBool(bool value)
-        {
-            _value = value;
-        }
+        private InstallerBool(bool value) => _value = value;
 
-        public static InstallerBool Parse(string value)
-        {
-            return new InstallerBool(!string.IsNullOrEmpty(value) && value != "0");
-        }
+        public static InstallerBool Parse(string value) => new InstallerBool(!string.IsNullOrEmpty(value) && value != "0");
 
-        public static explicit operator string(InstallerBool value)
-        {
-            return value._value ? "1" : "0";
-        }
+        public static explicit operator string(InstallerBool value) => value._value ? "1" : "0";
 
-        public static explicit operator InstallerBool(bool value)
-        {
-            return new InstallerBool(value);
-        }
+        public static explicit operator InstallerBool(bool value) => new InstallerBool(value);
 
-        public static explicit operator bool(InstallerBool value)
-        {
-            return value._value;
-        }
+        public static explicit operator bool(InstallerBool value) => value._value;
     }
 }

@@ -41,16 +41,8 @@ namespace Enterprise.Installation.CustomActions
 
     public abstract class InstallerEnvironment : IInstallerEnvironment
     {
-        private const string ProductLanguageProperty = "ProductLanguage";
-
         private readonly IResourceProviderFactory _resourceProviderFactory;
         private IResourceProvider _resourceProvider;
-        private IUserInteractionPerformer _userInteractionPerformer;
-        private AdDirectoryEntryFactory _directoryEntryFactory;
-        private IActiveDirectoryPartitionResolver _activeDirectoryPartitionResolver;
-        private IXmlSerializerProvider _xmlSerializerProvider;
-        private ICryptographyCodec _cryptographyCodec;
-        private ISubsetContainerManager _subsetContainerManager;
         private IWellKnownActiveDirectoryPathsProvider _wellKnownActiveDirectoryPathsProvider;
 
         protected InstallerEnvironment(IInstallerSession installerSession, IInstallerSessionLogger installerSessionLogger, IInstallationProgressConsumer installationProgressConsumer, IResourceProviderFactory resourceProviderFactory, IResourceProvider invariantResourceProvider)
@@ -60,195 +52,89 @@ namespace Enterprise.Installation.CustomActions
             InstallationProgressConsumer = installationProgressConsumer;
             _resourceProviderFactory = resourceProviderFactory;
             InvariantResourceProvider = invariantResourceProvider;
+            UserInteractionPerformer = new SessionUserInteractionPerformer(((InstallerSession)installerSession).Session);
+            var directoryEntryFactory = new AdDirectoryEntryFactory(installerSessionLogger, false, true);
+            DirectoryEntryFactory = directoryEntryFactory;
+            ActiveDirectoryPartitionResolver = new ActiveDirectoryPartitionResolver(directoryEntryFactory, installerSessionLogger);
+            SubsetContainerManager = new SubsetContainerManager(directoryEntryFactory, ActiveDirectoryPartitionResolver);
         }
 
-        public IInstallerSession Session { get; private set; }
+        public IInstallerSession Session { get; }
 
-        public IInstallerSessionLogger Logger { get; private set; }
+        public IInstallerSessionLogger Logger { get; }
 
-        public IComponentLogger VerboseLogger
-        {
-            get { return Logger; }
-        }
+        public IComponentLogger VerboseLogger => Logger;
 
-        public IInstallationProgressConsumer InstallationProgressConsumer { get; private set; }
+        public IInstallationProgressConsumer InstallationProgressConsumer { get; }
 
-        public IResourceProvider ResourceProvider
-        {
-            get { return _resourceProvider ?? (_resourceProvider = CreateResourceProvider(GetSessionCulture())); }
-        }
+        public IResourceProvider ResourceProvider => _resourceProvider ?? (_resourceProvider = CreateResourceProvider(GetSessionCulture()));
 
-        public IResourceProvider InvariantResourceProvider { get; private set; }
+        public IResourceProvider InvariantResourceProvider { get; }
 
-        public IUserInteractionPerformer UserInteractionPerformer
-        {
-            get { return _userInteractionPerformer ?? (_userInteractionPerformer = new SessionUserInteractionPerformer(Session, Logger)); }
-        }
+        public IUserInteractionPerformer UserInteractionPerformer { get; }
 
-        public IActiveDirectoryPartitionResolver ActiveDirectoryPartitionResolver
-        {
-            get
-            {
-                return _activeDirectoryPartitionResolver
-                    ?? (_activeDirectoryPartitionResolver = new ActiveDirectoryPartitionResolver(ConcreteDirectoryEntryFactory, Logger));
-            }
-        }
+        public IActiveDirectoryPartitionResolver ActiveDirectoryPartitionResolver { get; }
 
-        public IDirectoryEntryFactory DirectoryEntryFactory
-        {
-            get { return ConcreteDirectoryEntryFactory; }
-        }
+        public IDirectoryEntryFactory DirectoryEntryFactory { get; }
 
-        public IXmlSerializerProvider XmlSerializerProvider
-        {
-            get { return _xmlSerializerProvider ?? (_xmlSerializerProvider = new XmlSerializerProvider()); }
-        }
+        public IXmlSerializerProvider XmlSerializerProvider { get; } = new XmlSerializerProvider();
 
-        public ICryptographyCodec CryptographyCodec
-        {
-            get { return _cryptographyCodec ?? (_cryptographyCodec = new TransparentCryptographyCodec()); }
-        }
+        public ICryptographyCodec CryptographyCodec { get; } = new TransparentCryptographyCodec();
 
-        public ISubsetContainerManager SubsetContainerManager
-        {
-            get
-            {
-                return _subsetContainerManager
-                    ?? (_subsetContainerManager = new SubsetContainerManager(DirectoryEntryFactory, ActiveDirectoryPartitionResolver));
-            }
-        }
+        public ISubsetContainerManager SubsetContainerManager { get; }
 
-        public IWellKnownActiveDirectoryPathsProvider WellKnownActiveDirectoryPathsProvider
-        {
-            get
-            {
-                return _wellKnownActiveDirectoryPathsProvider
-                    ?? (_wellKnownActiveDirectoryPathsProvider = new WellKnownActiveDirectoryPathsProvider(ResourceProvider, ActiveDirectoryPartitionResolver));
-            }
-        }
+        public IWellKnownActiveDirectoryPathsProvider WellKnownActiveDirectoryPathsProvider => _wellKnownActiveDirectoryPathsProvider
+            ?? (_wellKnownActiveDirectoryPathsProvider = new WellKnownActiveDirectoryPathsProvider(ResourceProvider, ActiveDirectoryPartitionResolver));
 
-        private AdDirectoryEntryFactory ConcreteDirectoryEntryFactory
-        {
-            get { return _directoryEntryFactory ?? (_directoryEntryFactory = new AdDirectoryEntryFactory(Logger, false, true)); }
-        }
+        public IConfigurationManager CreateConfigurationManager(string installationDirectory) => StorageConfiguration.Create(
+            Logger,
+            installationDirectory,
+            XmlSerializerProvider,
+            CreateStorageFactories,
+            StorageConfiguration.NoLoggingAspect,
+            StorageConfiguration.TransparentCodecProvider,
+            GetDefaultSubsetsProvider);
 
-        public IConfigurationManager CreateConfigurationManager(string installationDirectory)
-        {
-            return StorageConfiguration.Create(
-                Logger,
-                installationDirectory,
-                XmlSerializerProvider,
-                CreateStorageFactories,
-                StorageConfiguration.NoLoggingAspect,
-                StorageConfiguration.TransparentCodecProvider,
-                GetDefaultSubsetsProvider);
-        }
+        public IResourceProvider GetEnglishResourceProvider() => CreateResourceProvider(new CultureInfo("en-US"));
 
-        public IResourceProvider GetEnglishResourceProvider()
-        {
-            return CreateResourceProvider(new CultureInfo("en-US"));
-        }
-
-        internal void UseCulture(CultureInfo culture)
-        {
-            _resourceProvider = CreateResourceProvider(culture);
-        }
+        internal void UseCulture(CultureInfo culture) => _resourceProvider = CreateResourceProvider(culture);
 
         protected abstract ISubsetStorageFactory[] CreateStorageFactories(StorageConfigurationParameters parameters);
 
-        protected virtual ISubsetsProvider GetDefaultSubsetsProvider(IObjectCreator objectCreator)
-        {
-            return new NoSubsetProvider();
-        }
+        protected virtual ISubsetsProvider GetDefaultSubsetsProvider(IObjectCreator objectCreator) => new NoSubsetProvider();
 
         private IResourceProvider CreateResourceProvider(CultureInfo culture)
-        {
-            return new FallbackResourceProvider(_resourceProviderFactory.CreateResourceProvider(culture), InvariantResourceProvider);
-        }
+            => new AggregatedResourceProvider(culture, _resourceProviderFactory.CreateResourceProvider(culture), InvariantResourceProvider);
 
         private CultureInfo GetSessionCulture()
-        {
-            int lcid;
-            if (int.TryParse(Session[ProductLanguageProperty], NumberStyles.Integer, CultureInfo.InvariantCulture, out lcid) && lcid > 0)
-            {
-                try
-                {
-                    return CultureInfo.GetCultureInfo(lcid);
-                }
-                catch (CultureNotFoundException)
-                {
-                }
-            }
-            return CultureInfo.CurrentUICulture;
-        }
+            => int.TryParse(Session["ProductLanguage"], out var lcid) && lcid > 0 ? CultureInfo.GetCultureInfo(lcid) : CultureInfo.CurrentUICulture;
 
-        private sealed class FallbackResourceProvider : IResourceProvider
-        {
-            private readonly IResourceProvider _provider;
-            private readonly IResourceProvider _fallback;
-
-            public FallbackResourceProvider(IResourceProvider provider, IResourceProvider fallback)
-            {
-                _provider = provider;
-                _fallback = fallback;
-            }
-
-            public CultureInfo Culture
-            {
-                get { return _provider.Culture; }
-            }
-
-            public string GetString(string name)
-            {
-                return _provider.GetString(name) ?? _fallback.GetString(name);
-            }
-        }
-
+        // Message boxes with an OK button and the icon's MB_ICON* style.
         private sealed class SessionUserInteractionPerformer : IUserInteractionPerformer
         {
-            private const int MessageBoxOk = 0x00000000;
-            private const int MessageBoxIconError = 0x00000010;
-            private const int MessageBoxIconWarning = 0x00000030;
-            private const int MessageBoxIconInformation = 0x00000040;
+            private readonly Session _session;
 
-            private readonly IInstallerSession _session;
-            private readonly IComponentLogger _logger;
+            public SessionUserInteractionPerformer(Session session) => _session = session;
 
-            public SessionUserInteractionPerformer(IInstallerSession session, IComponentLogger logger)
+            public void InformUser(string message, InstallerMessageBoxIcon icon) => _session.Send(
+                icon == InstallerMessageBoxIcon.Error ? InstallMessage.Error | (InstallMessage)0x10
+                : icon == InstallerMessageBoxIcon.Warning ? InstallMessage.Warning | (InstallMessage)0x30
+                : InstallMessage.User | (InstallMessage)0x40,
+                message);
+        }
+    }
+
+    internal static class InstallerEnvironmentExtensions
+    {
+        // Logs why the action failed and tells the user when the exception is meant for them.
+        public static ActionResult Fail(this IInstallerEnvironment installerEnvironment, object action, Exception exception)
+        {
+            installerEnvironment.Logger.WriteException(action.GetType().Name + " failed.", exception, true);
+            if (exception is HumanReadableException)
             {
-                _session = session;
-                _logger = logger;
+                installerEnvironment.UserInteractionPerformer.InformUser(exception.Message, InstallerMessageBoxIcon.Error);
             }
-
-            public void InformUser(string message, InstallerMessageBoxIcon icon)
-            {
-                var installerSession = _session as InstallerSession;
-                if (installerSession == null)
-                {
-                    _logger.WriteInformation(message);
-                    return;
-                }
-
-                InstallMessage messageType;
-                int style;
-                switch (icon)
-                {
-                    case InstallerMessageBoxIcon.Error:
-                        messageType = InstallMessage.Error;
-                        style = MessageBoxIconError;
-                        break;
-                    case InstallerMessageBoxIcon.Warning:
-                        messageType = InstallMessage.Warning;
-                        style = MessageBoxIconWarning;
-                        break;
-                    default:
-                        messageType = InstallMessage.User;
-                        style = MessageBoxIconInformation;
-                        break;
-                }
-
-                installerSession.Session.Send(messageType | (InstallMessage)(MessageBoxOk | style), message);
-            }
+            return ActionResult.Failure;
         }
     }
 

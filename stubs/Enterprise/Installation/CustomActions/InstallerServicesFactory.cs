@@ -16,64 +16,30 @@ namespace Enterprise.Installation.CustomActions
 
     public sealed class InstallerServicesFactory : IDisposable
     {
-        public IInstallerSessionLogger CreateLogger(Session session)
-        {
-            return new SessionLogger(session);
-        }
+        public IInstallerSessionLogger CreateLogger(Session session) => new SessionLogger(session);
 
         public IInstallationProgressConsumer CreateInstallationProgressConsumer<TProperties>(Session session, Actions.SessionManager sessionManager)
-            where TProperties : CommonActionProperties
-        {
-            return new SessionProgressConsumer(session);
-        }
+            where TProperties : CommonActionProperties => new SessionLogger(session);
 
         public void Dispose()
-        {
-        }
+        { }
 
-        private sealed class SessionLogger : IInstallerSessionLogger
+        private sealed class SessionLogger : IInstallerSessionLogger, IInstallationProgressConsumer
         {
             private readonly Session _session;
 
-            public SessionLogger(Session session)
-            {
-                _session = session;
-            }
+            public SessionLogger(Session session) => _session = session;
 
-            public void WriteInformation(string message)
-            {
-                _session.Send(InstallMessage.Info, "Information: " + message);
-            }
+            public void WriteInformation(string message) => _session.Send(InstallMessage.Info, "Information: " + message);
 
-            public void WriteWarning(string message)
-            {
-                _session.Send(InstallMessage.Info, "Warning: " + message);
-            }
+            public void WriteWarning(string message) => _session.Send(InstallMessage.Info, "Warning: " + message);
 
-            public void WriteError(string message)
-            {
-                _session.Send(InstallMessage.Info, "Error: " + message);
-            }
+            public void WriteError(string message) => _session.Send(InstallMessage.Info, "Error: " + message);
 
             public void WriteException(string message, Exception exception, bool isError)
-            {
-                _session.Send(InstallMessage.Info, (isError ? "Error: " : "Warning: ") + message + Environment.NewLine + exception);
-            }
-        }
+                => _session.Send(InstallMessage.Info, (isError ? "Error: " : "Warning: ") + message + Environment.NewLine + exception);
 
-        private sealed class SessionProgressConsumer : IInstallationProgressConsumer
-        {
-            private readonly Session _session;
-
-            public SessionProgressConsumer(Session session)
-            {
-                _session = session;
-            }
-
-            public void ReportProgress(string text)
-            {
-                _session.Send(InstallMessage.Info, "Progress: " + text);
-            }
+            public void ReportProgress(string text) => _session.Send(InstallMessage.Info, "Progress: " + text);
         }
     }
 
@@ -93,15 +59,6 @@ namespace Enterprise.Installation.CustomActions
     internal static class ComponentLoggerSeverityExtensions
     {
         public static void Write(this IComponentLogger logger, string message, EventSeverity severity)
-        {
-            if (severity == EventSeverity.Error)
-            {
-                logger.WriteError(message);
-            }
-            else
-            {
-                logger.WriteInformation(message);
-            }
-        }
+            => (severity == EventSeverity.Error ? (Action<string>)logger.WriteError : logger.WriteInformation)(message);
     }
 }

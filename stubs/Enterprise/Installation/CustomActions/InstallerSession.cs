@@ -13,22 +13,16 @@ namespace Enterprise.Installation.CustomActions
 
     public class InstallerSession : IInstallerSession
     {
-        public InstallerSession(Session session)
-        {
-            Session = session;
-        }
+        public InstallerSession(Session session) => Session = session;
 
-        public Session Session { get; private set; }
+        public Session Session { get; }
 
-        public IEnumerable<FeatureInfo> Features
-        {
-            get { return Session.Features; }
-        }
+        public IEnumerable<FeatureInfo> Features => Session.Features;
 
         public string this[string propertyName]
         {
-            get { return Session[propertyName]; }
-            set { Session[propertyName] = value; }
+            get => Session[propertyName];
+            set => Session[propertyName] = value;
         }
     }
 }

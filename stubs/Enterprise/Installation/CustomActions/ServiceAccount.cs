@@ -14,8 +14,6 @@ namespace Enterprise.Installation.CustomActions
 
     public class ServiceAccount
     {
-        private const string NetworkServiceSamName = @"NT AUTHORITY\NETWORK SERVICE";
-
         public ServiceAccountType AccountType { get; set; }
 
         public string Domain { get; set; }
@@ -24,21 +22,11 @@ namespace Enterprise.Installation.CustomActions
 
         public string Password { get; set; }
 
-        public string GetSamCompatibleName()
-        {
-            if (AccountType == ServiceAccountType.NetworkService)
-            {
-                return NetworkServiceSamName;
-            }
-            return string.IsNullOrEmpty(Domain) ? UserName : Domain + "\\" + UserName;
-        }
+        public string GetSamCompatibleName() => AccountType == ServiceAccountType.NetworkService ? @"NT AUTHORITY\NETWORK SERVICE" : Domain + "\\" + UserName;
 
-        public NetworkCredential GetNetworkCredential()
-        {
-            return AccountType == ServiceAccountType.NetworkService
-                ? CredentialCache.DefaultNetworkCredentials
-                : new NetworkCredential(UserName, Password, Domain);
-        }
+        public NetworkCredential GetNetworkCredential() => AccountType == ServiceAccountType.NetworkService
+            ? CredentialCache.DefaultNetworkCredentials
+            : new NetworkCredential(UserName, Password, Domain);
 
         public IdentityReference GetSid(IDirectoryEntryFactory directoryEntryFactory)
         {
@@ -54,9 +42,6 @@ namespace Enterprise.Installation.CustomActions
             }
         }
 
-        public override string ToString()
-        {
-            return GetSamCompatibleName();
-        }
+        public override string ToString() => GetSamCompatibleName();
     }
 }

@@ -1,5 +1,6 @@
-// Stand-in for the maker's platform (Enterprise.Notifications.Transformation): template transformation.
+// Stand-in for the maker's platform (Enterprise.Notifications.Transformation): template transformation (placeholders replaced by their values).
 using System;
+using System.Collections.Generic;
 
 namespace Enterprise.Notifications.Transformation
 {
@@ -12,7 +13,23 @@ namespace Enterprise.Notifications.Transformation
     {
         public static ITemplateTransformer CreateTemplateTransformerNotTolerantToErrors()
         {
-            throw new NotImplementedException();
+            return new NotTolerantTemplateTransformer();
+        }
+
+        private sealed class NotTolerantTemplateTransformer : ITemplateTransformer
+        {
+            public string Transform(string template, IEntityValueProvider valueProvider)
+            {
+                foreach (var placeholder in valueProvider.GetValues())
+                {
+                    if (!template.Contains(placeholder.Key))
+                    {
+                        throw new FormatException("The template has no placeholder " + placeholder.Key + ".");
+                    }
+                    template = template.Replace(placeholder.Key, placeholder.Value);
+                }
+                return template;
+            }
         }
     }
 
@@ -25,6 +42,11 @@ namespace Enterprise.Notifications.Transformation
         {
             _placeholderName = placeholderName;
             _value = value;
+        }
+
+        public IEnumerable<KeyValuePair<string, string>> GetValues()
+        {
+            return new[] { new KeyValuePair<string, string>(_placeholderName, _value) };
         }
     }
 }

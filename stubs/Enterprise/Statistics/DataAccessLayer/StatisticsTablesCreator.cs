@@ -1,6 +1,6 @@
 // Stand-in for the maker's platform (Enterprise.Statistics.DataAccessLayer): creates the statistics tables.
-using System;
 using System.Collections.Generic;
+using System.Linq;
 using Enterprise.Common.DatabaseAccess;
 using Enterprise.Statistics.Core;
 
@@ -22,7 +22,10 @@ namespace Enterprise.Statistics.DataAccessLayer
 
         public void CreateIfMissing(IDatabaseExecuter executer)
         {
-            throw new NotImplementedException();
+            foreach (var schema in _schemas.Where(schema => !executer.TableExists(schema.TableName)))
+            {
+                executer.ExecuteNonQuery("CREATE TABLE " + schema.TableName + " (Time DATETIME NOT NULL" + string.Concat(schema.Counters.Select(counter => ", " + counter + " BIGINT NOT NULL")) + ");");
+            }
         }
     }
 }

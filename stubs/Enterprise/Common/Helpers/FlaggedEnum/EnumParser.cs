@@ -7,10 +7,7 @@ namespace Enterprise.Common.Helpers.FlaggedEnum
 {
     public static class EnumParser
     {
-        public static T Parse<T>(string value) where T : struct
-        {
-            return (T)Enum.Parse(typeof(T), value, true);
-        }
+        public static T Parse<T>(string value) where T : struct => (T)Enum.Parse(typeof(T), value, true);
     }
 
     public static class EnumExtensions
@@ -28,9 +25,6 @@ namespace Enterprise.Common.Helpers.FlaggedEnum
             return (Convert.ToInt64(value) & flagBits) == flagBits;
         }
 
-        public static IEnumerable<T> GetValues<T>() where T : struct, Enum
-        {
-            return Enum.GetValues(typeof(T)).Cast<T>();
-        }
+        public static IEnumerable<T> GetValues<T>() where T : struct, Enum => Enum.GetValues(typeof(T)).Cast<T>();
     }
 }

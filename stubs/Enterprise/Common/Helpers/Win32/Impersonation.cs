@@ -7,21 +7,15 @@ namespace Enterprise.Common.Helpers.Win32
 {
     public sealed class ProcessTokenImpersonator : IDisposable
     {
-        public ProcessTokenImpersonator(int tokenHolderProcessId)
-        {
-            Process.GetProcessById(tokenHolderProcessId).Dispose();
-        }
+        public ProcessTokenImpersonator(int tokenHolderProcessId) => Process.GetProcessById(tokenHolderProcessId).Dispose();
 
         public void Dispose()
-        {
-        }
+        { }
     }
 
     public static class Impersonator
     {
         public static T ExecuteWithImpersonationIfNeeded<T>(Func<T> action, Credentials credentials, IResourceProvider resourceProvider, bool needRevertImpersonation)
-        {
-            return action();
-        }
+            => action();
     }
 }

@@ -6,10 +6,7 @@ namespace Enterprise.Common.Helpers.Win32
 {
     public static class Win32Helper
     {
-        public static bool IsElevated()
-        {
-            return geteuid() == 0;
-        }
+        public static bool IsElevated() => geteuid() == 0;
 
         [DllImport("libc")]
         private static extern uint geteuid();
@@ -22,16 +19,8 @@ namespace Enterprise.Common.Helpers.Win32
 
     public sealed class UacEnvironment : IUacEnvironment
     {
-        private const string PoliciesKeyPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Policies\System";
-
         public bool IsUacEnabled
-        {
-            get
-            {
-                int enableLua;
-                return !int.TryParse(RegistryHelper.GetValue(Registry.LocalMachine, PoliciesKeyPath, "EnableLUA"), out enableLua)
-                    || enableLua != 0;
-            }
-        }
+            => !int.TryParse(RegistryHelper.GetValue(Registry.LocalMachine, @"SOFTWARE\Microsoft\Windows\CurrentVersion\Policies\System", "EnableLUA"), out var enableLua)
+            || enableLua != 0;
     }
 }

@@ -31,9 +31,6 @@ namespace Enterprise.Configuration.Subsets.DeploymentInformation
     {
         public ICollection<IComponentInformation> Components { get; } = new List<IComponentInformation>();
 
-        public bool IsComponentInstalled(string componentId)
-        {
-            return Components.Any(component => component.ComponentId == componentId);
-        }
+        public bool IsComponentInstalled(string componentId) => Components.Any(component => component.ComponentId == componentId);
     }
 }

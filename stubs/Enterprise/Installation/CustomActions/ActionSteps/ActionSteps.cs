@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.ServiceProcess;
 using Enterprise.Common;
+using Enterprise.Configuration.Subsets.Updates;
 using Microsoft.Deployment.WindowsInstaller;
 
 namespace Enterprise.Installation.CustomActions.ActionSteps
@@ -39,9 +40,14 @@ namespace Enterprise.Installation.CustomActions.ActionSteps
         where TInstallerEnvironment : IInstallerEnvironment
         where TActionProperties : CommonActionProperties
     {
+        public override bool ShouldExecute => !IsDelete;
+
         public override ActionResult ExecuteAction()
         {
-            throw new NotImplementedException();
+            const string name = nameof(IInstallationIdentitySubset.InstallationIdentifier);
+            ActionStepEnvironment.ConfigurationManager.Modify<IInstallationIdentitySubset>(
+                subset => subset.GetType().GetProperty(name).SetValue(subset, Properties.GetType().GetProperty(name).GetValue(Properties)));
+            return ActionResult.Success;
         }
     }
 
@@ -49,9 +55,17 @@ namespace Enterprise.Installation.CustomActions.ActionSteps
         where TInstallerEnvironment : IInstallerEnvironment
         where TActionProperties : CommonActionProperties
     {
+        private string LogFile => Directory.Exists(Properties.TempFolder)
+            ? new DirectoryInfo(Properties.TempFolder).GetFiles("MSI*.LOG").OrderBy(file => file.LastWriteTimeUtc).LastOrDefault()?.FullName
+            : null;
+
+        public override bool ShouldExecute => !IsDelete && File.Exists(LogFile);
+
         public override ActionResult ExecuteAction()
         {
-            throw new NotImplementedException();
+            var folder = Directory.CreateDirectory(Path.Combine(Properties.InstallationPath, "logs")).FullName;
+            File.Copy(LogFile, Path.Combine(folder, Path.GetFileName(LogFile)), true);
+            return ActionResult.Success;
         }
     }
 

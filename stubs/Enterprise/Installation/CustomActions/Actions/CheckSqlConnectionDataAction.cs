@@ -1,5 +1,4 @@
 // Stand-in for the maker's platform (Enterprise.Installation.CustomActions.Actions): the SQL connection check and its data.
-using System;
 using Enterprise.Common;
 using Enterprise.Common.DatabaseAccess;
 using Microsoft.Deployment.WindowsInstaller;
@@ -35,7 +34,7 @@ namespace Enterprise.Installation.CustomActions.Actions
 
         public Credentials GetCredentialsForDatabaseMaintenance(ICryptographyCodec cryptographyCodec)
         {
-            throw new NotImplementedException();
+            return Credentials.CreateEmptyCredentials();
         }
     }
 
@@ -51,22 +50,40 @@ namespace Enterprise.Installation.CustomActions.Actions
 
         protected override ActionResult ExecuteAction()
         {
-            throw new NotImplementedException();
+            var settings = GetSqlSettings();
+            var connection = SqlHelper.CreateSqlConnection(settings.SqlServerName, settings.AdditionalConnectionParameters, Credentials.CreateEmptyCredentials(), InstallerEnvironment.ResourceProvider, settings.FailoverPartner, null);
+            using (var executer = new DatabaseExecuter(connection, InstallerEnvironment.Logger))
+            {
+                if (ShouldCheckAccess())
+                {
+                    executer.ChangeDatabase(settings.DatabaseName);
+                    if (!executer.TableExists(_currentVersionTableName))
+                    {
+                        throw new HumanReadableException(string.Format("Database '{0}' on SQL server '{1}' has no table {2}.", settings.DatabaseName, settings.SqlServerName, _currentVersionTableName));
+                    }
+                }
+                var error = PerformAdditionalDatabaseConnectionChecks(executer);
+                if (!string.IsNullOrEmpty(error))
+                {
+                    throw new HumanReadableException(error);
+                }
+            }
+            return ActionResult.Success;
         }
 
         protected virtual SqlConnectionSettings GetSqlSettings()
         {
-            throw new NotImplementedException();
+            return new SqlConnectionSettings(SessionManager.SqlServerName, SessionManager.MainDatabaseName, SessionManager.SqlAdditionalConnectionParameters, null);
         }
 
         protected virtual bool ShouldCheckAccess()
         {
-            throw new NotImplementedException();
+            return GetInstallationMode() == InstallationMode.Upgrade;
         }
 
         protected virtual string PerformAdditionalDatabaseConnectionChecks(IDatabaseExecuter executer)
         {
-            throw new NotImplementedException();
+            return string.Empty;
         }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the maker's platform (Enterprise.Installation.CustomActions.Actions): the base of immediate custom actions.
 using System;
-using Enterprise.Common;
 using Enterprise.Common.Logging;
 using Microsoft.Deployment.WindowsInstaller;
 
@@ -25,9 +24,9 @@ namespace Enterprise.Installation.CustomActions.Actions
             SessionManager = new TSessionManager { Session = installerEnvironment.Session };
         }
 
-        protected TInstallerEnvironment InstallerEnvironment { get; private set; }
+        protected TInstallerEnvironment InstallerEnvironment { get; }
 
-        protected TSessionManager SessionManager { get; private set; }
+        protected TSessionManager SessionManager { get; }
 
         public ActionResult Execute()
         {
@@ -42,12 +41,7 @@ namespace Enterprise.Installation.CustomActions.Actions
             }
             catch (Exception exception)
             {
-                InstallerEnvironment.Logger.WriteException(GetType().Name + " failed.", exception, true);
-                if (exception is HumanReadableException)
-                {
-                    InstallerEnvironment.UserInteractionPerformer.InformUser(exception.Message, InstallerMessageBoxIcon.Error);
-                }
-                return ActionResult.Failure;
+                return InstallerEnvironment.Fail(this, exception);
             }
         }
 
@@ -77,10 +71,7 @@ namespace Enterprise.Installation.CustomActions.Actions
                 : InstallationMode.Modify;
         }
 
-        protected void Log(string message, EventSeverity severity)
-        {
-            InstallerEnvironment.Logger.Write(message, severity);
-        }
+        protected void Log(string message, EventSeverity severity) => InstallerEnvironment.Logger.Write(message, severity);
 
         protected abstract ActionResult ExecuteAction();
     }
@@ -89,7 +80,6 @@ namespace Enterprise.Installation.CustomActions.Actions
     {
         protected EnterpriseActionBase(IInstallerEnvironment installerEnvironment)
             : base(installerEnvironment, ErrorHandlingMode.ReturnActionErrorOnException)
-        {
-        }
+        { }
     }
 }

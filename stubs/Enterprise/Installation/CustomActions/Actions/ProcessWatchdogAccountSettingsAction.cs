@@ -5,15 +5,14 @@ using Microsoft.Deployment.WindowsInstaller;
 
 namespace Enterprise.Installation.CustomActions.Actions
 {
-    public class ProcessWatchdogAccountSettingsAction<TInstallerEnvironment> : InstallationCustomActionBase<SessionManager, TInstallerEnvironment>
+    public abstract class ProcessWatchdogAccountSettingsAction<TInstallerEnvironment> : InstallationCustomActionBase<SessionManager, TInstallerEnvironment>
         where TInstallerEnvironment : IInstallerEnvironment
     {
         private const int LogonFailureError = 1326;
 
-        public ProcessWatchdogAccountSettingsAction(TInstallerEnvironment installerEnvironment)
+        protected ProcessWatchdogAccountSettingsAction(TInstallerEnvironment installerEnvironment)
             : base(installerEnvironment, ErrorHandlingMode.ReturnActionErrorOnException)
-        {
-        }
+        { }
 
         protected override ActionResult ExecuteAction()
         {
@@ -24,18 +23,13 @@ namespace Enterprise.Installation.CustomActions.Actions
                 throw new HumanReadableException(new Win32Exception(LogonFailureError).Message);
             }
 
-            string errorMessage;
-            if (!RunAdditionalValidations(out errorMessage))
+            if (!RunAdditionalValidations(out var errorMessage))
             {
                 throw new HumanReadableException(errorMessage);
             }
             return ActionResult.Success;
         }
 
-        protected virtual bool RunAdditionalValidations(out string errorMessage)
-        {
-            errorMessage = string.Empty;
-            return true;
-        }
+        protected abstract bool RunAdditionalValidations(out string errorMessage);
     }
 }

@@ -11,26 +11,20 @@ namespace Enterprise.Installation.CustomActions.Actions
         where TActionProperties : CommonActionProperties, new()
         where TInstallerEnvironment : IInstallerEnvironment
     {
-        private const string InstallationPathProperty = "INSTALLDIR";
-        private const string DataPathProperty = "DATADIR";
-        private const string TempFolderProperty = "TempFolder";
-        private const string PreviousVersionProperty = "PREVIOUS_VERSION";
-
         protected SaveAggregatedActionPropertiesAction(TInstallerEnvironment installerEnvironment)
             : base(installerEnvironment, ErrorHandlingMode.ReturnActionErrorOnException)
-        {
-        }
+        { }
 
         protected override ActionResult ExecuteAction()
         {
             var session = InstallerEnvironment.Session;
-            var previousVersion = session[PreviousVersionProperty];
+            var previousVersion = session["PREVIOUS_VERSION"];
             var properties = new TActionProperties
             {
                 InstallationMode = GetInstallationMode(),
-                InstallationPath = session[InstallationPathProperty],
-                DataPath = session[DataPathProperty],
-                TempFolder = session[TempFolderProperty],
+                InstallationPath = session["INSTALLDIR"],
+                DataPath = session["DATADIR"],
+                TempFolder = session["TempFolder"],
                 Culture = InstallerEnvironment.ResourceProvider.Culture,
                 InstallingVersion = new Version(SessionManager.ProductVersion),
                 PreviousInstalledVersion = string.IsNullOrEmpty(previousVersion) ? null : new Version(previousVersion),
@@ -58,13 +52,9 @@ namespace Enterprise.Installation.CustomActions.Actions
         protected abstract void FillProperties(TActionProperties properties);
 
         protected static bool IsFeatureActive(InstallationMode installationMode, FeatureInfo feature)
-        {
-            if (installationMode == InstallationMode.Uninstall || installationMode == InstallationMode.ForceUninstall)
-            {
-                return feature.CurrentState == InstallState.Local;
-            }
-            return feature.RequestState == InstallState.Local
-                || (feature.CurrentState == InstallState.Local && feature.RequestState == InstallState.Unknown);
-        }
+            => installationMode == InstallationMode.Uninstall || installationMode == InstallationMode.ForceUninstall
+                ? feature.CurrentState == InstallState.Local
+                : installationMode != InstallationMode.Patching && installationMode != InstallationMode.DoNotTouch
+                    && (feature.RequestState == InstallState.Local || (feature.CurrentState == InstallState.Local && feature.RequestState == InstallState.Unknown));
     }
 }

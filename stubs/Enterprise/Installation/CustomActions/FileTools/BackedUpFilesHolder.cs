@@ -1,5 +1,9 @@
 // Stand-in for the maker's platform (Enterprise.Installation.CustomActions.FileTools): folder deletion with backup and restore.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Enterprise.Common.Logging;
 
 namespace Enterprise.Installation.CustomActions.FileTools
 {
@@ -18,25 +22,65 @@ namespace Enterprise.Installation.CustomActions.FileTools
 
         public void DeleteWithBackupFolderRecursively(string folder, BottomUpRecursiveFileSystemEnumerator preservedFiles)
         {
-            throw new NotImplementedException();
+            foreach (var entry in preservedFiles.Enumerate(folder))
+            {
+                Directory.CreateDirectory(File.Exists(entry) ? Path.GetDirectoryName(BackupOf(entry)) : BackupOf(entry));
+                if (File.Exists(entry))
+                {
+                    File.Open(entry, FileMode.Open, FileAccess.Read, FileShare.None).Dispose();
+                    File.Move(entry, BackupOf(entry));
+                }
+                else if (!Directory.EnumerateFileSystemEntries(entry).Any())
+                {
+                    Directory.Delete(entry);
+                }
+            }
         }
 
         public void RestoreFolderRecursively(string folder)
         {
-            throw new NotImplementedException();
+            var backup = BackupOf(folder);
+            if (!Directory.Exists(backup))
+            {
+                return;
+            }
+            _logger.WriteInformation(_ownerName + ": restoring " + folder);
+            foreach (var directory in Directory.GetDirectories(backup, "*", SearchOption.AllDirectories).Concat(new[] { backup }))
+            {
+                Directory.CreateDirectory(folder + directory.Substring(backup.Length));
+            }
+            foreach (var file in Directory.GetFiles(backup, "*", SearchOption.AllDirectories))
+            {
+                File.Move(file, folder + file.Substring(backup.Length));
+            }
+            Directory.Delete(backup, true);
         }
 
         public void Dispose()
         {
-            throw new NotImplementedException();
+            if (Directory.Exists(_backupFolder))
+            {
+                Directory.Delete(_backupFolder, true);
+            }
         }
+
+        private string BackupOf(string path) => Path.Combine(_backupFolder, path.Substring(Path.GetPathRoot(path).Length));
     }
 
     public class BottomUpRecursiveFileSystemEnumerator
     {
+        private string[] _foldersToStay = new string[0];
+
         public BottomUpRecursiveFileSystemEnumerator ExceptFor(string[] foldersToStay)
         {
-            throw new NotImplementedException();
+            return new BottomUpRecursiveFileSystemEnumerator { _foldersToStay = _foldersToStay.Concat(foldersToStay.Select(Path.GetFullPath)).ToArray() };
+        }
+
+        public IEnumerable<string> Enumerate(string folder)
+        {
+            return !Directory.Exists(folder) || _foldersToStay.Contains(Path.GetFullPath(folder), StringComparer.OrdinalIgnoreCase)
+                ? new string[0]
+                : Directory.GetDirectories(folder).SelectMany(Enumerate).Concat(Directory.GetFiles(folder)).Concat(new[] { folder });
         }
     }
 }

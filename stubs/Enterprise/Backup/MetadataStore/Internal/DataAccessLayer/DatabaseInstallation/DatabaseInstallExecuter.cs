@@ -1,5 +1,4 @@
 // Stand-in for the maker's platform (Enterprise.Backup.MetadataStore.Internal.DataAccessLayer.DatabaseInstallation): runs installation scripts.
-using System;
 using Enterprise.Common.DatabaseAccess;
 
 namespace Enterprise.Backup.MetadataStore.Internal.DataAccessLayer.DatabaseInstallation
@@ -15,15 +14,12 @@ namespace Enterprise.Backup.MetadataStore.Internal.DataAccessLayer.DatabaseInsta
 
         public void Install(IDatabaseExecuter executer)
         {
-            throw new NotImplementedException();
+            executer.ExecuteNonQuery(_script);
         }
     }
 
     public sealed class TableTypesDefinitions
     {
-        public string TableTypesCreationScript
-        {
-            get { throw new NotImplementedException(); }
-        }
+        public string TableTypesCreationScript => "CREATE TYPE MetadataObjectIds AS TABLE (Id UNIQUEIDENTIFIER NOT NULL);";
     }
 }
