@@ -8,6 +8,7 @@ using Installation.CustomActions.Actions;
 using Microsoft.Deployment.WindowsInstaller;
 using Microsoft.Win32;
 using Xunit;
+using static Installation.CustomActions.Tests.TestEnvironment;
 
 namespace Installation.CustomActions.Tests
 {
@@ -60,13 +61,13 @@ namespace Installation.CustomActions.Tests
             Machine.CreateSubKey(SnapIn).Close();
             using (var package = Package("Antispam Local Absent", "Installed=1", "REMOVE=ALL", "KEEPCONFIGURATIONANDDATABASEAFTERUNINSTALL=" + (keep ? 1 : 0)))
             {
-                Assert.Equal(ActionResult.Success, Run(package, InstallRunMode.Scheduled));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallFinalizeActionsAfterServiceStart, InstallRunMode.Scheduled));
                 Assert.Equal(keep ? "Data/store/s Install/Configuration/c" : "", Remaining());
                 Assert.Equal(keep, File.ReadAllText(Full("ldif")).Contains("<String>" + Host));
                 Assert.Equal(keep, File.ReadAllText(Full("ldif")).Contains("IRenviliaDeploymentInformation"));
                 Assert.Null(Machine.OpenSubKey(Counters) ?? Machine.OpenSubKey(SnapIn));
 
-                Assert.Equal(ActionResult.Success, Run(package, InstallRunMode.Commit));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallFinalizeActionsAfterServiceStart, InstallRunMode.Commit));
                 Assert.Equal(keep ? "1" : null, Machine.OpenSubKey(@"SOFTWARE\DaldarioLab\Renvilia\ProductFolders").GetValue("ConfigurationAndDataWasKeptFromLastInstallation"));
                 Assert.True(_holder.WaitForExit(5000));
             }
@@ -78,10 +79,10 @@ namespace Installation.CustomActions.Tests
             using (var package = Package("Antispam Local Absent", "Installed=1", "REMOVE=ALL"))
             using (File.Open(Full(Files[2]), FileMode.Open, FileAccess.Read, FileShare.Read))
             {
-                Assert.Equal(ActionResult.Failure, Run(package, InstallRunMode.Scheduled));
+                Assert.Equal(ActionResult.Failure, RunDeferred(package, CustomActions.InstallFinalizeActionsAfterServiceStart, InstallRunMode.Scheduled));
                 Assert.False(Directory.Exists(Full("Data")));
 
-                Assert.Equal(ActionResult.Success, Run(package, InstallRunMode.Rollback));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallFinalizeActionsAfterServiceStart, InstallRunMode.Rollback));
                 Assert.Equal(string.Join(" ", Files.Take(4)), Remaining());
             }
         }
@@ -96,10 +97,10 @@ namespace Installation.CustomActions.Tests
             Directory.CreateDirectory(Full("ProductFolders/x"));
             using (var package = patch ? Package("AdminConsole Local Local", "Installed=1", "PATCH=p") : Package("Antispam Absent Local"))
             {
-                Assert.Equal(ActionResult.Success, Run(package, InstallRunMode.Scheduled));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallFinalizeActionsAfterServiceStart, InstallRunMode.Scheduled));
                 Assert.Equal(patch ? null : (object)1, Machine.OpenSubKey(Ksc)?.GetValue("ConnInstalled"));
 
-                Assert.Equal(ActionResult.Success, Run(package, InstallRunMode.Commit));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallFinalizeActionsAfterServiceStart, InstallRunMode.Commit));
                 Assert.StartsWith("MsiExec.exe /X{3E2A6F41", (string)Machine.OpenSubKey(Link).GetValue("UninstallString"));
                 Assert.False(Directory.Exists(Full("ProductFolders")));
                 Assert.Equal(patch, package.Messages.Contains("User: The patch has been installed successfully."));
@@ -110,20 +111,8 @@ namespace Installation.CustomActions.Tests
         {
             var package = new TestPackage(lines.Concat(new[] { "feature " + feature, "ProductVersion=9.0.0.0", "INSTALLDIR=" + Full("Install"), "DATADIR=" + Full("Data"), "TempFolder=" + _folder }).ToArray());
             Assert.Equal(ActionResult.Success, CustomActions.RenviliaSaveAggregatedActionPropertiesAction(package.Session));
-            package.Session["CustomActionData"] = package["InstallFinalizeActionsAfterServiceStart"];
-            _holder = Process.GetProcessById(ActionPropertiesSerializer.Deserialize<RenviliaActionProperties>(package["CustomActionData"]).InstallingUserTokenHolderPid);
+            _holder = Process.GetProcessById(ActionPropertiesSerializer.Deserialize<RenviliaActionProperties>(package["InstallFinalizeActionsAfterServiceStart"]).InstallingUserTokenHolderPid);
             return package;
-        }
-
-        private static ActionResult Run(TestPackage package, InstallRunMode mode)
-        {
-            package.Session.SetMode(mode, true);
-            using (var session = Session.FromHandle(package.Session.Handle, false))
-            {
-                var result = CustomActions.InstallFinalizeActionsAfterServiceStart(session);
-                package.Session.SetMode(mode, false);
-                return result;
-            }
         }
 
         private string Remaining() => string.Join(" ", Files.Where(file => File.Exists(Full(file))));

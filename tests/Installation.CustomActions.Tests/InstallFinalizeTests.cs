@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using BackupServices.ClientFacade.Properties;
 using Enterprise.Common.DatabaseAccess;
@@ -12,6 +11,7 @@ using Installation.CustomActions.Actions;
 using Microsoft.Deployment.WindowsInstaller;
 using Microsoft.Win32;
 using Xunit;
+using static Installation.CustomActions.Tests.TestEnvironment;
 
 namespace Installation.CustomActions.Tests
 {
@@ -28,7 +28,7 @@ namespace Installation.CustomActions.Tests
 
         public InstallFinalizeTests()
         {
-            var values = new[] { Path.GetFullPath(Source() + "/../../../stubs/bin") + Path.PathSeparator + _previous[0], _folder + "/directory.ldif", _folder + "/sql", _folder, "local:" + _folder + "/eventlog" };
+            var values = new[] { StubsBin + Path.PathSeparator + _previous[0], _folder + "/directory.ldif", _folder + "/sql", _folder, "local:" + _folder + "/eventlog" };
             for (var i = 0; i < Variables.Length; i++)
             {
                 Environment.SetEnvironmentVariable(Variables[i], values[i]);
@@ -56,7 +56,7 @@ namespace Installation.CustomActions.Tests
         {
             using (var package = Package())
             {
-                Assert.Equal(ActionResult.Success, Run(package, CustomActions.InstallFinalizeActionsBeforeServiceStart, InstallRunMode.Scheduled));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallFinalizeActionsBeforeServiceStart, InstallRunMode.Scheduled));
                 Assert.True(EventLog.SourceExists("KSCM8"));
                 var id = ActionPropertiesSerializer.Deserialize<RenviliaActionProperties>(package["CustomActionData"]).InstallationIdentifier;
                 Assert.Contains(id.ToString(), File.ReadAllText(_folder + "/Install/Configuration/IInstallationIdentitySubset.xml"));
@@ -76,7 +76,7 @@ namespace Installation.CustomActions.Tests
             Registry.LocalMachine.CreateSubKey(SessionManager).SetValue("PendingFileRenameOperations", new[] { _folder + "/Install/moved.dll", "", "/a", "/b" });
             using (var package = Package("WIX_UPGRADE_DETECTED={A1B2C3D4-E5F6-4A7B-8C9D-0E1F2A3B4C5D}", "PREVIOUS_VERSION=8.1.0.0"))
             {
-                Assert.Equal(ActionResult.Success, Run(package, CustomActions.InstallFinalizeActionsBeforeServiceStart, InstallRunMode.Scheduled));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallFinalizeActionsBeforeServiceStart, InstallRunMode.Scheduled));
                 Assert.Equal(BackupSetupResources.PayloadSchema, Sql<string>("SELECT SchemaText FROM PayloadSchemas"));
                 Assert.False(File.Exists(_folder + "/Install/moved.dll"));
                 Assert.Equal(new[] { "/a", "/b" }, Registry.LocalMachine.OpenSubKey(SessionManager).GetValue("PendingFileRenameOperations"));
@@ -88,12 +88,12 @@ namespace Installation.CustomActions.Tests
         {
             using (var package = Package())
             {
-                Assert.Equal(ActionResult.Success, Run(package, CustomActions.InstallFinalizeActionsBeforeServiceStartX64, InstallRunMode.Scheduled));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallFinalizeActionsBeforeServiceStartX64, InstallRunMode.Scheduled));
                 Assert.NotNull(Registry.LocalMachine.OpenSubKey(SnapIn));
                 Assert.Equal("Renvilia Antispam Filter Agent,Renvilia Routing Antispam Filter Agent,Renvilia Antivirus Filter Agent", Agents("Hub"));
                 Assert.Equal("Renvilia Frontend Agent", Agents("Frontend"));
 
-                Assert.Equal(ActionResult.Success, Run(package, CustomActions.InstallFinalizeActionsBeforeServiceStartX64, InstallRunMode.Rollback));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallFinalizeActionsBeforeServiceStartX64, InstallRunMode.Rollback));
                 Assert.Null(Registry.LocalMachine.OpenSubKey(SnapIn));
                 Assert.Equal("", Agents("Hub") + Agents("Frontend"));
             }
@@ -116,23 +116,6 @@ namespace Installation.CustomActions.Tests
             return package;
         }
 
-        private static ActionResult Run(TestPackage package, Func<Session, ActionResult> action, InstallRunMode mode)
-        {
-            package.Session["CustomActionData"] = package[action.Method.Name];
-            package.Session.SetMode(mode, true);
-            try
-            {
-                using (var session = Session.FromHandle(package.Session.Handle, false))
-                {
-                    return action(session);
-                }
-            }
-            finally
-            {
-                package.Session.SetMode(mode, false);
-            }
-        }
-
         private static object Service(string value) => Registry.LocalMachine.OpenSubKey(Services + "RenviliaWatchdog").GetValue(value);
 
         private static T Sql<T>(string query)
@@ -146,6 +129,5 @@ namespace Installation.CustomActions.Tests
         private string Agents(string service)
             => string.Join(",", File.ReadAllLines(_folder + "/TransportAgents-" + service + ".txt").Select(line => line.Split('\t')[0]));
 
-        private static string Source([CallerFilePath] string path = "") => path;
     }
 }
