@@ -18,7 +18,7 @@ namespace Enterprise.Common.DatabaseAccess
         }
 
         public static string GetAccountShouldHaveSpecifiedPermissionForObjectString(IResourceProvider resourceProvider, string permission, string objectName)
-            => string.Format("The account must have the '{0}' permission on SQL server '{1}'.", permission, objectName);
+            => string.Format(resourceProvider.Culture, resourceProvider.GetString("Installation_AccountShouldHaveSpecifiedPermissionForObject"), permission, objectName);
 
         internal static string GetServerFolder(string serverName)
         {
