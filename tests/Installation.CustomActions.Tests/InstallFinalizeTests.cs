@@ -33,7 +33,7 @@ namespace Installation.CustomActions.Tests
             {
                 Environment.SetEnvironmentVariable(Variables[i], values[i]);
             }
-            File.WriteAllText(values[1], "dn: DC=test\nobjectClass: domainDNS\n\ndn: CN=Users,DC=test\n\ndn: CN=svc,CN=Users,DC=test\nsAMAccountName: svc\n\ndn: CN=Services,CN=Configuration,DC=test\n");
+            File.WriteAllText(values[1], "dn: DC=test\nobjectClass: domainDNS\n\ndn: CN=Users,DC=test\n\ndn: CN=svc,CN=Users,DC=test\nsAMAccountName: svc\n\ndn: CN=me,CN=Users,DC=test\nobjectSid: S-1-5-21-7-1001\nsAMAccountName: " + Environment.UserName + "\n\ndn: CN=Services,CN=Configuration,DC=test\n");
             File.WriteAllText(_folder + "/MSI1A2B.LOG", "");
         }
 
@@ -65,6 +65,8 @@ namespace Installation.CustomActions.Tests
                 var directory = File.ReadAllText(_folder + "/directory.ldif");
                 Assert.Equal(4, Regex.Matches(directory, "dn: CN=Renvilia [^,]+,CN=Users,DC=test").Count);
                 Assert.Matches("cn: Renvilia Watchdog Service\nobjectSid: S-1-5-[-0-9]+\nmember: CN=svc,CN=Users,DC=test", directory);
+                Assert.Matches("cn: Renvilia Administrators\nobjectSid: S-1-5-[-0-9]+\nmember: CN=me,CN=Users,DC=test", directory);
+                Assert.Contains("cn: Renvilia\nrenviliaAccess: S-1-5-21-7-1001:FullControl", directory);
                 Assert.Matches("dn: CN=IRenviliaDeploymentInformation_9.0.0.0,CN=[^,]+,CN=Global,CN=Renvilia,CN=Services", directory);
                 Assert.All(Categories, category => Assert.NotNull(Registry.LocalMachine.OpenSubKey(Services + category + @"\Performance")));
                 Assert.NotNull(Registry.LocalMachine.OpenSubKey(SnapIn));
@@ -76,6 +78,7 @@ namespace Installation.CustomActions.Tests
             Registry.LocalMachine.CreateSubKey(SessionManager).SetValue("PendingFileRenameOperations", new[] { _folder + "/Install/moved.dll", "", "/a", "/b" });
             using (var package = Package("WIX_UPGRADE_DETECTED={A1B2C3D4-E5F6-4A7B-8C9D-0E1F2A3B4C5D}", "PREVIOUS_VERSION=8.1.0.0"))
             {
+                Assert.Equal(ActionResult.Success, CustomActions.DetectExchangeServerVersionAndFeaturesInstallabilityAction(package.Session));
                 Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallFinalizeActionsBeforeServiceStart, InstallRunMode.Scheduled));
                 Assert.Equal(BackupSetupResources.PayloadSchema, Sql<string>("SELECT SchemaText FROM PayloadSchemas"));
                 Assert.False(File.Exists(_folder + "/Install/moved.dll"));

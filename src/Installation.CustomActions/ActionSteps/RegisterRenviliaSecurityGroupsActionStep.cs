@@ -22,7 +22,13 @@ namespace Installation.CustomActions.ActionSteps
             {
                 foreach (var name in GroupNames.Where(name => !factory.GetGroupsFromAd(name).Any()))
                 {
-                    users.CreateChild("CN=" + name, "group").CommitChanges();
+                    var group = users.CreateChild("CN=" + name, "group");
+                    if (name == GroupNames[0])
+                    {
+                        group.SetValues("member", ActiveDirectoryHelper.FindByPath(factory, domain.ToLdapPath(), "(objectSid=" + Properties.InstallingUserSid + ")", new[] { "distinguishedName" })
+                            .Items.Select(user => user["distinguishedName"].Single().GetString()).ToArray());
+                    }
+                    group.CommitChanges();
                 }
             }
             if (IsInstall && IsServiceInstalling)

@@ -33,7 +33,7 @@ namespace Installation.CustomActions.ActionSteps
             {
                 using (IDirectoryEntry directoryEntry = directoryEntryFactory.CreateDirectoryEntry(directoryEntryLdapPath))
                 {
-                    directoryEntry.SetAccess(WindowsIdentity.GetCurrent().User, ActiveDirectoryAccess.FullControl, ActiveDirectorySecurityInheritance.All);
+                    directoryEntry.SetAccess(new SecurityIdentifier(Properties.InstallingUserSid), ActiveDirectoryAccess.FullControl, ActiveDirectorySecurityInheritance.All);
                     directoryEntry.CommitChanges();
                 }
             }
