@@ -57,6 +57,7 @@ namespace Installation.CustomActions.Tests
             using (var package = Package())
             {
                 Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallFinalizeActionsBeforeServiceStart, InstallRunMode.Scheduled));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallFinalizeActionsBeforeServiceStartX64, InstallRunMode.Scheduled));
                 Assert.True(EventLog.SourceExists("KSCM8"));
                 var id = ActionPropertiesSerializer.Deserialize<RenviliaActionProperties>(package["CustomActionData"]).InstallationIdentifier;
                 Assert.Contains(id.ToString(), File.ReadAllText(_folder + "/Install/Configuration/IInstallationIdentitySubset.xml"));
@@ -79,7 +80,10 @@ namespace Installation.CustomActions.Tests
             using (var package = Package("WIX_UPGRADE_DETECTED={A1B2C3D4-E5F6-4A7B-8C9D-0E1F2A3B4C5D}", "PREVIOUS_VERSION=8.1.0.0"))
             {
                 Assert.Equal(ActionResult.Success, CustomActions.DetectExchangeServerVersionAndFeaturesInstallabilityAction(package.Session));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallInitializeActionsX64, InstallRunMode.Scheduled));
                 Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallFinalizeActionsBeforeServiceStart, InstallRunMode.Scheduled));
+                Assert.Equal(ActionResult.Success, RunDeferred(package, CustomActions.InstallFinalizeActionsAfterServiceStart, InstallRunMode.Scheduled));
+                Assert.Equal(_folder + "/Install", Registry.LocalMachine.OpenSubKey(SnapIn).GetValue("ApplicationBase"));
                 Assert.Equal(BackupSetupResources.PayloadSchema, Sql<string>("SELECT SchemaText FROM PayloadSchemas"));
                 Assert.False(File.Exists(_folder + "/Install/moved.dll"));
                 Assert.Equal(new[] { "/a", "/b" }, Registry.LocalMachine.OpenSubKey(SessionManager).GetValue("PendingFileRenameOperations"));
@@ -106,7 +110,7 @@ namespace Installation.CustomActions.Tests
         {
             var package = new TestPackage(lines.Concat(new[] { "AvVsapi", "Antivirus", "Antispam", "CasFrontend", "AdminConsole" }.Select(feature => "feature " + feature + " Absent Local")).Concat(new[]
             {
-                "ProductVersion=9.0.0.0", "INSTALLDIR=" + _folder + "/Install", "TempFolder=" + _folder, "SQL_SERVER=SQL1", "DATABASE_NAME=Renvilia",
+                "ProductVersion=9.0.0.0", "INSTALLDIR=" + _folder + "/Install", "DATADIR=" + _folder + "/Data", "TempFolder=" + _folder, "SQL_SERVER=SQL1", "DATABASE_NAME=Renvilia",
                 "MSEXCHANGE_VERSION=Exchange2016", "SERVICE_ACCOUNT_TYPE=Custom", @"SERVICE_ACCOUNT_NAME=TEST\svc"
             }).ToArray());
             Registry.LocalMachine.CreateSubKey(Services + "RenviliaWatchdog").SetValue("Start", 3);

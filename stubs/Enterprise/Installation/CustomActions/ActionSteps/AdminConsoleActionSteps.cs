@@ -73,7 +73,7 @@ namespace Enterprise.Installation.CustomActions.ActionSteps
 
         public override bool ShouldExecute
         {
-            get { return IsDelete || IsUpgrade; }
+            get { return IsDelete; }
         }
 
         public override ActionResult ExecuteAction()
