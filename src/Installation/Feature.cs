@@ -1,28 +1,31 @@
+using System;
+
 namespace Installation.CustomActions
 {
     /// <summary>
     /// Installation feature
     /// </summary>
+    [Flags]
     public enum Feature
     {
         /// <summary>
         /// Antispam component.
         /// </summary>
-        Antispam,
+        Antispam = 1,
 
         /// <summary>
         /// Antivirus VSAPI component.
         /// </summary>
-        AvVsapi,
+        AvVsapi = 2,
 
         /// <summary>
         /// Antivirus transport component.
         /// </summary>
-        Antivirus,
+        Antivirus = 4,
 
         /// <summary>
         /// Data Loss Prevention.
         /// </summary>
-        Dlp
+        Dlp = 8
     }
 }

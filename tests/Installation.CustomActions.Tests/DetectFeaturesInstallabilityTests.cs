@@ -31,8 +31,8 @@ namespace Installation.CustomActions.Tests
             Registry.LocalMachine.CreateSubKey(RolesKey + "MailboxRole").SetValue("ConfiguredVersion", "15.1.2507.6");
 
             Assert.Equal("Exchange2016 HubTransportRole, MailboxRole 1 1 1 1 0", Detect());
-            _package.Session["SILENT_FEATURES"] = "Antivirus";
-            Assert.Equal("Exchange2016 HubTransportRole, MailboxRole 0 1 0 1 0", Detect());
+            _package.Session["SILENT_FEATURES"] = "Antispam, Dlp";
+            Assert.Equal("Exchange2016 HubTransportRole, MailboxRole 1 0 0 1 0", Detect());
         }
 
         [Fact]
