@@ -5,11 +5,14 @@ using System.Security.Principal;
 
 namespace System.DirectoryServices.AccountManagement
 {
-    public sealed class UserPrincipal
+    public sealed class UserPrincipal : IDisposable
     {
         public SecurityIdentifier Sid { get; private set; }
 
         public string DistinguishedName { get; private set; }
+
+        public void Dispose()
+        { }
 
         public static UserPrincipal Current
         {

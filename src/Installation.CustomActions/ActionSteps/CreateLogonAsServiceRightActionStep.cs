@@ -1,6 +1,6 @@
+using Enterprise.Common.Helpers.Win32;
 using Enterprise.Installation.CustomActions;
 using Microsoft.Deployment.WindowsInstaller;
-using Microsoft.Win32;
 
 namespace Installation.CustomActions.ActionSteps
 {
@@ -12,10 +12,7 @@ namespace Installation.CustomActions.ActionSteps
 
         public override ActionResult ExecuteAction()
         {
-            using (var key = Registry.LocalMachine.CreateSubKey(@"SECURITY\Policy\SeServiceLogonRight"))
-            {
-                key.SetValue(Properties.ServiceAccount.GetSamCompatibleName(), 1, RegistryValueKind.DWord);
-            }
+            LocalSecurityAuthority.AddAccountRight(Properties.ServiceAccount.GetSamCompatibleName(), "SeServiceLogonRight");
             return ActionResult.Success;
         }
     }

@@ -22,13 +22,15 @@ namespace Installation.CustomActions.ActionSteps
             {
                 foreach (var name in GroupNames.Where(name => !factory.GetGroupsFromAd(name).Any()))
                 {
-                    var group = users.CreateChild("CN=" + name, "group");
-                    if (name == GroupNames[0])
+                    using (var group = users.CreateChild("CN=" + name, "group"))
                     {
-                        group.SetValues("member", ActiveDirectoryHelper.FindByPath(factory, domain.ToLdapPath(), "(objectSid=" + Properties.InstallingUserSid + ")", new[] { "distinguishedName" })
-                            .Items.Select(user => user["distinguishedName"].Single().GetString()).ToArray());
+                        if (name == GroupNames[0])
+                        {
+                            group.SetValues("member", ActiveDirectoryHelper.FindByPath(factory, domain.ToLdapPath(), "(objectSid=" + Properties.InstallingUserSid + ")", new[] { "distinguishedName" })
+                                .Items.Select(user => user["distinguishedName"].Single().GetString()).ToArray());
+                        }
+                        group.CommitChanges();
                     }
-                    group.CommitChanges();
                 }
             }
             if (IsInstall && IsServiceInstalling)

@@ -1,5 +1,5 @@
+using Enterprise.Common.Helpers.Win32;
 using Microsoft.Deployment.WindowsInstaller;
-using Microsoft.Win32;
 
 namespace Installation.CustomActions.ActionSteps
 {
@@ -10,10 +10,7 @@ namespace Installation.CustomActions.ActionSteps
 
         public override ActionResult ExecuteAction()
         {
-            using (var key = Registry.LocalMachine.CreateSubKey(@"SECURITY\Kerberos\PurgedTickets"))
-            {
-                key.SetValue(Properties.InstallingUserSid, 1);
-            }
+            LocalSecurityAuthority.PurgeKerberosTickets(Properties.InstallingUserSid);
             return ActionResult.Success;
         }
     }

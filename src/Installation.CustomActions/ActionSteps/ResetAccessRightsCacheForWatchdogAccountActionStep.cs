@@ -1,5 +1,5 @@
+using Enterprise.Common.Helpers.Win32;
 using Microsoft.Deployment.WindowsInstaller;
-using Microsoft.Win32;
 
 namespace Installation.CustomActions.ActionSteps
 {
@@ -12,10 +12,7 @@ namespace Installation.CustomActions.ActionSteps
 
         public override ActionResult ExecuteAction()
         {
-            using (var key = Registry.LocalMachine.CreateSubKey(@"SECURITY\Kerberos\PurgedTickets"))
-            {
-                key.SetValue(Properties.ServiceAccount.GetSamCompatibleName(), 1);
-            }
+            LocalSecurityAuthority.PurgeKerberosTickets(Properties.ServiceAccount.GetSamCompatibleName());
             return ActionResult.Success;
         }
     }

@@ -17,7 +17,7 @@ namespace Installation.CustomActions.Actions
                 return majorDifference > 0;
             }
             var minorDifference = thisVersion.Minor - anotherVersion.Minor;
-            return (minorDifference == 0) || (minorDifference > 0);
+            return (minorDifference == 0) ? thisVersion.CompareTo(anotherVersion) >= 0 : (minorDifference > 0);
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Installation.CustomActions.Actions
 
         private static bool IsDataFolderSubfolderOfInstallationFolder(this CommonActionProperties @this)
         {
-            return Path.GetFullPath(@this.DataPath).StartsWith(Path.GetFullPath(@this.InstallationPath), StringComparison.OrdinalIgnoreCase);
+            return (Path.GetFullPath(@this.DataPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar).StartsWith(Path.GetFullPath(@this.InstallationPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
         }
 
         private static bool IsAntispamBeingInstalledOnExchange2013WithCasAndHubTransportRoles(

@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using System.Linq;
 using Microsoft.Deployment.WindowsInstaller;
 
 namespace Installation.CustomActions.ActionSteps
@@ -17,8 +16,10 @@ namespace Installation.CustomActions.ActionSteps
         public override ActionResult ExecuteAction()
         {
             Process[] processes = Process.GetProcessesByName("Renvilia.TestHost");
-            Process testHostProcess = processes.SingleOrDefault();
-            testHostProcess?.Kill();
+            foreach (Process testHostProcess in processes)
+            {
+                testHostProcess.Kill();
+            }
             return ActionResult.Success;
         }
 

@@ -167,12 +167,14 @@ namespace Installation.CustomActions.Actions
                 return true;
             }
 
+            CheckGroupHasNoMoreThanOneInstanceInAd("Renvilia Administrators");
+            using (var currentUser = System.DirectoryServices.AccountManagement.UserPrincipal.Current)
             using (var adminsGroup = InstallerEnvironment.DirectoryEntryFactory.CreateDirectoryEntry(global::Enterprise.Common.ActiveDirectory.ADsPathUtilities.ToLdapPath(adminsGroupList.Single().DistinguishedName)))
             {
-                InstallerEnvironment.Logger.WriteInformation("Current user name: " + System.DirectoryServices.AccountManagement.UserPrincipal.Current.DistinguishedName);
+                InstallerEnvironment.Logger.WriteInformation("Current user name: " + currentUser.DistinguishedName);
                 string[] groupMembers = adminsGroup.Properties["member"].Values.Select(item => item.GetString()).ToArray();
                 InstallerEnvironment.Logger.WriteInformation("Renvilia Administrators group members: " + groupMembers.JoinToString(","));
-                return groupMembers.Contains(System.DirectoryServices.AccountManagement.UserPrincipal.Current.DistinguishedName);
+                return groupMembers.Contains(currentUser.DistinguishedName);
             }
         }
 
