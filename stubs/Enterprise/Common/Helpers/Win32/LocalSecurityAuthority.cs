@@ -10,11 +10,6 @@ namespace Enterprise.Common.Helpers.Win32
         public static void PurgeKerberosTickets(string account) => Record(@"SECURITY\Kerberos\PurgedTickets", account);
 
         private static void Record(string keyName, string valueName)
-        {
-            using (var key = Registry.LocalMachine.CreateSubKey(keyName))
-            {
-                key.SetValue(valueName, 1, RegistryValueKind.DWord);
-            }
-        }
+            => RegistryValueElement.SetRegistryValues(Registry.LocalMachine, new[] { new RegistryValueElement(keyName, valueName, 1, RegistryValueKind.DWord) });
     }
 }
