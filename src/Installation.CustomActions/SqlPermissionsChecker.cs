@@ -83,8 +83,7 @@ namespace Installation.CustomActions
 
             const string query = "SELECT COUNT(*) FROM sys.database_principals where [sid] = @p_sid";
 
-            var isUserCreated = executer.ExecuteScalar<int>(query, new SqlParameterData("@p_sid", ConvertSidToSqlFormat(groupsFromAd.Single().SecurityIdentifier))) == 1;
-            return isUserCreated;
+            return executer.ExecuteScalar<int>(query, new SqlParameterData("@p_sid", ConvertSidToSqlFormat(groupsFromAd.Single().SecurityIdentifier))) == 1;
         }
 
         private byte[] ConvertSidToSqlFormat(SecurityIdentifier securityIdentifier)

@@ -65,7 +65,7 @@ namespace Installation.CustomActions.ActionSteps
                 return ActionResult.Success;
             }
 
-            var powerShellScript = new ExchangePowerShellScript((IComponentLogger)InstallerEnvironment.Logger, _powerShellVersion);
+            var powerShellScript = new ExchangePowerShellScript(InstallerEnvironment.Logger, _powerShellVersion);
             var watchdogGroupName = ActionStepEnvironment.InstallerEnvironment.DirectoryEntryFactory.GetWatchdogGroupDistinguishedName();
             string script = "New-ManagementRoleAssignment -Name \"RENVILIA_IMPERSONATION\" -Role ApplicationImpersonation -SecurityGroup " + QuotePowerShellLiteral(watchdogGroupName);
             try
@@ -101,7 +101,7 @@ namespace Installation.CustomActions.ActionSteps
 
         private bool IsImpersonationApplied(IComponentLogger logger, string roleAssignee)
         {
-            var powerShellScript = new ExchangePowerShellScript((IComponentLogger)logger, _powerShellVersion);
+            var powerShellScript = new ExchangePowerShellScript(logger, _powerShellVersion);
             string script = "[boolean]@(Get-ManagementRoleAssignment -Role ApplicationImpersonation -RoleAssignee " + QuotePowerShellLiteral(roleAssignee) + " | Where { $_.RoleAssignmentDelegationType -eq \"Regular\"})";
             try
             {

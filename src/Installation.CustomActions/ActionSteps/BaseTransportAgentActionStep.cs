@@ -36,7 +36,7 @@ namespace Installation.CustomActions.ActionSteps
         {
             return new Installation.CustomActions.ExchangeHelpers.AgentRegistrar(AgentName,
                 Path.Combine(ActionStepEnvironment.Properties.InstallationPath,
-                    "Renvilia.ExchangeIntegration.Transport.dll"),
+                    TransportAgentInformation.AgentAssemblyName),
                 _agentFactoryTypeName,
                 ActionStepEnvironment.InstallerEnvironment.Logger,
                 ActionStepEnvironment.Properties.ExchangeServerVersionAndRoles.Version);

@@ -37,7 +37,7 @@ namespace Installation.CustomActions.ActionSteps
             }
             catch(Exception error)
             {
-                Log($"Error occured while restarting service {"klnagent"}: {error}.", EventSeverity.Error);
+                Log($"Error occured while restarting service klnagent: {error}.", EventSeverity.Error);
                 throw new ApplicationException(InstallerEnvironment.ResourceProvider.GetString_Installer_NagentRestartFailed());
             }
             return ActionResult.Success;

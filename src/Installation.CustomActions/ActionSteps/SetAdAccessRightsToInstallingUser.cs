@@ -15,7 +15,7 @@ namespace Installation.CustomActions.ActionSteps
     {
         public override bool ShouldExecute => 
             IsInstallOrUpgradeOrRepair && 
-            ((IActiveDirectoryConfigurationPartitionResolver) InstallerEnvironment.ActiveDirectoryPartitionResolver).IsActiveDirectoryAvailable &&
+            InstallerEnvironment.ActiveDirectoryPartitionResolver.IsActiveDirectoryAvailable &&
             IsInstallingByProductAdministrator() &&
             !Properties.DoForceInstallServer;
 

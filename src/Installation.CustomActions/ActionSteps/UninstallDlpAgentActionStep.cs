@@ -15,7 +15,7 @@ namespace Installation.CustomActions.ActionSteps
     {
         public UninstallDlpAgentActionStep(Func<IResourceProvider, string> getAgentName) :
             base(getAgentName,
-                "Transport.AgentFactories.RoutingDlpFilterFactory",
+                TransportAgentInformation.DlpRoutingAgentFactoryTypeName,
                 _ => string.Empty,
                 isFirstInAgentsQueue: false
             )

@@ -51,7 +51,7 @@ namespace Installation.CustomActions.Actions
             return ActionResult.Success;
         }
 
-        private static string MsExchangeRolesRegistryPath => @"SOFTWARE\Microsoft\ExchangeServer\v15\";
+        private static string MsExchangeRolesRegistryPath => ExchangeConstants.MicrosoftExchange2013RoleRegistryKeyPath;
 
         private static ExchangeServerVersionAndRoles ExchangeServerVersionAndRoles
         {
@@ -59,11 +59,9 @@ namespace Installation.CustomActions.Actions
             {
                 var configuredRoles = GetExchangeServerRoleConfiguredVersions(MsExchangeRolesRegistryPath).ToArray();
 
-                var result = configuredRoles.Any()
+                return configuredRoles.Any()
                     ? new ExchangeServerVersionAndRoles(MicrosoftExchangeVersion.Exchange2016, AggregateExchangeServerRoles(configuredRoles))
                     : ExchangeServerVersionAndRoles.ExchangeIsMissing;
-
-                return result;
             }
         }
 
@@ -110,7 +108,7 @@ namespace Installation.CustomActions.Actions
         {
             var forceInstallServer = InstallerEnvironment.ForceInstallServer;
             var isEdgeTransportInstalled = InstallerEnvironment.ExchangeRolesProvider.IsEdgeTransportRoleExist;
-            var isExchangeRoleInstalled = (uint) _installedRoles != 0;
+            var isExchangeRoleInstalled = _installedRoles != ExchangeServerRoles.NoRelevantRoles;
             var isInstallAsClient = isExchangeRoleInstalled && !forceInstallServer && !isEdgeTransportInstalled;
             var isAdActive = InstallerEnvironment.ActiveDirectoryPartitionResolver.IsActiveDirectoryAvailable;
 
@@ -134,8 +132,7 @@ namespace Installation.CustomActions.Actions
         {
             var thisVersion = new Version(SessionManager.ProductVersion);
             Version installedVersion;
-            var result = TryGetInstalledProductVersion(out installedVersion) && installedVersion.IsLargerOrEqualTo(thisVersion);
-            return result;
+            return TryGetInstalledProductVersion(out installedVersion) && installedVersion.IsLargerOrEqualTo(thisVersion);
         }
 
         private bool TryGetInstalledProductVersion(out Version installedVersion)
@@ -204,10 +201,9 @@ namespace Installation.CustomActions.Actions
 
         private static KeyValuePair<ExchangeServerRoles, string> GetExchangeRoleConfiguredVersion(ExchangeServerRoles role, string registryKeyPath)
         {
-            var roleVersion = new KeyValuePair<ExchangeServerRoles, string>(
+            return new KeyValuePair<ExchangeServerRoles, string>(
                 role,
                 Enterprise.Common.Helpers.RegistryHelper.GetValue(Microsoft.Win32.Registry.LocalMachine, registryKeyPath + role, ConfiguredVersion, string.Empty));
-            return roleVersion;
         }
 
         private void LogMsExchangeRolesRegistry()
@@ -244,17 +240,17 @@ namespace Installation.CustomActions.Actions
 
             if (exchangeServerVersionAndRoles == null)
             {
-                InstallerEnvironment.Session["MSEXCHANGE_VERSION"] = String.Empty;
-                InstallerEnvironment.Session["MSEXCHANGE_INSTALLEDROLES"] = String.Empty;
+                InstallerEnvironment.Session[WellKnownSessionPropertyNames.ExchangeVersionKey] = String.Empty;
+                InstallerEnvironment.Session[WellKnownSessionPropertyNames.ExchangeRolesKey] = String.Empty;
             }
             else
             {
-                InstallerEnvironment.Session["MSEXCHANGE_VERSION"] = Enum.GetName(typeof (MicrosoftExchangeVersion), exchangeServerVersionAndRoles.Version);
-                InstallerEnvironment.Session["MSEXCHANGE_INSTALLEDROLES"] = exchangeServerVersionAndRoles.Roles.ToString();        
+                InstallerEnvironment.Session[WellKnownSessionPropertyNames.ExchangeVersionKey] = Enum.GetName(typeof (MicrosoftExchangeVersion), exchangeServerVersionAndRoles.Version);
+                InstallerEnvironment.Session[WellKnownSessionPropertyNames.ExchangeRolesKey] = exchangeServerVersionAndRoles.Roles.ToString();        
             }
 
             InstallerEnvironment.Logger.WriteInformation(
-                "DetectExchangeServerVersionAndFeaturesInstallabilityAction has set MSEXCHANGE_VERSION property to the value '" + InstallerEnvironment.Session["MSEXCHANGE_VERSION"] + "' and MSEXCHANGE_INSTALLEDROLES property to the value '" + InstallerEnvironment.Session["MSEXCHANGE_INSTALLEDROLES"] + "'");
+                "DetectExchangeServerVersionAndFeaturesInstallabilityAction has set MSEXCHANGE_VERSION property to the value '" + InstallerEnvironment.Session[WellKnownSessionPropertyNames.ExchangeVersionKey] + "' and MSEXCHANGE_INSTALLEDROLES property to the value '" + InstallerEnvironment.Session[WellKnownSessionPropertyNames.ExchangeRolesKey] + "'");
         }
 
         private bool CheckServerFeatureInstallability(Feature feature)
@@ -295,8 +291,7 @@ namespace Installation.CustomActions.Actions
                 {Feature.Dlp, ExchangeServerRoles.HubTransportRole}
             };
 
-            var result = _installedRoles.IsFlagSet(featureRolesMapping[feature]);
-            return result;
+            return _installedRoles.IsFlagSet(featureRolesMapping[feature]);
         }
 
         private static string ToIntString(bool value)

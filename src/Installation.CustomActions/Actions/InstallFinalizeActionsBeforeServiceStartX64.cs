@@ -21,28 +21,28 @@ namespace Installation.CustomActions.Actions
                     new InstallTransportAgentActionStep(
                         resourceProvider => resourceProvider.GetString_Installer_RoutingAntispamFilterAgentName(),
                         RenviliaFeatures.Antispam,
-                        "Transport.AgentFactories.RoutingAntispamFilterFactory",
+                        TransportAgentInformation.AntispamRoutingAgentFactoryTypeName,
                         resourceProvider => resourceProvider.GetString_Installer_ActionStatusMessageInstallAntispamAction(),
                         false),
 
                     new InstallTransportAgentActionStep(
                         resourceProvider => resourceProvider.GetString_Installer_AntivirusFilterAgentName(),
                         RenviliaFeatures.AntivirusTransport,
-                        "Transport.AgentFactories.RoutingAntivirusFilterFactory",
+                        TransportAgentInformation.AntivirusAgentFactoryTypeName,
                         resourceProvider => resourceProvider.GetString_Installer_ActionStatusMessageInstallTransportAction(),
                         false),
 
                     new InstallTransportAgentActionStep(
                         resourceProvider => resourceProvider.GetString_Installer_AntispamFilterAgentName(),
                         RenviliaFeatures.Antispam,
-                        "Transport.AgentFactories.SmtpAntispamFilterFactory",
+                        TransportAgentInformation.AntispamSmtpAgentFactoryTypeName,
                         resourceProvider => resourceProvider.GetString_Installer_ActionStatusMessageInstallAntispamAction(),
                         true),
 
                     new InstallTransportAgentActionStep(
                         resourceProvider => resourceProvider.GetString_Installer_FrontendCasAgentName(),
                         actionStepProperties => actionStepProperties.IsFrontendCasAgentInstallationMeaningful(),
-                        "Transport.FrontendAgent.FrontendAgentFactory",
+                        TransportAgentInformation.FrontendCasAgentFactoryTypeName,
                         resourceProvider => resourceProvider.GetString_Installer_ActionStatusMessageInstallFrontendCasAction(),
                         TransportService.Frontend),
                 };

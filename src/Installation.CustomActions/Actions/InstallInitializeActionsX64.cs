@@ -11,11 +11,11 @@ namespace Installation.CustomActions.Actions
             : base(installerEnvironment, new IAggregatedActionStep<IRenviliaInstallerEnvironment, RenviliaActionProperties>[]
                                      {
                                          new AdminConsoleUnregistrationActionStep(),
-                                         new UninstallTransportAgentActionStep(resourceProvider => resourceProvider.GetString_Installer_AntispamFilterAgentName(), RenviliaFeatures.Antispam, "Transport.AgentFactories.SmtpAntispamFilterFactory", isFirstInAgentsQueue: true),
+                                         new UninstallTransportAgentActionStep(resourceProvider => resourceProvider.GetString_Installer_AntispamFilterAgentName(), RenviliaFeatures.Antispam, TransportAgentInformation.AntispamSmtpAgentFactoryTypeName, isFirstInAgentsQueue: true),
                                          new UninstallDlpAgentActionStep(resourceProvider => resourceProvider.GetString_Installer_DlpFilterAgentName()),
-                                         new UninstallTransportAgentActionStep(resourceProvider => resourceProvider.GetString_Installer_AntivirusFilterAgentName(), RenviliaFeatures.AntivirusTransport, "Transport.AgentFactories.RoutingAntivirusFilterFactory", isFirstInAgentsQueue: false),
-                                         new UninstallTransportAgentActionStep(resourceProvider => resourceProvider.GetString_Installer_RoutingAntispamFilterAgentName(), RenviliaFeatures.Antispam, "Transport.AgentFactories.RoutingAntispamFilterFactory", isFirstInAgentsQueue: false),
-                                         new UninstallTransportAgentActionStep(resourceProvider => resourceProvider.GetString_Installer_FrontendCasAgentName(), actionStepProperties => actionStepProperties.IsFrontendCasAgentInstallationMeaningful(), "Transport.FrontendAgent.FrontendAgentFactory", TransportService.Frontend, false),
+                                         new UninstallTransportAgentActionStep(resourceProvider => resourceProvider.GetString_Installer_AntivirusFilterAgentName(), RenviliaFeatures.AntivirusTransport, TransportAgentInformation.AntivirusAgentFactoryTypeName, isFirstInAgentsQueue: false),
+                                         new UninstallTransportAgentActionStep(resourceProvider => resourceProvider.GetString_Installer_RoutingAntispamFilterAgentName(), RenviliaFeatures.Antispam, TransportAgentInformation.AntispamRoutingAgentFactoryTypeName, isFirstInAgentsQueue: false),
+                                         new UninstallTransportAgentActionStep(resourceProvider => resourceProvider.GetString_Installer_FrontendCasAgentName(), actionStepProperties => actionStepProperties.IsFrontendCasAgentInstallationMeaningful(), TransportAgentInformation.FrontendCasAgentFactoryTypeName, TransportService.Frontend, false),
                                      })
         {
         }

@@ -95,10 +95,8 @@ namespace Installation.CustomActions.Actions
 
         private RenviliaFeatures GetPreviouslyInstalledFeatures()
         {
-            RenviliaFeatures previouslyInstalledFeatures = InstallerEnvironment.Session.Features.Where(
+            return InstallerEnvironment.Session.Features.Where(
                 feature => feature.CurrentState == Microsoft.Deployment.WindowsInstaller.InstallState.Local).ParseToEnum();
-
-            return previouslyInstalledFeatures;
         }
     }
 }

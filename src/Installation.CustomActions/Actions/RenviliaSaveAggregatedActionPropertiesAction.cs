@@ -53,7 +53,7 @@ namespace Installation.CustomActions.Actions
         {
             properties.DoForceInstallServer = InstallerEnvironment.ForceInstallServer;
             properties.IsInBvtSession = InstallerEnvironment.Session[IsInBvtSession] == "1";
-            properties.KeepConfigurationAndDatabaseAfterUninstall = InstallerEnvironment.Session["KEEPCONFIGURATIONANDDATABASEAFTERUNINSTALL"] == "1";
+            properties.KeepConfigurationAndDatabaseAfterUninstall = InstallerEnvironment.Session[WellKnownSessionPropertyNames.KeepConfigurationAndDatabaseAfterUninstall] == "1";
             properties.UseConfigurationAndDataSavedFromLastInstallation = InstallerEnvironment.Session[ConfigurationAndDataWasKeptFromLastInstallation] == "1";
             properties.InstallingUserTokenHolderPid = GetImpersonationTokenHolderPid();
             properties.InstallingUserSid = UserPrincipal.Current.Sid.Value;

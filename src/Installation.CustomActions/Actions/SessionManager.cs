@@ -31,10 +31,8 @@ namespace Installation.CustomActions.Actions
         {
             get
             {
-                const string exchangeServerVersionSessionKey = "MSEXCHANGE_VERSION";
-                const string exchangeServerInstalledRolesSessionKey = "MSEXCHANGE_INSTALLEDROLES";
-                string exchangeServerVersionString = Session[exchangeServerVersionSessionKey];
-                string exchangeServerInstalledRolesString = Session[exchangeServerInstalledRolesSessionKey];
+                string exchangeServerVersionString = Session[WellKnownSessionPropertyNames.ExchangeVersionKey];
+                string exchangeServerInstalledRolesString = Session[WellKnownSessionPropertyNames.ExchangeRolesKey];
 
                 if (!string.IsNullOrEmpty(exchangeServerVersionString) &&
                     !string.IsNullOrEmpty(exchangeServerInstalledRolesString))

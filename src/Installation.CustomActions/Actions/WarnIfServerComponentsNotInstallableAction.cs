@@ -18,14 +18,14 @@ namespace Installation.CustomActions.Actions
         {
             if (GetInstallationMode() == Enterprise.Installation.CustomActions.InstallationMode.New)
             {
-                if (Registry.LocalMachine.KeyExists(@"SOFTWARE\Microsoft\Exchange\v8.0\"))
+                if (Registry.LocalMachine.KeyExists(ExchangeConstants.MicrosoftExchange2007RoleRegistryKeyPath))
                 {
                     InstallerEnvironment.UserInteractionPerformer.InformUser(
                         ResourcesStringsResourceProviderHelper.GetString_Exchange2007NotSupportedWarning(InstallerEnvironment.ResourceProvider),
                         Enterprise.Installation.CustomActions.InstallerMessageBoxIcon.Information);
                 }
 
-                if (Registry.LocalMachine.KeyExists(@"SOFTWARE\Microsoft\ExchangeServer\v14\"))
+                if (Registry.LocalMachine.KeyExists(ExchangeConstants.MicrosoftExchange2010RoleRegistryKeyPath))
                 {
                     InstallerEnvironment.UserInteractionPerformer.InformUser(
                         ResourcesStringsResourceProviderHelper.GetString_Exchange2010NotSupportedWarning(InstallerEnvironment.ResourceProvider),

@@ -31,7 +31,7 @@ namespace Installation.CustomActions.ActionSteps.UpgradeOnly
 		{
 			get
 			{
-				return IsInstallOrUpgrade && ((IActiveDirectoryConfigurationPartitionResolver)InstallerEnvironment.ActiveDirectoryPartitionResolver).IsActiveDirectoryAvailable && !Properties.DoForceInstallServer && IsInstallingByProductAdministrator();
+				return IsInstallOrUpgrade && InstallerEnvironment.ActiveDirectoryPartitionResolver.IsActiveDirectoryAvailable && !Properties.DoForceInstallServer && IsInstallingByProductAdministrator();
 			}
 		}
 

@@ -22,7 +22,7 @@ namespace Installation.CustomActions.ActionSteps.UpgradeOnly
 
         public override ActionResult ExecuteAction()
         {
-            if (((Enterprise.Common.ActiveDirectory.IActiveDirectoryConfigurationPartitionResolver)InstallerEnvironment.ActiveDirectoryPartitionResolver).IsActiveDirectoryAvailable && IsInstallingByProductAdministrator())
+            if (InstallerEnvironment.ActiveDirectoryPartitionResolver.IsActiveDirectoryAvailable && IsInstallingByProductAdministrator())
             {
                 UpgradeGlobalVersionableSubsets();
                 UpgradeProfileSubsets();
@@ -86,7 +86,7 @@ namespace Installation.CustomActions.ActionSteps.UpgradeOnly
             var configurationManager = InstallerEnvironment.CreateProfileConfigurationManager(Properties.InstallationPath, profile);
             var subsetStorageFactory = InstallerEnvironment.CreateProfileStorageFactory(Properties.InstallationPath, profile);
 
-            var upgraderParameters = new ConfigurationUpgraderParameters(Properties.InstallingVersion,
+            return new ConfigurationUpgraderParameters(Properties.InstallingVersion,
                                                      configurationManager,
                                                      InstallerEnvironment.Logger,
                                                      CreateSubsetUpdaters(),
@@ -94,8 +94,6 @@ namespace Installation.CustomActions.ActionSteps.UpgradeOnly
                                                      subsetStorageFactory,
                                                      InstallerEnvironment.CreateProfilePreviousProductVersionSubsetStorageFactory(Properties.InstallationPath, profile), 
                                                      Properties.UseConfigurationAndDataSavedFromLastInstallation);
-
-            return upgraderParameters;
         }
 
         private void SetUseLastInstallationDataSetting()
