@@ -56,7 +56,7 @@ namespace Installation.CustomActions
             var templateTransformer = TemplateTransformer.CreateTemplateTransformerNotTolerantToErrors();
             var createConfigurationScript = EmbeddedResourcesHelper.GetResourceString(Properties.Resources.CreateConfiguration);
             return templateTransformer.Transform(createConfigurationScript,
-                new SingleStringEntityValueProvider("CONFIGURATION_TABLE_NAME", Common.Constants.ProductVersionTableName));
+                new SingleStringEntityValueProvider("CONFIGURATION_TABLE_NAME", Constants.ProductVersionTableName));
         }
 
         public static DatabaseConfiguration GetDatabaseConfiguration(AggregatedActionStepEnvironment<IRenviliaInstallerEnvironment, RenviliaActionProperties> actionStep)

@@ -24,7 +24,7 @@ namespace Installation.CustomActions.ActionSteps
                 // Этот шаг только тогда, когда соблюдаются все следующие условия:
                 // Эти шаги выполняются при: Install OR Upgrade OR Repair.
                 bool isInstallOrUpgradeOrRepair = IsInstallOrUpgradeOrRepair;
-                bool doUseForceInstallServer =
+                bool isNotForceInstallServer =
                     !ActionStepEnvironment.InstallerEnvironment.ForceInstallServer;
                 bool exchangeVersionIsExchange2010 =
                     Properties.ExchangeServerVersionAndRoles.Version == MicrosoftExchangeVersion.Exchange2010;
@@ -33,7 +33,7 @@ namespace Installation.CustomActions.ActionSteps
                     Properties.InstallingFeatures.IsFlagSet(RenviliaFeatures.AntivirusMailbox);
 
                 return isInstallOrUpgradeOrRepair &&
-                    doUseForceInstallServer &&
+                    isNotForceInstallServer &&
                     exchangeVersionIsExchange2010 &&
                     renviliaWatchdogIsEnabled;
             }

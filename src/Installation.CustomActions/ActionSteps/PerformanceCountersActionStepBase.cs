@@ -82,7 +82,7 @@ namespace Installation.CustomActions.ActionSteps
 			categoryManager.DeleteCategory(ResourcesBrandInvariantResourceProviderHelper.GetString_PerformanceCounters_AntispamCategoryName(resourcesProvider));
         }
 
-        private void RegisterCountersForFeature(String featureCategoryName, String featureCategoryDescription, ProductFeaturePerformanceCounterSet businessLogicCounters, PerformanceCounterDescriptor interceptorCounterDescriptor, Enterprise.Common.Localizing.IResourceProvider resourceProvider, Action<PerformanceCounterRegistrar> registerAdditionalCounters)
+        private void RegisterCountersForFeature(String featureCategoryName, String featureCategoryDescription, ProductFeaturePerformanceCounterSet businessLogicCounters, PerformanceCounterDescriptor interceptorCounterDescriptor, IResourceProvider resourceProvider, Action<PerformanceCounterRegistrar> registerAdditionalCounters)
         {
             using (var performanceCounterRegistrar = new PerformanceCounterRegistrar(featureCategoryName, featureCategoryDescription, GetPerformanceCounterCategoriesManager(), resourceProvider))
             {
@@ -98,7 +98,7 @@ namespace Installation.CustomActions.ActionSteps
             }   
         }
 
-        private void RegisterCountersForFeature<TVerdict>(String featureCategoryName, String featureCategoryDescription, ProductFeaturePerformanceCounterSetWithVerdicts<TVerdict> businessLogicCounters, PerformanceCounterDescriptor interceptorCounterDescriptor, Enterprise.Common.Localizing.IResourceProvider resourceProvider)
+        private void RegisterCountersForFeature<TVerdict>(String featureCategoryName, String featureCategoryDescription, ProductFeaturePerformanceCounterSetWithVerdicts<TVerdict> businessLogicCounters, PerformanceCounterDescriptor interceptorCounterDescriptor, IResourceProvider resourceProvider)
             where TVerdict : struct
         {
             RegisterCountersForFeature(featureCategoryName, featureCategoryDescription, businessLogicCounters, interceptorCounterDescriptor, resourceProvider, registrar => businessLogicCounters.VerdictCounters.Values.ForEach(registrar.AddAccumulatingCounter) );

@@ -38,9 +38,9 @@ namespace Installation.CustomActions.ActionSteps
                 return;
             }
 
-            var antispamComponent = _subsetTypeManager.CreateObject<IComponentInformation>();
-            antispamComponent.ComponentId = featureId;
-            deploymentInformation.Components.Add(antispamComponent);
+            var componentInformation = _subsetTypeManager.CreateObject<IComponentInformation>();
+            componentInformation.ComponentId = featureId;
+            deploymentInformation.Components.Add(componentInformation);
         }
     }
 }

@@ -19,10 +19,10 @@ namespace Installation.CustomActions.Actions
         protected override bool RunAdditionalValidations(out string errorMessage)
         {
             bool isConfigurationPortable = !InstallerEnvironment.ForceInstallServer;
-            bool isEdgeTransportPresentOffline = !InstallerEnvironment.ExchangeRolesProvider.IsEdgeTransportRoleExist;
+            bool isEdgeTransportAbsent = !InstallerEnvironment.ExchangeRolesProvider.IsEdgeTransportRoleExist;
             bool isInstallInSilentMode = GetInstallationMode() == InstallationMode.DoNotTouch;
 
-            if (isInstallInSilentMode && isConfigurationPortable && isEdgeTransportPresentOffline)
+            if (isInstallInSilentMode && isConfigurationPortable && isEdgeTransportAbsent)
             {
                 var serviceProvider = new ExchangeWebServiceListProvider(InstallerEnvironment.Logger, InstallerEnvironment.DirectoryEntryFactory, InstallerEnvironment.ActiveDirectoryPartitionResolver);
                 bool hasPermissions = Impersonator.ExecuteWithImpersonationIfNeeded(
@@ -33,7 +33,7 @@ namespace Installation.CustomActions.Actions
 
                 if (!hasPermissions)
                 {
-                    errorMessage = Enterprise.Common.Localizing.ResourcesStringsResourceProviderHelper.GetString_Installation_WatchdogNotEnoughAdPermissions(InstallerEnvironment.ResourceProvider);
+                    errorMessage = ResourcesStringsResourceProviderHelper.GetString_Installation_WatchdogNotEnoughAdPermissions(InstallerEnvironment.ResourceProvider);
                     return false;
                 }
             }

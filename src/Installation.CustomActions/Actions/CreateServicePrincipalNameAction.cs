@@ -40,9 +40,9 @@ namespace Installation.CustomActions.Actions
                 return ActionResult.NotExecuted;
             }
 
-            string accountNames = GetAccountName();
-            SetServiceProviderName(accountNames, Environment.MachineName);
-            SetServiceProviderName(accountNames, Dns.GetHostEntry(Dns.GetHostName()).HostName);
+            string accountName = GetAccountName();
+            SetServicePrincipalName(accountName, Environment.MachineName);
+            SetServicePrincipalName(accountName, Dns.GetHostEntry(Dns.GetHostName()).HostName);
             return ActionResult.Success;
         }
 
@@ -63,7 +63,7 @@ namespace Installation.CustomActions.Actions
             return serviceAccount;
         }
 
-        private void SetServiceProviderName(string accountName, string serverName)
+        private void SetServicePrincipalName(string accountName, string serverName)
         {
             string parameters = GetParameters(accountName, serverName);
             ConsoleProcessExecutionResult processExecutionResult = ProcessUtils.ExecuteConsoleProcess(UtilityName, parameters, TimeSpan.FromSeconds(30), 65536);

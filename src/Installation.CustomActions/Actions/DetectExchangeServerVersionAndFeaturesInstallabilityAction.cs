@@ -1,10 +1,11 @@
 namespace Installation.CustomActions.Actions
 {
-    using global::Installation.CustomActions.ExchangeAccess;
-    using global::Configuration.SecurityForExchange;
+    using Installation.CustomActions.ExchangeAccess;
+    using Configuration.SecurityForExchange;
     using Enterprise.Common.ActiveDirectory;
     using Enterprise.Common.Collections;
     using Enterprise.Common.Helpers.FlaggedEnum;
+    using Enterprise.Common.Logging;
     using Enterprise.Configuration;
     using Microsoft.Deployment.WindowsInstaller;
     using System;
@@ -74,7 +75,7 @@ namespace Installation.CustomActions.Actions
         {
             var forceInstallServer = InstallerEnvironment.ForceInstallServer;
             var isEdgeTransportInstalled = InstallerEnvironment.ExchangeRolesProvider.IsEdgeTransportRoleExist;                  
-            var isAdActive = new Enterprise.Common.ActiveDirectory.ActiveDirectoryPartitionResolver(new Enterprise.Common.ActiveDirectory.DirectoryEntryFactory(InstallerEnvironment.Logger, false, true), InstallerEnvironment.Logger).IsActiveDirectoryAvailable;
+            var isAdActive = new ActiveDirectoryPartitionResolver(new DirectoryEntryFactory(InstallerEnvironment.Logger, false, true), InstallerEnvironment.Logger).IsActiveDirectoryAvailable;
             
             if (!forceInstallServer && !isEdgeTransportInstalled && isAdActive)
             {
@@ -114,7 +115,7 @@ namespace Installation.CustomActions.Actions
 
             if (isInstallAsClient && !isAdActive)
             {
-                Log($"There is problem with active directory availability. DC DNS Address list: {GetDomainControllerDnsAddressList()}", global::Enterprise.Common.Logging.EventSeverity.Info);
+                Log($"There is problem with active directory availability. DC DNS Address list: {GetDomainControllerDnsAddressList()}", EventSeverity.Info);
 
                 throw new Enterprise.Common.HumanReadableException(
                     Enterprise.Common.Localizing.ResourcesStringsResourceProviderHelper.GetString_InstallationActionStep_ActiveDirectoryPermissionsForInstallingUserRequiredError(InstallerEnvironment.ResourceProvider));
@@ -138,18 +139,18 @@ namespace Installation.CustomActions.Actions
         private bool TryGetInstalledProductVersion(out Version installedVersion)
         {
             var tempDir = new Enterprise.Common.Utilities.TemporaryDirectory();
-            var cm = InstallerEnvironment.CreateConfigurationManager(tempDir.Path);
+            var configurationManager = InstallerEnvironment.CreateConfigurationManager(tempDir.Path);
 
             try
             {
-                var version = cm.Load<global::Configuration.SecurityForExchange.IProductVersionSubsetGlobal>().ProductVersion;
-                Log("Current ProductVersion from IProductVersionSubsetGlobal: '" + version + "'", global::Enterprise.Common.Logging.EventSeverity.Info);
+                var version = configurationManager.Load<IProductVersionSubsetGlobal>().ProductVersion;
+                Log("Current ProductVersion from IProductVersionSubsetGlobal: '" + version + "'", EventSeverity.Info);
                 installedVersion = new Version(version);
                 return true;
             }
             catch (System.Runtime.InteropServices.COMException exception)
             {
-                Log($"Error occured on get version of installed product: {exception.Message}, errorCode: {exception.ErrorCode}", global::Enterprise.Common.Logging.EventSeverity.Error);
+                Log($"Error occured on get version of installed product: {exception.Message}, errorCode: {exception.ErrorCode}", EventSeverity.Error);
                 installedVersion = null;
                 return false;
             }
@@ -166,7 +167,7 @@ namespace Installation.CustomActions.Actions
 
             CheckGroupHasNoMoreThanOneInstanceInAd("Renvilia Administrators");
             using (var currentUser = System.DirectoryServices.AccountManagement.UserPrincipal.Current)
-            using (var adminsGroup = InstallerEnvironment.DirectoryEntryFactory.CreateDirectoryEntry(global::Enterprise.Common.ActiveDirectory.ADsPathUtilities.ToLdapPath(adminsGroupList.Single().DistinguishedName)))
+            using (var adminsGroup = InstallerEnvironment.DirectoryEntryFactory.CreateDirectoryEntry(ADsPathUtilities.ToLdapPath(adminsGroupList.Single().DistinguishedName)))
             {
                 InstallerEnvironment.Logger.WriteInformation("Current user name: " + currentUser.DistinguishedName);
                 string[] groupMembers = adminsGroup.Properties["member"].Values.Select(item => item.GetString()).ToArray();
@@ -179,7 +180,7 @@ namespace Installation.CustomActions.Actions
         {
             return Enterprise.Common.ExceptionHandling.CriticalExceptionSafeHandle(() =>
             {
-                return string.Join(", ", System.Net.Dns.GetHostEntry(Common.ActiveDirectory.AdamHelper.GetDcName()).AddressList.Select(address => address.ToString()));
+                return string.Join(", ", Dns.GetHostEntry(Common.ActiveDirectory.AdamHelper.GetDcName()).AddressList.Select(address => address.ToString()));
             }, Enterprise.Common.ExceptionHandling.ConvertToString);
         }
 
@@ -192,11 +193,11 @@ namespace Installation.CustomActions.Actions
         private static IEnumerable<KeyValuePair<ExchangeServerRoles, string>> GetExchangeServerRoleConfiguredVersions(string registryKeyPath)
         {
             return
-                Enterprise.Common.Helpers.FlaggedEnum.EnumExtensions
+                EnumExtensions
                 .GetValues<ExchangeServerRoles>()
                 .Select(role => new { role, roleVersion = GetExchangeRoleConfiguredVersion(role, registryKeyPath) })
-                .Where(b => !string.IsNullOrEmpty(b.roleVersion.Value))
-                .Select(b => b.roleVersion);
+                .Where(roleWithVersion => !string.IsNullOrEmpty(roleWithVersion.roleVersion.Value))
+                .Select(roleWithVersion => roleWithVersion.roleVersion);
         }
 
         private static KeyValuePair<ExchangeServerRoles, string> GetExchangeRoleConfiguredVersion(ExchangeServerRoles role, string registryKeyPath)
@@ -216,7 +217,7 @@ namespace Installation.CustomActions.Actions
             }
             var serializer = new Enterprise.Common.RegistryTools.RegistrySerializer(InstallerEnvironment.XmlSerializerProvider);
 
-            foreach (ExchangeServerRoles role in Enterprise.Common.Helpers.FlaggedEnum.EnumExtensions.GetValues<ExchangeServerRoles>())
+            foreach (ExchangeServerRoles role in EnumExtensions.GetValues<ExchangeServerRoles>())
             {
                 InstallerEnvironment.Logger.WriteInformation($"{role} "
                     + serializer.SerializeRegistry(

@@ -53,7 +53,7 @@ namespace Installation.CustomActions.Actions
 
         private static string CurrentIdentityName
         {
-            get { return Enterprise.Common.UserLoginExtractor.GetCurrentWindowsIdentityLogin(); }
+            get { return UserLoginExtractor.GetCurrentWindowsIdentityLogin(); }
         }
 
     }

@@ -32,10 +32,10 @@ namespace Installation.CustomActions.ActionSteps.UpgradeOnly
             ExecuteWithDatabase(databaseConfiguration, BackupDatabaseAction);
         }
 
-        private void ExecuteWithDatabase(DatabaseHelper.DatabaseConfiguration dlpDatabaseConfiguration, Action<IDatabaseExecuter> action)
+        private void ExecuteWithDatabase(DatabaseHelper.DatabaseConfiguration databaseConfiguration, Action<IDatabaseExecuter> action)
         {
-            DatabaseHelper.ExecuteActionWithDatabase(new ConnectionParameters(dlpDatabaseConfiguration.SqlServerName, dlpDatabaseConfiguration.DatabaseName, dlpDatabaseConfiguration.AdditionalParameters), Credentials.CreateEmptyCredentials(),
-                                                     ResourceProvider, InstallerEnvironment.Logger, action, dlpDatabaseConfiguration.FailoverPartner);
+            DatabaseHelper.ExecuteActionWithDatabase(new ConnectionParameters(databaseConfiguration.SqlServerName, databaseConfiguration.DatabaseName, databaseConfiguration.AdditionalParameters), Credentials.CreateEmptyCredentials(),
+                                                     ResourceProvider, InstallerEnvironment.Logger, action, databaseConfiguration.FailoverPartner);
         }
     }
 }
